@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Start and Update are empty.
+/// </summary>
+public class HookItemView : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}

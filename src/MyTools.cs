@@ -1,0 +1,10 @@
+using UnityEngine;
+
+
+
+/// <summary>
+/// Empty class with no members or behaviour.
+/// </summary>
+public class MyTools
+{
+}

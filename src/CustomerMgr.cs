@@ -322,7 +322,7 @@ public class CustomerInfo
         int curCount = swordList.Count;
         int minCount = 1;
         int maxCount = 2;
-        int curBottomAttribute = Singleton<BottomDataMgr>.Instance.GetDatas(WorldID).stageData.GetAttribute();
+        int curBottomAttribute = (int)Singleton<BottomDataMgr>.Instance.GetDatas(WorldID).stageData.GetAttribute();
         int canSellCount = minCount;  //试玩版只能卖出1把武器
         if (curBottomAttribute >= minSell)
         {

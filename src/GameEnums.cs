@@ -419,3 +419,98 @@ public enum WorldState
     CanUnlock,
     Lock
 }
+
+/// <summary>
+/// None (0) is a free customer slot; the rest run in the order a customer walks them.
+/// </summary>
+public enum CustomerState
+{
+    None,
+    Enter,
+    MoveHide,
+    Hide,
+    MoveWait,
+    Wait,
+    WaitOuter,
+    Outer
+}
+
+public enum DollState
+{
+    Lock,
+    Unlock,
+    CanUpgrade
+}
+
+public enum CatchState
+{
+    None,
+    Down,
+    Up
+}
+
+public enum CatchMoveState
+{
+    None,
+    Left,
+    Right
+}
+
+/// <summary>
+/// Free is the catch button's name for a Normal grab, so both start the cooldown.
+/// </summary>
+public enum CatchType
+{
+    Normal,
+    Free = Normal,
+    Diamond
+}
+
+public enum CollectType
+{
+    Offline,
+    LevelUp
+}
+
+public enum DataType
+{
+    Speed,
+    Price,
+    Stage
+}
+
+public enum GoldType
+{
+    Gold,
+    Diamond
+}
+
+public enum BonusType
+{
+    Speed,
+    Gold,
+    Exp,
+    Boost,
+    Skin,
+    Spin,
+    Collect_Level_Reward,
+    Collect_Offline_Reward
+}
+
+public enum AccessoryType
+{
+    Queue,
+    Refit,
+    Wolrd,
+    Spin
+}
+
+/// <summary>
+/// Screen shapes: PhoneX is tall (about 2:1), Ipad is wide (about 4:3).
+/// </summary>
+public enum DeviceType
+{
+    Phone,
+    PhoneX,
+    Ipad
+}

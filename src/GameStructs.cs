@@ -27,3 +27,12 @@ public struct UITip
     public float totalTime;
     public string imgName;
 }
+
+/// <summary>
+/// A customer's place on its path, copied to the view each frame.
+/// </summary>
+public struct CustomerData
+{
+    public Vector3 position;
+    public Quaternion rotation;
+}

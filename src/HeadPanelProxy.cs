@@ -163,5 +163,5 @@ public class HeadPanelProxy : MonoBehaviour
         Singleton<SettingsMgr>.Instance.PlaySound(SoundType.Click);
         Singleton<WindowMgr>.Instance.OpenWindow<SettingWindow>();
     }
-    void OnBtnGoldClick() { }
+    void OnBtnGoldClick() { ClickCount++; }
 }

@@ -114,9 +114,9 @@ public abstract class IStageInfo
         if (CurStageState != _stageState)
         {
             CurStageState = _stageState;
-            if (CurStageState == StageState.Normal)
+            if (CurStageState == StageState.Unlcok)
             {
-                // On load a stage is made Normal quietly. A later unlock marks it new and, in
+                // On load a stage is unlocked quietly. A later unlock marks it new and, in
                 // manual worlds, starts its animation from zero.
                 if (!isInit)
                 {
@@ -141,8 +141,8 @@ public abstract class IStageInfo
         else
         {
             // A stage opens once its sort index is at or below the data level; with a data level
-            // of 3, sort indices 0 to 3 are Normal.
-            SetState(SortIndex <= dataInfo.DataLevel ? StageState.Normal : StageState.Lock, isinit);
+            // of 3, sort indices 0 to 3 are unlocked.
+            SetState(SortIndex <= dataInfo.DataLevel ? StageState.Unlcok : StageState.Lock, isinit);
         }
 
     }

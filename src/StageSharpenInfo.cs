@@ -16,7 +16,7 @@ public class StageSharpenInfo : IStageInfo
         CurAnimTime = DiffrentAnimTime;
         SwordAnim = 1;
         // 根据刷新的时间差来刷新状态
-        // 都已经处于Off状态
+        // 都已经处于None状态
         RefreshState(true);
         // Runs after RefreshState, so subclass effect windows are set last.
         SetEffectTime();
@@ -41,7 +41,7 @@ public class StageSharpenInfo : IStageInfo
 
         // 正常流程动画状态
         // mining的初始状态 在所有阶段初始没有开始挖矿的话开始这个动画
-        if (CurAnimTime >= 0 && CurAnimState == StageAnimState.Off)
+        if (CurAnimTime >= 0 && CurAnimState == StageAnimState.None)
         {
             SetAnimState(StageAnimState.Mining);
             return;

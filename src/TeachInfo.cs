@@ -77,7 +77,7 @@ public class TeachInfo
     /// </summary>
     public void Refresh()
     {
-        CurTeachState = (LocalSave.GetBool(GetSaveKey(TEACH_COMPLETE), false) ? TeachState.Complete : TeachState.Normal);
+        CurTeachState = (LocalSave.GetBool(GetSaveKey(TEACH_COMPLETE), false) ? TeachState.Complete : TeachState.Doing);
     }
 
     /// <summary>
@@ -136,7 +136,7 @@ public class TeachInfo
         if (CurTeachState == TeachState.Complete || !IsEnoughTime())
             return;
 
-        if (CurTeachState == TeachState.Normal && count >= CurRefTeach.Condition)
+        if (CurTeachState == TeachState.Doing && count >= CurRefTeach.Condition)
         {
             CompleteTeach();
         }

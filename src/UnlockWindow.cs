@@ -37,8 +37,8 @@ public class UnlockWindow : BaseWindowWrapper<UnlockWindow> {
 
     public void SetData(UnlockType type) {
         unlockType = type;
-        // Types other than Way leave the previous text and icon in place.
-        if (type == UnlockType.Way)
+        // Types other than Road leave the previous text and icon in place.
+        if (type == UnlockType.Road)
         {
             txtDes.text = RefLanguage.GetValue("Unlock a new road!");
             imgIcon.sprite = spRoad;

@@ -128,12 +128,12 @@ public class WorldInfo
     private void InitHuman()
     {
         // Set before any message is sent, so each instance spawns its opening wave at most once.
-        // It only runs while the world is Unlock or Curren.
+        // It only runs while the world is Unlock or InUse.
         if (isInitHuman) return;
-        if (CurWroldState == WorldState.Unlock || CurWroldState == WorldState.Curren)
+        if (CurWroldState == WorldState.Unlock || CurWroldState == WorldState.InUse)
         {
             isInitHuman = true;
-            int stageCount = Singleton<StageMgr>.Instance.GetMaxStageCount(WorldID);
+            int stageCount = (int)Singleton<StageMgr>.Instance.GetMaxStageCount(WorldID);
             // Unity's integer Random.Range excludes the upper bound. With 20 stages this gives 4
             // to 9 customers.
             int randomNum = Random.Range(4, (int)(stageCount / 2f));
@@ -146,7 +146,7 @@ public class WorldInfo
     }
     public void OnUpdate()
     {
-        if (CurWroldState == WorldState.Unlock || CurWroldState == WorldState.Curren)
+        if (CurWroldState == WorldState.Unlock || CurWroldState == WorldState.InUse)
         {
             UpdateCreatorCustomer();
         }
@@ -180,7 +180,7 @@ public class WorldInfo
         // CanUnlock or Lock.
         if (IsUnlcok)
         {
-            CurWroldState = WorldID == Singleton<WorldMgr>.Instance.CurWorldID ? WorldState.Curren : WorldState.Unlock;
+            CurWroldState = WorldID == Singleton<WorldMgr>.Instance.CurWorldID ? WorldState.InUse : WorldState.Unlock;
         }
         else if (Singleton<GradeMgr>.Instance.CurGrade >= GetUnlockLevel())
         {
@@ -257,7 +257,7 @@ public class WorldInfo
         {
             return string.Format("World_0_Unlock");
         }
-        string lockAndUnlockStr = (CurWroldState == WorldState.Unlock || CurWroldState == WorldState.Curren) ? "Unlock" : "Lock";
+        string lockAndUnlockStr = (CurWroldState == WorldState.Unlock || CurWroldState == WorldState.InUse) ? "Unlock" : "Lock";
         return string.Format("World_{0}_{1}", WorldID, lockAndUnlockStr);
     }
 

@@ -1,0 +1,5 @@
+public class ShopItemInfo
+{
+    public RefShop refShop;
+    public ShopItemState itemState;
+}

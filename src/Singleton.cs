@@ -1,0 +1,20 @@
+/// <summary>
+/// Lazily created plain C# singleton; X.Instance and Singleton&lt;X&gt;.Instance share one field.
+/// Init is left to the caller.
+/// </summary>
+public class Singleton<T> where T : class, new()
+{
+    private static T m_instance;
+
+    public static T Instance
+    {
+        get
+        {
+            if (m_instance == null)
+            {
+                m_instance = new T();
+            }
+            return m_instance;
+        }
+    }
+}

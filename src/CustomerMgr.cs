@@ -465,7 +465,7 @@ public class CustomerItemView : MonoBehaviour
 
         waitPlayTime = UnityEngine.Random.Range(0.5f, 1f);
 
-        var handSwordProxyTRs = this.gameObject.GetComponentsInChildren<HandSwordProxy>();
+        var handSwordProxyTRs = this.gameObject.GetComponentsInChildren<HandSwordProxy>(true);
         HandSwordProxy handSwordProxyL = null;
         HandSwordProxy handSwordProxyR = null;
         // Expects exactly two HandSwordProxy children, the first taken as left and the second as

@@ -73,8 +73,11 @@ public class GamePlayer
         return true;
     }
 
+    bool paused;
+
     public void Pause()
     {
+        paused = true;
         Engine.ApplicationPause(true);
         Engine.ApplicationFocus(false);
         Engine.Step(FRAME_TIME);
@@ -82,13 +85,21 @@ public class GamePlayer
 
     public void Resume()
     {
+        paused = false;
         Engine.ApplicationPause(false);
         Engine.ApplicationFocus(true);
         Engine.Step(FRAME_TIME);
     }
 
+    /// <summary>
+    /// A phone sends the app to the background before it ends it.
+    /// </summary>
     public void Quit()
     {
+        if (!paused)
+        {
+            Pause();
+        }
         Engine.ApplicationQuit();
     }
 

@@ -73,14 +73,22 @@ public static class Scene
             stage.AddComponent<BoxCollider>().size = new Vector3(4, 4, 4);
             Child(stage, "platform/hand").AddComponent<HandSwordProxy>();
             Child(stage, "platform/cap").AddComponent<CapProxy>();
+            for (int m = 0; m < 14; m++)
+            {
+                Child(stage, "platform/Dummy001/Bone003/Sword0_0/Sword" + m); // the forge's moulds (StageForgeItemView)
+            }
         }
 
-        // Swords: 14 models named Sword..., one per SwordIndex (SwordItemView, SwordSellItemView).
+        // Swords: 14 models named Sword..., one per SwordIndex (SwordItemView, SwordSellItemView), each
+        // with its four looks (SwordProxy).
         var sword = Prefab("Sword/Sword");
         var swordSell = Prefab("Sword/SwordSell");
         for (int i = 0; i < 14; i++)
         {
-            Child(sword, "Root/Swords/Sword/Sword" + i);
+            for (int look = 0; look < 4; look++)
+            {
+                Child(sword, "Root/Swords/Sword/Sword" + i + "/look" + look).AddComponent<SkinnedMeshRenderer>();
+            }
             Child(swordSell, "Swords/Sword" + i);
         }
 
@@ -106,6 +114,15 @@ public static class Scene
         Path(pathRoot, "HidePath", new Vector3(22, 0, -4), new Vector3(22, 0, -12));
         Path(pathRoot, "WaitPath", new Vector3(22, 0, -12), new Vector3(18, 0, -9), new Vector3(16, 0, -8));
         Path(pathRoot, "OuterPath", new Vector3(16, 0, -8), new Vector3(16, 0, 10), new Vector3(40, 0, 10));
+
+        // The two floors, each with its two looks (GroundMgr, FloorProxy).
+        var ground = Prefab("Env/GroundRoot");
+        for (int i = 0; i < 2; i++)
+        {
+            Child(ground, "Floor/floor" + i).AddComponent<FloorProxy>();
+            Child(ground, "Floor/floor" + i + "/a");
+            Child(ground, "Floor/floor" + i + "/b");
+        }
 
         // The earn tip's skin icons (EarnProxy).
         var txtEarn = Prefab("Env/txtEarn");

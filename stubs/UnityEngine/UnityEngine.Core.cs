@@ -58,7 +58,7 @@ namespace UnityEngine
             foreach (Object o in Engine.FindSceneObjects(type, true)) return o;
             return null;
         }
-        public static T[] FindObjectsOfType<T>() where T : Object => Engine.FindSceneObjects(type: typeof(T), first: false).ConvertAll(x => (T)x).ToArray();
+        public static T[] FindObjectsOfType<T>() where T : Object => Engine.FindSceneObjects(typeof(T), false).ConvertAll(x => (T)x).ToArray();
     }
 
     public partial class GameObject : Object
@@ -253,6 +253,8 @@ namespace UnityEngine
     public partial class MonoBehaviour : Behaviour
     {
         internal bool m_awoken, m_inAwake, m_live, m_started;
+        Engine.MessageTable m_messages;
+        internal Engine.MessageTable Msgs => m_messages ??= Engine.Messages(GetType());
 
         internal override void OnAttach() => Engine.s_behaviours.Add(this);
 
@@ -260,7 +262,7 @@ namespace UnityEngine
         internal void RefreshState()
         {
             if (m_destroyed || m_inAwake) return;
-            var messages = Engine.Messages(GetType());
+            var messages = Msgs;
             if (!m_gameObject.IsLive)
             {
                 Engine.StopCoroutines(this);
@@ -296,7 +298,7 @@ namespace UnityEngine
             if (routine == null) throw new NullReferenceException("routine is null");
             if (!m_gameObject.IsLive)
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+                Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
                 return null;
             }
             var co = new Coroutine(this, routine);

@@ -46,16 +46,16 @@ namespace UnityEngine
                 {
                     if (mb.m_destroyed || !mb.m_live || mb.m_started) continue;
                     mb.m_started = started = true;
-                    Call(mb, Messages(mb.GetType()).Start);
+                    Call(mb, mb.Msgs.Start);
                 }
             }
             foreach (MonoBehaviour mb in s_behaviours.ToArray())
-                if (!mb.m_destroyed && mb.m_live && mb.m_started) Call(mb, Messages(mb.GetType()).Update);
+                if (!mb.m_destroyed && mb.m_live && mb.m_started) Call(mb, mb.Msgs.Update);
             RunCoroutines(false);
             try { DG.Tweening.Core.TweenRunner.Update(dt); }
             catch (Exception e) { Debug.LogException(e); }
             foreach (MonoBehaviour mb in s_behaviours.ToArray())
-                if (!mb.m_destroyed && mb.m_live && mb.m_started) Call(mb, Messages(mb.GetType()).LateUpdate);
+                if (!mb.m_destroyed && mb.m_live && mb.m_started) Call(mb, mb.Msgs.LateUpdate);
             RunCoroutines(true);
             var due = s_pendingDestroy.FindAll(p => p.time <= s_time);
             s_pendingDestroy.RemoveAll(p => p.time <= s_time);
@@ -94,7 +94,7 @@ namespace UnityEngine
         static void Broadcast(Func<MessageTable, MethodInfo> pick, object arg)
         {
             foreach (MonoBehaviour mb in s_behaviours.ToArray())
-                if (!mb.m_destroyed && mb.m_live) Call(mb, pick(Messages(mb.GetType())), arg == null ? null : new[] { arg });
+                if (!mb.m_destroyed && mb.m_live) Call(mb, pick(mb.Msgs), arg == null ? null : new[] { arg });
         }
 
         // --- messages found by reflection (private and inherited), cached per type ---
@@ -229,14 +229,14 @@ namespace UnityEngine
                     if (c is MonoBehaviour mb && mb.m_live)
                     {
                         mb.m_live = false;
-                        Call(mb, Messages(mb.GetType()).OnDisable);
+                        Call(mb, mb.Msgs.OnDisable);
                     }
             foreach (GameObject g in all)
                 foreach (Component c in g.m_components.ToArray())
                     if (c is MonoBehaviour mb)
                     {
                         StopCoroutines(mb);
-                        if (mb.m_awoken) Call(mb, Messages(mb.GetType()).OnDestroy);
+                        if (mb.m_awoken) Call(mb, mb.Msgs.OnDestroy);
                     }
             if (go.m_destroyed) return;
             Transform parent = go.m_transform.m_parent;
@@ -253,9 +253,9 @@ namespace UnityEngine
                 if (mb.m_live)
                 {
                     mb.m_live = false;
-                    Call(mb, Messages(mb.GetType()).OnDisable);
+                    Call(mb, mb.Msgs.OnDisable);
                 }
-                if (mb.m_awoken) Call(mb, Messages(mb.GetType()).OnDestroy);
+                if (mb.m_awoken) Call(mb, mb.Msgs.OnDestroy);
             }
             c.m_gameObject.m_components.Remove(c);
             c.m_destroyed = true;

@@ -27,8 +27,6 @@ namespace UnityEngine
         }
 
         public float aspect => (float)Screen.width / Screen.height;
-        public int pixelWidth => Screen.width;
-        public int pixelHeight => Screen.height;
 
         // Half the view's height at distance 1 (perspective) or in world units (orthographic).
         float HalfHeight => orthographic ? orthographicSize : Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
@@ -193,7 +191,7 @@ namespace UnityEngine
 
     public partial class BoxCollider2D : Collider2D
     {
-        public Vector2 size = Vector2.one;
+        public Vector2 size = new Vector2(1f, 1f);
         internal override Vector2 HalfExtents(Vector3 s) => new Vector2(Mathf.Abs(size.x * s.x) * 0.5f, Mathf.Abs(size.y * s.y) * 0.5f);
     }
 
@@ -240,7 +238,7 @@ namespace UnityEngine
         {
             if (!go.IsLive || other.m_destroyed) return;
             foreach (Component c in go.m_components.ToArray())
-                if (c is MonoBehaviour mb && mb.m_awoken) Call(mb, Messages(mb.GetType()).OnTriggerEnter2D, new object[] { other });
+                if (c is MonoBehaviour mb && mb.m_awoken) Call(mb, mb.Msgs.OnTriggerEnter2D, new object[] { other });
         }
     }
 }

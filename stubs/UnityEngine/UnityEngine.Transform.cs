@@ -45,12 +45,6 @@ namespace UnityEngine
             return Divide(Quaternion.Inverse(m_localRotation) * (v - m_localPosition), m_localScale);
         }
 
-        public Vector3 TransformVector(Vector3 v)
-        {
-            Vector3 r = m_localRotation * Vector3.Scale(m_localScale, v);
-            return m_parent == null ? r : m_parent.TransformVector(r);
-        }
-
         public Vector3 InverseTransformVector(Vector3 v)
         {
             Vector3 r = m_parent == null ? v : m_parent.InverseTransformVector(v);

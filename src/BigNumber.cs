@@ -12,6 +12,14 @@ public class BigNumber
 
     private double m_value;
 
+    /// <summary>
+    /// The exact amount, for saving and for sums that need a plain number.
+    /// </summary>
+    public double Value
+    {
+        get { return m_value; }
+    }
+
     public BigNumber()
     {
     }

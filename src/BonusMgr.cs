@@ -128,7 +128,8 @@ public class BonusMgr : Singleton<BonusMgr>
     }
 
     /// <summary>
-    /// The first fly bonus is free; later ones open the window only after the reward ad.
+    /// The first fly bonus is free; later ones open the window only after the reward ad. BonusType
+    /// has no fly member, so the ad is logged as Gold.
     /// </summary>
     void OnFlyBonusClick(object[] _objs)
     {

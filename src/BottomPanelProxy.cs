@@ -37,7 +37,6 @@ public class BottomPanelProxy : MonoBehaviour
         Send.RegisterMsg(SendType.GoldChange, OnGoldChange);
         Send.RegisterMsg(SendType.WorldChange, OnWorldChange);
         Send.RegisterMsg(SendType.RefreshTeach, OnRefrehTeach);
-        Send.RegisterMsg(SendType.ShowFlyBonus, OnShowFlyBonus);
         Send.RegisterMsg(SendType.TeachComplete, OnTeachComplete);
         Send.RegisterMsg(SendType.BottomDataChange, OnBottomDataChange);
     }
@@ -48,7 +47,6 @@ public class BottomPanelProxy : MonoBehaviour
         Send.UnregisterMsg(SendType.GoldChange, OnGoldChange);
         Send.UnregisterMsg(SendType.WorldChange, OnWorldChange);
         Send.UnregisterMsg(SendType.RefreshTeach, OnRefrehTeach);
-        Send.UnregisterMsg(SendType.ShowFlyBonus, OnShowFlyBonus);
         Send.UnregisterMsg(SendType.TeachComplete, OnTeachComplete);
         Send.UnregisterMsg(SendType.BottomDataChange, OnBottomDataChange);
     }

@@ -1,5 +1,4 @@
 using System.Globalization;
-using System.Reflection;
 
 /// <summary>
 /// Gold and diamonds (super gold), saved on every change. A new player starts with START_GOLD,
@@ -71,21 +70,10 @@ public class CurrencyMgr : Singleton<CurrencyMgr>
     }
 
     /// <summary>
-    /// The amount as a double. BigNumber keeps its double private and its texts are for display
-    /// (three digits), so the field is read here until BigNumber offers a lossless form.
-    /// </summary>
-    public static double GetValue(BigNumber num)
-    {
-        return (double)VALUE_FIELD.GetValue(num);
-    }
-
-    static readonly FieldInfo VALUE_FIELD = typeof(BigNumber).GetField("m_value", BindingFlags.NonPublic | BindingFlags.Instance);
-
-    /// <summary>
     /// Round-trip text that new BigNumber(string) reads back exactly.
     /// </summary>
     static string ToSaveString(BigNumber num)
     {
-        return GetValue(num).ToString("R", CultureInfo.InvariantCulture);
+        return num.Value.ToString("R", CultureInfo.InvariantCulture);
     }
 }

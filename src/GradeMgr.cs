@@ -73,7 +73,7 @@ public class GradeMgr : Singleton<GradeMgr>
     void OnAddExp(object[] _objs)
     {
         bool couldGradeUp = CanGradeUp();
-        curExp += CurrencyMgr.GetValue((BigNumber)_objs[0]) * BonusMgr.Instance.GetGlobalValue(BonusType.Exp);
+        curExp += ((BigNumber)_objs[0]).Value * BonusMgr.Instance.GetGlobalValue(BonusType.Exp);
         SaveExp();
         Send.SendMsg(SendType.ExpChange);
         if (!couldGradeUp && CanGradeUp())

@@ -1,0 +1,119 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// Gold, experience and level on the head panel, the settings window and the cheat window.
+/// </summary>
+public class CurrencyTests
+{
+    const string HEAD = "UIRoot/MainWindow/Root/TopPanel/Head/";
+
+    static double Gold()
+    {
+        return CurrencyMgr.GetValue(Singleton<CurrencyMgr>.Instance.CurrentGold);
+    }
+
+    [Fact]
+    public void Sale_RaisesGoldAndExperienceOnTheHeadPanel_AndBothAreKept()
+    {
+        // From stage level 4 the forges run by themselves.
+        string file = ProgressTests.Saved("BottomStageData0", 4);
+        var game = TestGame.Boot(file);
+        Assert.Equal("100", ProgressTests.TextAt(HEAD + "imgGold/txtGold"));
+        for (int i = 0; i < 60 && Gold() <= 100; i++)
+        {
+            game.Wait(1);
+        }
+        double gold = Gold();
+        float progress = Singleton<GradeMgr>.Instance.GradeProgress();
+        Assert.True(gold > 100);
+        Assert.True(progress > 0);
+        game.Wait(0.1f);
+        Assert.NotEqual("100", ProgressTests.TextAt(HEAD + "imgGold/txtGold"));
+        Assert.True(GamePlayer.FindActive(HEAD + "levelProgress/imgBG/imgFill").GetComponent<Image>().fillAmount > 0);
+
+        // Both are saved, and a restart shows them at once.
+        gold = Gold();
+        progress = Singleton<GradeMgr>.Instance.GradeProgress();
+        game.Quit();
+        TestGame.Boot(file);
+        Assert.Equal(gold, Gold());
+        Assert.Equal(new BigNumber(gold).ToString(), ProgressTests.TextAt(HEAD + "imgGold/txtGold"));
+        Assert.Equal(progress, GamePlayer.FindActive(HEAD + "levelProgress/imgBG/imgFill").GetComponent<Image>().fillAmount);
+    }
+
+    [Fact]
+    public void LevelBarFull_BtnLevelOpensTheLevelUpCollect_AndCollectingRaisesTheLevel()
+    {
+        var game = TestGame.Boot(ProgressTests.Saved("CUR_EXP", "250"));
+        Assert.Null(GamePlayer.FindActive(HEAD + "levelProgress"));
+        Assert.True(game.Click(HEAD + "btnLevel"));
+        Assert.Equal("Level Up", ProgressTests.TextAt("UIRoot/CollectWindow/Root/BG/txtTitle"));
+        string reward = ProgressTests.TextAt("UIRoot/CollectWindow/Root/img/gold/txtGold");
+        Assert.StartsWith("+", reward);
+
+        Assert.True(game.Click("UIRoot/CollectWindow/Root/btnClose"));
+        Assert.Null(GamePlayer.FindActive("UIRoot/CollectWindow"));
+        Assert.Equal(2, Singleton<GradeMgr>.Instance.CurGrade);
+        Assert.Equal("Level 2", ProgressTests.TextAt(HEAD + "levelProgress/txtLevel"));
+        Assert.Null(GamePlayer.FindActive(HEAD + "btnLevel"));
+        Assert.Equal("+" + new BigNumber(Gold() - 100), reward);
+        Assert.Equal(0, Singleton<GradeMgr>.Instance.GradeProgress());
+    }
+
+    [Fact]
+    public void Settings_ToggleSoundAndVibration_AndTheyStayAsSetAfterARestart()
+    {
+        string file = ProgressTests.Saved();
+        var game = TestGame.Boot(file);
+        const string WIN = "UIRoot/SettingWindow/Root/";
+        Assert.True(game.Click(HEAD + "btnSetting"));
+        Assert.Equal("Sound: ON", ProgressTests.TextAt(WIN + "btnSound/txtDes"));
+        Assert.True(game.Click(WIN + "btnSound"));
+        Assert.True(game.Click(WIN + "btnVibrate"));
+        Assert.Equal("Sound: OFF", ProgressTests.TextAt(WIN + "btnSound/txtDes"));
+        Assert.Equal("Vibrate: OFF", ProgressTests.TextAt(WIN + "btnVibrate/txtDes"));
+
+        // With sound off, a click plays nothing.
+        string log = "";
+        Application.LogCallback listen = (text, stack, type) => log += text + "\n";
+        Application.logMessageReceived += listen;
+        try
+        {
+            Assert.True(game.Click(WIN + "btnClose"));
+        }
+        finally
+        {
+            Application.logMessageReceived -= listen;
+        }
+        Assert.DoesNotContain("[Sound]", log);
+        Assert.Null(GamePlayer.FindActive("UIRoot/SettingWindow"));
+
+        game.Quit();
+        game = TestGame.Boot(file);
+        Assert.False(Singleton<SettingsMgr>.Instance.OpenMusic);
+        Assert.False(Singleton<SettingsMgr>.Instance.OpenVirate);
+        Assert.True(game.Click(HEAD + "btnSetting"));
+        Assert.Equal("Sound: OFF", ProgressTests.TextAt(WIN + "btnSound/txtDes"));
+        Assert.Equal("Vibrate: OFF", ProgressTests.TextAt(WIN + "btnVibrate/txtDes"));
+    }
+
+    [Fact]
+    public void FiveTapsOnTheGold_OpenTheCheatWindow()
+    {
+        var game = TestGame.Boot();
+        for (int round = 0; round < 2; round++)
+        {
+            for (int i = 0; i < 4; i++)
+            {
+                Assert.True(game.Click(HEAD + "imgGold/txtGold"));
+            }
+            Assert.Null(GamePlayer.FindActive("UIRoot/CheatWindow"));
+            Assert.True(game.Click(HEAD + "imgGold/txtGold"));
+            Assert.NotNull(GamePlayer.FindActive("UIRoot/CheatWindow/Root/btn/btnLog"));
+            Assert.True(game.Click("UIRoot/CheatWindow/Root/btnClose"));
+            Assert.Null(GamePlayer.FindActive("UIRoot/CheatWindow"));
+        }
+    }
+}

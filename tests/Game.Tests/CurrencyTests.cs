@@ -11,7 +11,7 @@ public class CurrencyTests
 
     static double Gold()
     {
-        return CurrencyMgr.GetValue(Singleton<CurrencyMgr>.Instance.CurrentGold);
+        return Singleton<CurrencyMgr>.Instance.CurrentGold.Value;
     }
 
     [Fact]

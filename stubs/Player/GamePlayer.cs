@@ -110,9 +110,10 @@ public class GamePlayer
     public string Screen()
     {
         var sb = new StringBuilder();
+        var seen = new Dictionary<string, int>();
         foreach (var root in Engine.SceneRoots())
         {
-            Print(root.transform, root.name, sb);
+            Print(root.transform, ChildName(root.transform, seen), sb);
         }
         return sb.ToString();
     }
@@ -175,23 +176,19 @@ public class GamePlayer
     /// </summary>
     public static GameObject FindActive(string path)
     {
-        string[] parts = path.Split('/');
-        Transform cur = Engine.SceneRoots().Where(x => x.activeSelf).Select(x => x.transform).FirstOrDefault(x => x.name == parts[0]);
-        for (int i = 1; i < parts.Length && cur != null; i++)
+        List<Transform> level = Engine.SceneRoots().Select(x => x.transform).ToList();
+        Transform cur = null;
+        foreach (string part in path.Split('/'))
         {
             var seen = new Dictionary<string, int>();
-            Transform next = null;
-            for (int c = 0; c < cur.childCount && next == null; c++)
+            cur = level.FirstOrDefault(x => ChildName(x, seen) == part && x.gameObject.activeSelf);
+            if (cur == null)
             {
-                Transform child = cur.GetChild(c);
-                if (ChildName(child, seen) == parts[i] && child.gameObject.activeSelf)
-                {
-                    next = child;
-                }
+                return null;
             }
-            cur = next;
+            level = Enumerable.Range(0, cur.childCount).Select(cur.GetChild).ToList();
         }
-        return cur == null ? null : cur.gameObject;
+        return cur.gameObject;
     }
 
     static Vector2? ParsePoint(string point)

@@ -1,0 +1,99 @@
+using Xunit;
+
+/// <summary>
+/// Issue 8: the top panel's queue, refit, world and spin buttons and their windows, from saved
+/// progress (world 0's stage level opens the buttons: queue 3, spin 5, refit 7, world 8).
+/// </summary>
+public class AccessoryTests
+{
+    const string ACC = "UIRoot/MainWindow/Root/TopPanel/accessory/";
+
+    static double Gold => Singleton<CurrencyMgr>.Instance.CurrentGold.Value;
+
+    [Fact]
+    public void ButtonsShowOnceTheStageLevelReachesTheirStep()
+    {
+        var game = BonusTests.BootWith("i BottomStageData0 2", "s CURRENT_GOLD 10000");
+        foreach (string btn in new[] { "btnQueue", "btnRefit", "btnWorld", "btnSpin" })
+        {
+            Assert.Null(GamePlayer.FindActive(ACC + btn));
+        }
+        Assert.True(game.Click("UIRoot/MainWindow/Root/BottomPanel/content/btnBottom(Clone)[2]"));
+        Assert.NotNull(GamePlayer.FindActive(ACC + "btnQueue"));
+        Assert.Null(GamePlayer.FindActive(ACC + "btnSpin"));
+    }
+
+    [Fact]
+    public void QueueUpgradeTakesItsGoldAndRaisesItsLevel()
+    {
+        var game = BonusTests.BootWith("i BottomStageData0 3", "s CURRENT_GOLD 1000000");
+        Assert.True(game.Click(ACC + "btnQueue"));
+        const string row = "UIRoot/QueueWindow/Root/SR/content/queue(Clone)/";
+        Assert.Equal("Customer Capacity x3", BonusTests.Text(row + "txtValue"));
+        QueueInfo capacity = Singleton<QueueMgr>.Instance.GetCurWaitData().capacityInfo;
+        double cost = capacity.GetCost().Value, before = Gold;
+
+        Assert.True(game.Click(row + "btnUpgrade"));
+        Assert.Equal(1, capacity.DataLevel);
+        Assert.Equal(before - cost, Gold);
+        Assert.Equal("Customer Capacity x4", BonusTests.Text(row + "txtValue"));
+    }
+
+    [Fact]
+    public void RefitUpgradeRaisesItsLevelAndShowsTheUnlockNotice()
+    {
+        var game = BonusTests.BootWith("i BottomStageData0 7", "s CURRENT_GOLD 1000000", "i CUR_GRADE 3");
+        Assert.True(game.Click(ACC + "btnRefit"));
+        const string row = "UIRoot/RefitWindow/Root/SR/content/refitting(Clone)/";
+        Assert.Equal("Anvil", BonusTests.Text(row + "txtDes"));
+        double before = Gold;
+
+        Assert.True(game.Click(row + "btnUpgrade"));
+        Assert.Equal(1, Singleton<RefitMgr>.Instance.GetRefitInfoList(0).Find(x => x.refRefit.Des == "Anvil").CurLevel);
+        Assert.True(Gold < before);
+        Assert.Null(GamePlayer.FindActive("UIRoot/RefitWindow"));
+        Assert.Equal("Unlock a new refit!", BonusTests.Text("UIRoot/UnlockWindow/Root/content/txtDes"));
+        Assert.True(game.Click("UIRoot/UnlockWindow/Root/btnSure"));
+        Assert.Null(GamePlayer.FindActive("UIRoot/UnlockWindow"));
+    }
+
+    [Fact]
+    public void WorldUnlocksWithLevelAndGoldAndCanBeChosen()
+    {
+        const string list = "UIRoot/WorldWindow/Root/SR/content/";
+        var poor = BonusTests.BootWith("i BottomStageData0 8", "s CURRENT_GOLD 1000000", "i CUR_GRADE 50");
+        Assert.True(poor.Click(ACC + "btnWorld"));
+        Assert.False(poor.Click(list + "world1/btnUnlock"));
+
+        var game = BonusTests.BootWith("i BottomStageData0 8", "s CURRENT_GOLD 100000000", "i CUR_GRADE 50");
+        Assert.True(game.Click(ACC + "btnWorld"));
+        Assert.Equal("Level 100 Unlock", BonusTests.Text(list + "world2/lockRoot"));
+        Assert.True(game.Click(list + "world1/btnUnlock"));
+        Assert.Equal(1, Singleton<WorldMgr>.Instance.CurWorldID);
+        Assert.Equal(90000000d, Gold);
+
+        Assert.True(game.Click(ACC + "btnWorld"));
+        Assert.True(game.Click(list + "world0/btnChoose"));
+        Assert.Equal(0, Singleton<WorldMgr>.Instance.CurWorldID);
+        Assert.Equal(WorldState.Unlock, Singleton<WorldMgr>.Instance.worldInfoList[1].CurWroldState);
+    }
+
+    [Fact]
+    public void SpinTurnsTheWheelThenPaysItsSlot()
+    {
+        var game = BonusTests.BootWith("i BottomStageData0 5", "s CURRENT_GOLD 1000");
+        Assert.True(game.Click(ACC + "btnSpin"));
+        Assert.True(game.Click("UIRoot/SpinWindow/Root/btnPay/btnDiamond"));
+        game.Wait(2.5f);
+        Assert.Null(GamePlayer.FindActive("UIRoot/SpinTipWindow"));
+        Assert.NotEqual(0f, GamePlayer.FindActive("UIRoot/SpinWindow/Root/imgSpin").transform.localEulerAngles.z);
+        game.Wait(0.6f);
+        double before = Gold, prize = Singleton<SpinMgr>.Instance.spinNum.Value;
+        Assert.Equal("Earning x" + Singleton<SpinMgr>.Instance.spinNum.ToRoundString(),
+            BonusTests.Text("UIRoot/SpinTipWindow/Root/content/txtDes"));
+
+        Assert.True(game.Click("UIRoot/SpinTipWindow/Root/btnSure"));
+        Assert.True(prize > 0);
+        Assert.Equal(before + prize, Gold);
+    }
+}

@@ -1,0 +1,109 @@
+using System;
+using System.IO;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// Issue 6: the bonus offer, the fly bonus and the boost, played from the main window.
+/// </summary>
+public class BonusTests
+{
+    const string OFFER = "UIRoot/MainWindow/Root/TopPanel/Bonus/itemView";
+
+    /// <summary>
+    /// Boots from saved prefs given as "type key value" lines (i, f or s, as the prefs file holds them).
+    /// </summary>
+    public static GamePlayer BootWith(params string[] prefs)
+    {
+        string file = Path.GetTempFileName();
+        File.WriteAllLines(file, Array.ConvertAll(prefs, x => x.Replace(' ', '\t')));
+        GamePlayer game = TestGame.Boot(file);
+        File.Delete(file);
+        return game;
+    }
+
+    public static string Text(string path)
+    {
+        return GamePlayer.FindActive(path).GetComponent<Text>().text;
+    }
+
+    static BonusMgr Bonus => Singleton<BonusMgr>.Instance;
+
+    [Fact]
+    public void OfferDoublesItsValueForThirtySecondsThenEnds()
+    {
+        var game = TestGame.Boot();
+        Assert.False(game.Click(OFFER));
+        game.Wait(61);
+        string des = Text(OFFER + "/imgDes/txtDes");
+        BonusType type = Enum.Parse<BonusType>(des.Split(' ')[0]);
+        Assert.Equal(1f, Bonus.GetGlobalValue(type));
+
+        Assert.True(game.Click(OFFER));
+        Assert.Equal(2f, Bonus.GetGlobalValue(type));
+        game.Wait(29);
+        Assert.True(Bonus.IsGlobalUp(type));
+        game.Wait(1.5f);
+        Assert.Equal(1f, Bonus.GetGlobalValue(type));
+        Assert.False(Bonus.IsGlobalUp(type));
+    }
+
+    [Fact]
+    public void LaterOffersAreNotFreeAndLapseUntaken()
+    {
+        var game = TestGame.Boot();
+        game.Wait(61);
+        game.Click(OFFER);
+        game.Wait(61);
+        Assert.NotNull(GamePlayer.FindActive(OFFER + "/imgDes/Image"));
+        BonusType type = Enum.Parse<BonusType>(Text(OFFER + "/imgDes/txtDes").Split(' ')[0]);
+        game.Wait(21);
+        Assert.False(game.Click(OFFER));
+        Assert.Equal(1f, Bonus.GetGlobalValue(type));
+    }
+
+    [Fact]
+    public void SavedBonusTimeResumesAfterRestart()
+    {
+        var game = BootWith("f BonusGold 10");
+        Assert.Equal(2f, Bonus.GetGlobalValue(BonusType.Gold));
+        game.Wait(10.5f);
+        Assert.Equal(1f, Bonus.GetGlobalValue(BonusType.Gold));
+    }
+
+    [Fact]
+    public void FlyBonusPaysTheGoldItShows()
+    {
+        var game = TestGame.Boot();
+        game.Wait(89);
+        Assert.Null(GamePlayer.FindActive("UIRoot/MainWindow/Root/BottomPanel/btnFlyBonus"));
+        game.Wait(2);
+        Assert.True(game.Click("UIRoot/MainWindow/Root/BottomPanel/btnFlyBonus"));
+        Assert.True(game.Click("UIRoot/FlyTipWindow/Root/btn/btnFly"));
+        Assert.Equal("+" + Bonus.flyNum.ToRoundString(), Text("UIRoot/FlyWindow/Root/img/gold/txtGold"));
+        double before = Singleton<CurrencyMgr>.Instance.CurrentGold.Value;
+        Assert.True(game.Click("UIRoot/FlyWindow/Root/btnSure"));
+        Assert.Equal(before + Bonus.flyNum.Value, Singleton<CurrencyMgr>.Instance.CurrentGold.Value);
+        Assert.True(Bonus.flyNum.Value > 0);
+    }
+
+    [Fact]
+    public void BoostAdAddsTwoMinutesAndLightsAPoint()
+    {
+        Assert.False(TestGame.Boot().Click("UIRoot/MainWindow/Root/TopPanel/Boost/btnBoost"));
+
+        var game = BootWith("i BottomStageData0 6");
+        game.Wait(1);
+        Assert.True(game.Click("UIRoot/MainWindow/Root/TopPanel/Boost/btnBoost"));
+        Assert.True(game.Click("UIRoot/BonusWindow/Root/btnAD"));
+        Assert.InRange(Bonus.BoostInfo.BonusTime, 119.9f, 120f);
+        Assert.Equal(1, Bonus.BoostCount);
+        Assert.Equal(2f, Bonus.GetGlobalValue(BonusType.Boost));
+        Assert.Equal("01:59", Text("UIRoot/BonusWindow/Root/Des/fill/txtTime"));
+
+        game.Wait(10);
+        Assert.True(game.Click("UIRoot/BonusWindow/Root/btnAD"));
+        Assert.InRange(Bonus.BoostInfo.BonusTime, 229.5f, 230f);
+        Assert.Equal(2, Bonus.BoostCount);
+    }
+}

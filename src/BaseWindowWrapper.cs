@@ -31,8 +31,9 @@ public class BaseWindowWrapper<T> : MonoBehaviour where T : BaseWindowWrapper<T>
         GameObject go = Instantiate(Resources.Load<GameObject>("UI/" + typeof(T).Name), GetUIRoot());
         go.name = typeof(T).Name;
         T window = go.AddMissingComponent<T>();
-        go.SetActive(false);
+        // Controls are looked up while the prefab copy is still active, so child searches find them.
         window.InitCtrl();
+        go.SetActive(false);
         return window;
     }
 

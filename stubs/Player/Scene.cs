@@ -144,6 +144,13 @@ public static class Scene
             Child(worldWindow, "Root/SR/content/world" + i);
         }
 
+        // The boost window's five points, lit up to BoostCount (BonusWindow).
+        var bonusWindow = Prefab("UI/BonusWindow");
+        for (int i = 0; i < 5; i++)
+        {
+            Child(bonusWindow, "Root/Point/point" + i).AddComponent<UnityEngine.UI.Image>();
+        }
+
         // The catch game: the claw under the arm (CatchProxy with a trigger), a row of eggs across the
         // machine's reach (tag Egg, with bodies), and the border below them (tag CatchBorder).
         var getSkin = Prefab("UI/GetSkinWindow");

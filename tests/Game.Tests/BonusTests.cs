@@ -98,6 +98,9 @@ public class BonusTests
         Assert.True(game.Click("UIRoot/BonusWindow/Root/btnAD"));
         Assert.InRange(Bonus.BoostInfo.BonusTime, 119.9f, 120f);
         Assert.Equal(1, Bonus.BoostCount);
+        var points = GamePlayer.FindActive("UIRoot/BonusWindow/Root/Point").GetComponentsInChildren<Image>();
+        Assert.NotEqual(points[0].color, points[1].color);
+        Assert.Equal(points[1].color, points[4].color);
         Assert.Equal(2f, Bonus.GetGlobalValue(BonusType.Boost));
         Assert.Equal("01:59", Text("UIRoot/BonusWindow/Root/Des/fill/txtTime"));
 

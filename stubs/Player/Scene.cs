@@ -65,12 +65,13 @@ public static class Scene
         }
 
         // Each stage: one HandSwordProxy (IStageItemView), a CapProxy, and a collider on the Stage layer
-        // that PlayerMgr's ray hits.
+        // that PlayerMgr's ray hits, narrower than the 4-unit slot spacing so that a stage's own screen
+        // point is not covered by its nearer neighbour.
         for (int i = 0; i < 5; i++)
         {
             var stage = Prefab("Stage/Stage_" + i);
             stage.layer = LayerMask.NameToLayer("Stage");
-            stage.AddComponent<BoxCollider>().size = new Vector3(4, 4, 4);
+            stage.AddComponent<BoxCollider>().size = new Vector3(3, 4, 3);
             Child(stage, "platform/hand").AddComponent<HandSwordProxy>();
             Child(stage, "platform/cap").AddComponent<CapProxy>();
             for (int m = 0; m < 14; m++)

@@ -1,0 +1,147 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// Upgrades, idle production, taps, offline earnings and the daily refresh, played as a user would.
+/// </summary>
+public class ProductionTests
+{
+    const string BOTTOM = "UIRoot/MainWindow/Root/BottomPanel/content/";
+
+    /// <summary>
+    /// A prefs file holding saved progress, one "type TAB key TAB value" a line.
+    /// </summary>
+    internal static string Prefs(params string[] lines)
+    {
+        string file = Path.GetTempFileName();
+        File.WriteAllLines(file, lines);
+        return file;
+    }
+
+    static string TextAt(string path)
+    {
+        return TestGame.Find(path).GetComponent<Text>().text;
+    }
+
+    static void Tap(GamePlayer game, string point)
+    {
+        game.Pointer(EventTriggerType.PointerDown, "UIRoot/MainWindow/Root/imgCtrl", point);
+        game.Pointer(EventTriggerType.PointerUp, "UIRoot/MainWindow/Root/imgCtrl", point);
+    }
+
+    [Fact]
+    public void BottomBarUpgradesTakeTheirCostAndRaiseTheirLevel()
+    {
+        var game = TestGame.Boot(Prefs("s\tCURRENT_GOLD\t6000", "i\tBottomStageData0\t3", "i\tTeach_Complete_1\t1"));
+        game.Wait(3);
+        Assert.True(game.Click(BOTTOM + "btnBottom(Clone)"));
+        Assert.Equal("x2", TextAt(BOTTOM + "btnBottom(Clone)/txtValue"));
+        Assert.Equal("$880", TextAt(BOTTOM + "btnBottom(Clone)/txtUpgrade/txtCost"));
+        Assert.True(game.Click(BOTTOM + "btnBottom(Clone)[1]"));
+        Assert.Equal("x2", TextAt(BOTTOM + "btnBottom(Clone)[1]/txtValue"));
+        Assert.Equal("5.77K", CurrencyMgr.Instance.CurrentGold.ToString());
+        Assert.Null(StageView.Instance.GetStageItemView("Stage_0_4"));
+        Assert.Null(TestGame.Find("UIRoot/NewStageWindow"));
+
+        // Stage level 4 costs 90 * 4^3 and opens the new-stage notice.
+        Assert.True(game.Click(BOTTOM + "btnBottom(Clone)[2]"));
+        Assert.Equal(4, BottomDataMgr.Instance.GetDatas(0).stageData.DataLevel);
+        Assert.Equal("x5", TextAt(BOTTOM + "btnBottom(Clone)[2]/txtValue"));
+        Assert.Equal("10", CurrencyMgr.Instance.CurrentGold.ToString());
+        Assert.True(StageView.Instance.GetStageItemView("Stage_0_4").gameObject.activeSelf);
+        Assert.NotNull(TestGame.Find("UIRoot/NewStageWindow"));
+
+        // Gold is short for all three now.
+        Assert.False(game.Click(BOTTOM + "btnBottom(Clone)"));
+        Assert.False(game.Click(BOTTOM + "btnBottom(Clone)[1]"));
+        Assert.False(game.Click(BOTTOM + "btnBottom(Clone)[2]"));
+        Assert.Equal("10", CurrencyMgr.Instance.CurrentGold.ToString());
+    }
+
+    [Fact]
+    public void AnAutomaticForgeMakesAndSellsSwordsWithNothingPressed()
+    {
+        var game = TestGame.Boot(Prefs("i\tBottomStageData0\t4"));
+        game.Wait(40);
+        Assert.False(StageMgr.Instance.HaveStopForge(0));
+        Assert.True(SwordMgr.Instance.SaveIndex >= 5);
+        Assert.True(GradeMgr.Instance.GradeProgress() > 0);
+        Assert.True(CurrencyMgr.Instance.CurrentGold.IsBiggerThan(new BigNumber(100 + 21.15 * 3)));
+    }
+
+    [Fact]
+    public void TapsOnTheUpperAndLowerScreenSpeedUpForAWhile()
+    {
+        var game = TestGame.Boot(Prefs("i\tBottomStageData0\t4"));
+        game.Wait(1);
+        var forge = StageMgr.Instance.GetIStageInfoList(0)[0];
+        float walk = CustomerMgr.Instance.GetCustomerSpeed(0);
+        Tap(game, "540 1500");
+        Assert.True(PlayerMgr.Instance.ClickRightTime > 1.8f);
+        Assert.Equal(0f, PlayerMgr.Instance.ClickLeftTime);
+        Assert.Equal(1.5f, forge.GetSpeed());
+        Assert.NotNull(TestGame.Find("UIRoot/MainWindow/Root/PS_Speed"));
+        Tap(game, "540 300");
+        Assert.True(PlayerMgr.Instance.ClickLeftTime > 1.8f);
+        Assert.Equal(walk * 1.5f, CustomerMgr.Instance.GetCustomerSpeed(0));
+
+        game.Wait(2.1f);
+        Assert.False(PlayerMgr.Instance.IsClickTopSpeedUp() || PlayerMgr.Instance.IsClickBottomSpeedUp());
+        Assert.Equal(1f, forge.GetSpeed());
+        Assert.Equal(walk, CustomerMgr.Instance.GetCustomerSpeed(0));
+        Assert.Null(TestGame.Find("UIRoot/MainWindow/Root/PS_Speed"));
+    }
+
+    [Fact]
+    public void TimeAwayOpensCollectWindowAndCollectingPaysIt()
+    {
+        string prefs = Prefs();
+        var game = TestGame.Boot(prefs);
+        game.Wait(1);
+        game.Pause();
+        game.Resume();
+        Assert.Null(TestGame.Find("UIRoot/CollectWindow"));
+
+        // Quit, an hour passes, start again: an hour at the start earns less than the 200 floor.
+        game.Quit();
+        LocalSave.SetString("QUIT_GAME_RECORD", (TimeMgr.Instance.GetTimeStamp() - 3600).ToString());
+        PlayerPrefs.Save();
+        game = TestGame.Boot(prefs);
+        game.Wait(1);
+        Assert.Equal("Welcome Back", TextAt("UIRoot/CollectWindow/Root/BG/txtTitle"));
+        Assert.Equal("+200", TextAt("UIRoot/CollectWindow/Root/img/gold/txtGold"));
+        Assert.True(game.Click("UIRoot/CollectWindow/Root/btnClose"));
+        Assert.Null(TestGame.Find("UIRoot/CollectWindow"));
+        Assert.Equal("300", CurrencyMgr.Instance.CurrentGold.ToString());
+
+        // In the background for two hours, then back: the ad pays three times.
+        game.Pause();
+        TimeMgr.Instance.QuitRecord -= 7200;
+        game.Resume();
+        Assert.Equal("+200", TextAt("UIRoot/CollectWindow/Root/img/gold/txtGold"));
+        Assert.True(game.Click("UIRoot/CollectWindow/Root/btnCollect"));
+        Assert.Equal("900", CurrencyMgr.Instance.CurrentGold.ToString());
+    }
+
+    [Fact]
+    public void ANewDayResetsTheFreeSpins()
+    {
+        string yesterday = DateTime.Now.Date.AddDays(-1).ToString();
+        string prefs = Prefs("i\tDAILY_FREE_COUNT\t6", "s\tLAST_DATE_TIME\t" + Uri.EscapeDataString(yesterday));
+        var game = TestGame.Boot(prefs);
+        Assert.Equal(0, SpinMgr.Instance.DailyFreeCount);
+        Assert.True(SpinMgr.Instance.IsDailyFree());
+
+        // The six spins used again; a start on the same day leaves them used.
+        game.Quit();
+        LocalSave.SetInt("DAILY_FREE_COUNT", 6);
+        PlayerPrefs.Save();
+        TestGame.Boot(prefs);
+        Assert.Equal(6, SpinMgr.Instance.DailyFreeCount);
+        Assert.False(SpinMgr.Instance.IsDailyFree());
+    }
+}

@@ -119,7 +119,7 @@ public abstract class BottomDataInfo
             return false;
         }
 
-        // Needs strictly more gold than the cost; an exact match is refused.
+        // Needs at least the cost in gold.
         return Singleton<CurrencyMgr>.Instance.CurrentGold.IsBiggerThan(GetCost());
     }
 

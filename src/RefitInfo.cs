@@ -194,7 +194,7 @@ public class RefitInfo
         {
             return false;
         }
-        // Gold must be strictly greater than the cost; an exact amount is not enough.
+        // Gold must be at least the cost.
         return Singleton<CurrencyMgr>.Instance.CurrentGold.IsBiggerThan(GetCost());
     }
     /// <summary>

@@ -13,7 +13,7 @@ public class AccessoryTests
     [Fact]
     public void ButtonsShowOnceTheStageLevelReachesTheirStep()
     {
-        var game = BonusTests.BootWith("i BottomStageData0 2", "s CURRENT_GOLD 10000");
+        var game = TestGame.Boot(TestGame.Saved("BottomStageData0", 2, "CURRENT_GOLD", "10000"));
         foreach (string btn in new[] { "btnQueue", "btnRefit", "btnWorld", "btnSpin" })
         {
             Assert.Null(GamePlayer.FindActive(ACC + btn));
@@ -26,33 +26,33 @@ public class AccessoryTests
     [Fact]
     public void QueueUpgradeTakesItsGoldAndRaisesItsLevel()
     {
-        var game = BonusTests.BootWith("i BottomStageData0 3", "s CURRENT_GOLD 1000000");
+        var game = TestGame.Boot(TestGame.Saved("BottomStageData0", 3, "CURRENT_GOLD", "1000000"));
         Assert.True(game.Click(ACC + "btnQueue"));
         const string row = "UIRoot/QueueWindow/Root/SR/content/queue(Clone)/";
-        Assert.Equal("Customer Capacity x3", BonusTests.Text(row + "txtValue"));
+        Assert.Equal("Customer Capacity x3", TestGame.Text(row + "txtValue"));
         QueueInfo capacity = Singleton<QueueMgr>.Instance.GetCurWaitData().capacityInfo;
         double cost = capacity.GetCost().Value, before = Gold;
 
         Assert.True(game.Click(row + "btnUpgrade"));
         Assert.Equal(1, capacity.DataLevel);
         Assert.Equal(before - cost, Gold);
-        Assert.Equal("Customer Capacity x4", BonusTests.Text(row + "txtValue"));
+        Assert.Equal("Customer Capacity x4", TestGame.Text(row + "txtValue"));
     }
 
     [Fact]
     public void RefitUpgradeRaisesItsLevelAndShowsTheUnlockNotice()
     {
-        var game = BonusTests.BootWith("i BottomStageData0 7", "s CURRENT_GOLD 1000000", "i CUR_GRADE 3");
+        var game = TestGame.Boot(TestGame.Saved("BottomStageData0", 7, "CURRENT_GOLD", "1000000", "CUR_GRADE", 3));
         Assert.True(game.Click(ACC + "btnRefit"));
         const string row = "UIRoot/RefitWindow/Root/SR/content/refitting(Clone)/";
-        Assert.Equal("Anvil", BonusTests.Text(row + "txtDes"));
+        Assert.Equal("Anvil", TestGame.Text(row + "txtDes"));
         double before = Gold;
 
         Assert.True(game.Click(row + "btnUpgrade"));
         Assert.Equal(1, Singleton<RefitMgr>.Instance.GetRefitInfoList(0).Find(x => x.refRefit.Des == "Anvil").CurLevel);
         Assert.True(Gold < before);
         Assert.Null(GamePlayer.FindActive("UIRoot/RefitWindow"));
-        Assert.Equal("Unlock a new refit!", BonusTests.Text("UIRoot/UnlockWindow/Root/content/txtDes"));
+        Assert.Equal("Unlock a new refit!", TestGame.Text("UIRoot/UnlockWindow/Root/content/txtDes"));
         Assert.True(game.Click("UIRoot/UnlockWindow/Root/btnSure"));
         Assert.Null(GamePlayer.FindActive("UIRoot/UnlockWindow"));
     }
@@ -61,13 +61,13 @@ public class AccessoryTests
     public void WorldUnlocksWithLevelAndGoldAndCanBeChosen()
     {
         const string list = "UIRoot/WorldWindow/Root/SR/content/";
-        var poor = BonusTests.BootWith("i BottomStageData0 8", "s CURRENT_GOLD 1000000", "i CUR_GRADE 50");
+        var poor = TestGame.Boot(TestGame.Saved("BottomStageData0", 8, "CURRENT_GOLD", "1000000", "CUR_GRADE", 50));
         Assert.True(poor.Click(ACC + "btnWorld"));
         Assert.False(poor.Click(list + "world1/btnUnlock"));
 
-        var game = BonusTests.BootWith("i BottomStageData0 8", "s CURRENT_GOLD 100000000", "i CUR_GRADE 50");
+        var game = TestGame.Boot(TestGame.Saved("BottomStageData0", 8, "CURRENT_GOLD", "100000000", "CUR_GRADE", 50));
         Assert.True(game.Click(ACC + "btnWorld"));
-        Assert.Equal("Level 100 Unlock", BonusTests.Text(list + "world2/lockRoot"));
+        Assert.Equal("Level 100 Unlock", TestGame.Text(list + "world2/lockRoot"));
         Assert.True(game.Click(list + "world1/btnUnlock"));
         Assert.Equal(1, Singleton<WorldMgr>.Instance.CurWorldID);
         Assert.Equal(90000000d, Gold);
@@ -81,7 +81,7 @@ public class AccessoryTests
     [Fact]
     public void SpinTurnsTheWheelThenPaysItsSlot()
     {
-        var game = BonusTests.BootWith("i BottomStageData0 5", "s CURRENT_GOLD 1000");
+        var game = TestGame.Boot(TestGame.Saved("BottomStageData0", 5, "CURRENT_GOLD", "1000"));
         Assert.True(game.Click(ACC + "btnSpin"));
         Assert.True(game.Click("UIRoot/SpinWindow/Root/btnPay/btnDiamond"));
         game.Wait(2.5f);
@@ -90,7 +90,7 @@ public class AccessoryTests
         game.Wait(0.6f);
         double before = Gold, prize = Singleton<SpinMgr>.Instance.spinNum.Value;
         Assert.Equal("Earning x" + Singleton<SpinMgr>.Instance.spinNum.ToRoundString(),
-            BonusTests.Text("UIRoot/SpinTipWindow/Root/content/txtDes"));
+            TestGame.Text("UIRoot/SpinTipWindow/Root/content/txtDes"));
 
         Assert.True(game.Click("UIRoot/SpinTipWindow/Root/btnSure"));
         Assert.True(prize > 0);

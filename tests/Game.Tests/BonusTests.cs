@@ -10,23 +10,6 @@ public class BonusTests
 {
     const string OFFER = "UIRoot/MainWindow/Root/TopPanel/Bonus/itemView";
 
-    /// <summary>
-    /// Boots from saved prefs given as "type key value" lines (i, f or s, as the prefs file holds them).
-    /// </summary>
-    public static GamePlayer BootWith(params string[] prefs)
-    {
-        string file = Path.GetTempFileName();
-        File.WriteAllLines(file, Array.ConvertAll(prefs, x => x.Replace(' ', '\t')));
-        GamePlayer game = TestGame.Boot(file);
-        File.Delete(file);
-        return game;
-    }
-
-    public static string Text(string path)
-    {
-        return GamePlayer.FindActive(path).GetComponent<Text>().text;
-    }
-
     static BonusMgr Bonus => Singleton<BonusMgr>.Instance;
 
     [Fact]
@@ -35,7 +18,7 @@ public class BonusTests
         var game = TestGame.Boot();
         Assert.False(game.Click(OFFER));
         game.Wait(61);
-        string des = Text(OFFER + "/imgDes/txtDes");
+        string des = TestGame.Text(OFFER + "/imgDes/txtDes");
         BonusType type = Enum.Parse<BonusType>(des.Split(' ')[0]);
         Assert.Equal(1f, Bonus.GetGlobalValue(type));
 
@@ -56,7 +39,7 @@ public class BonusTests
         game.Click(OFFER);
         game.Wait(61);
         Assert.NotNull(GamePlayer.FindActive(OFFER + "/imgDes/Image"));
-        BonusType type = Enum.Parse<BonusType>(Text(OFFER + "/imgDes/txtDes").Split(' ')[0]);
+        BonusType type = Enum.Parse<BonusType>(TestGame.Text(OFFER + "/imgDes/txtDes").Split(' ')[0]);
         game.Wait(21);
         Assert.False(game.Click(OFFER));
         Assert.Equal(1f, Bonus.GetGlobalValue(type));
@@ -65,7 +48,7 @@ public class BonusTests
     [Fact]
     public void SavedBonusTimeResumesAfterRestart()
     {
-        var game = BootWith("f BonusGold 10");
+        var game = TestGame.Boot(TestGame.Saved("BonusGold", 10f));
         Assert.Equal(2f, Bonus.GetGlobalValue(BonusType.Gold));
         game.Wait(10.5f);
         Assert.Equal(1f, Bonus.GetGlobalValue(BonusType.Gold));
@@ -80,7 +63,7 @@ public class BonusTests
         game.Wait(2);
         Assert.True(game.Click("UIRoot/MainWindow/Root/BottomPanel/btnFlyBonus"));
         Assert.True(game.Click("UIRoot/FlyTipWindow/Root/btn/btnFly"));
-        Assert.Equal("+" + Bonus.flyNum.ToRoundString(), Text("UIRoot/FlyWindow/Root/img/gold/txtGold"));
+        Assert.Equal("+" + Bonus.flyNum.ToRoundString(), TestGame.Text("UIRoot/FlyWindow/Root/img/gold/txtGold"));
         double before = Singleton<CurrencyMgr>.Instance.CurrentGold.Value;
         Assert.True(game.Click("UIRoot/FlyWindow/Root/btnSure"));
         Assert.Equal(before + Bonus.flyNum.Value, Singleton<CurrencyMgr>.Instance.CurrentGold.Value);
@@ -92,7 +75,7 @@ public class BonusTests
     {
         Assert.False(TestGame.Boot().Click("UIRoot/MainWindow/Root/TopPanel/Boost/btnBoost"));
 
-        var game = BootWith("i BottomStageData0 6");
+        var game = TestGame.Boot(TestGame.Saved("BottomStageData0", 6));
         game.Wait(1);
         Assert.True(game.Click("UIRoot/MainWindow/Root/TopPanel/Boost/btnBoost"));
         Assert.True(game.Click("UIRoot/BonusWindow/Root/btnAD"));
@@ -102,7 +85,7 @@ public class BonusTests
         Assert.NotEqual(points[0].color, points[1].color);
         Assert.Equal(points[1].color, points[4].color);
         Assert.Equal(2f, Bonus.GetGlobalValue(BonusType.Boost));
-        Assert.Equal("01:59", Text("UIRoot/BonusWindow/Root/Des/fill/txtTime"));
+        Assert.Equal("01:59", TestGame.Text("UIRoot/BonusWindow/Root/Des/fill/txtTime"));
 
         game.Wait(10);
         Assert.True(game.Click("UIRoot/BonusWindow/Root/btnAD"));

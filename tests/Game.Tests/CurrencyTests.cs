@@ -18,9 +18,9 @@ public class CurrencyTests
     public void Sale_RaisesGoldAndExperienceOnTheHeadPanel_AndBothAreKept()
     {
         // From stage level 4 the forges run by themselves.
-        string file = ProgressTests.Saved("BottomStageData0", 4);
+        string file = TestGame.Saved("BottomStageData0", 4);
         var game = TestGame.Boot(file);
-        Assert.Equal("100", ProgressTests.TextAt(HEAD + "imgGold/txtGold"));
+        Assert.Equal("100", TestGame.Text(HEAD + "imgGold/txtGold"));
         for (int i = 0; i < 60 && Gold() <= 100; i++)
         {
             game.Wait(1);
@@ -30,7 +30,7 @@ public class CurrencyTests
         Assert.True(gold > 100);
         Assert.True(progress > 0);
         game.Wait(0.1f);
-        Assert.NotEqual("100", ProgressTests.TextAt(HEAD + "imgGold/txtGold"));
+        Assert.NotEqual("100", TestGame.Text(HEAD + "imgGold/txtGold"));
         Assert.True(GamePlayer.FindActive(HEAD + "levelProgress/imgBG/imgFill").GetComponent<Image>().fillAmount > 0);
 
         // Both are saved, and a restart shows them at once.
@@ -39,24 +39,24 @@ public class CurrencyTests
         game.Quit();
         TestGame.Boot(file);
         Assert.Equal(gold, Gold());
-        Assert.Equal(new BigNumber(gold).ToString(), ProgressTests.TextAt(HEAD + "imgGold/txtGold"));
+        Assert.Equal(new BigNumber(gold).ToString(), TestGame.Text(HEAD + "imgGold/txtGold"));
         Assert.Equal(progress, GamePlayer.FindActive(HEAD + "levelProgress/imgBG/imgFill").GetComponent<Image>().fillAmount);
     }
 
     [Fact]
     public void LevelBarFull_BtnLevelOpensTheLevelUpCollect_AndCollectingRaisesTheLevel()
     {
-        var game = TestGame.Boot(ProgressTests.Saved("CUR_EXP", "250"));
+        var game = TestGame.Boot(TestGame.Saved("CUR_EXP", "250"));
         Assert.Null(GamePlayer.FindActive(HEAD + "levelProgress"));
         Assert.True(game.Click(HEAD + "btnLevel"));
-        Assert.Equal("Level Up", ProgressTests.TextAt("UIRoot/CollectWindow/Root/BG/txtTitle"));
-        string reward = ProgressTests.TextAt("UIRoot/CollectWindow/Root/img/gold/txtGold");
+        Assert.Equal("Level Up", TestGame.Text("UIRoot/CollectWindow/Root/BG/txtTitle"));
+        string reward = TestGame.Text("UIRoot/CollectWindow/Root/img/gold/txtGold");
         Assert.StartsWith("+", reward);
 
         Assert.True(game.Click("UIRoot/CollectWindow/Root/btnClose"));
         Assert.Null(GamePlayer.FindActive("UIRoot/CollectWindow"));
         Assert.Equal(2, Singleton<GradeMgr>.Instance.CurGrade);
-        Assert.Equal("Level 2", ProgressTests.TextAt(HEAD + "levelProgress/txtLevel"));
+        Assert.Equal("Level 2", TestGame.Text(HEAD + "levelProgress/txtLevel"));
         Assert.Null(GamePlayer.FindActive(HEAD + "btnLevel"));
         Assert.Equal("+" + new BigNumber(Gold() - 100), reward);
         Assert.Equal(0, Singleton<GradeMgr>.Instance.GradeProgress());
@@ -65,15 +65,15 @@ public class CurrencyTests
     [Fact]
     public void Settings_ToggleSoundAndVibration_AndTheyStayAsSetAfterARestart()
     {
-        string file = ProgressTests.Saved();
+        string file = TestGame.Saved();
         var game = TestGame.Boot(file);
         const string WIN = "UIRoot/SettingWindow/Root/";
         Assert.True(game.Click(HEAD + "btnSetting"));
-        Assert.Equal("Sound: ON", ProgressTests.TextAt(WIN + "btnSound/txtDes"));
+        Assert.Equal("Sound: ON", TestGame.Text(WIN + "btnSound/txtDes"));
         Assert.True(game.Click(WIN + "btnSound"));
         Assert.True(game.Click(WIN + "btnVibrate"));
-        Assert.Equal("Sound: OFF", ProgressTests.TextAt(WIN + "btnSound/txtDes"));
-        Assert.Equal("Vibrate: OFF", ProgressTests.TextAt(WIN + "btnVibrate/txtDes"));
+        Assert.Equal("Sound: OFF", TestGame.Text(WIN + "btnSound/txtDes"));
+        Assert.Equal("Vibrate: OFF", TestGame.Text(WIN + "btnVibrate/txtDes"));
 
         // With sound off, a click plays nothing.
         string log = "";
@@ -95,8 +95,8 @@ public class CurrencyTests
         Assert.False(Singleton<SettingsMgr>.Instance.OpenMusic);
         Assert.False(Singleton<SettingsMgr>.Instance.OpenVirate);
         Assert.True(game.Click(HEAD + "btnSetting"));
-        Assert.Equal("Sound: OFF", ProgressTests.TextAt(WIN + "btnSound/txtDes"));
-        Assert.Equal("Vibrate: OFF", ProgressTests.TextAt(WIN + "btnVibrate/txtDes"));
+        Assert.Equal("Sound: OFF", TestGame.Text(WIN + "btnSound/txtDes"));
+        Assert.Equal("Vibrate: OFF", TestGame.Text(WIN + "btnVibrate/txtDes"));
     }
 
     [Fact]

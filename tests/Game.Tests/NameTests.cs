@@ -4,29 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>
-/// Boots the game on progress saved by an earlier run: the given PlayerPrefs keys, written to a
-/// prefs file as the engine keeps them.
-/// </summary>
-public static class SavedGame
-{
-    public static GamePlayer Boot(params (string key, object value)[] saved)
-    {
-        string file = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt");
-        PlayerPrefs.UseFile(file);
-        foreach (var (key, value) in saved)
-        {
-            if (value is int i) PlayerPrefs.SetInt(key, i);
-            else if (value is float f) PlayerPrefs.SetFloat(key, f);
-            else PlayerPrefs.SetString(key, value.ToString());
-        }
-        PlayerPrefs.Save();
-        GamePlayer game = TestGame.Boot(file);
-        File.Delete(file);
-        return game;
-    }
-}
-
 public class NameTests
 {
     const string STAGE_BUTTON = "UIRoot/MainWindow/Root/BottomPanel/content/btnBottom(Clone)[2]";
@@ -39,7 +16,7 @@ public class NameTests
     public void CurrentWorldCountsInOfflineEarnings()
     {
         long hourAgo = DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 3600;
-        var game = SavedGame.Boot(("QUIT_GAME_RECORD", hourAgo.ToString()));
+        var game = TestGame.Boot(TestGame.Saved("QUIT_GAME_RECORD", hourAgo.ToString()));
 
         GameObject offered = TestGame.Find("UIRoot/CollectWindow/Root/img/gold/txtGold");
         Assert.NotNull(offered);
@@ -55,7 +32,7 @@ public class NameTests
     [Fact]
     public void SharpenStageMakesASecondSword()
     {
-        var game = SavedGame.Boot(("CURRENT_GOLD", "100000"));
+        var game = TestGame.Boot(TestGame.Saved("CURRENT_GOLD", "100000"));
         int sharpenSwords = 0;
         Send.RegisterMsg(SendType.CreateSword, o =>
         {
@@ -78,7 +55,7 @@ public class NameTests
     [Fact]
     public void FreeCatchStartsTheTwoHourWait()
     {
-        var game = SavedGame.Boot(("BottomStageData0", 2));
+        var game = TestGame.Boot(TestGame.Saved("BottomStageData0", 2));
         Assert.True(game.Click("UIRoot/MainWindow/Root/TopPanel/btnSkin"));
         Assert.True(game.Click("UIRoot/SkinWindow/Root/btnRoot/btnCatchDoll"));
         Assert.True(game.Click("UIRoot/GetSkinWindow/Root/BtnDown"));

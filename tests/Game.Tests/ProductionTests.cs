@@ -12,37 +12,17 @@ public class ProductionTests
 {
     const string BOTTOM = "UIRoot/MainWindow/Root/BottomPanel/content/";
 
-    /// <summary>
-    /// A prefs file holding saved progress, one "type TAB key TAB value" a line.
-    /// </summary>
-    internal static string Prefs(params string[] lines)
-    {
-        string file = Path.GetTempFileName();
-        File.WriteAllLines(file, lines);
-        return file;
-    }
-
-    static string TextAt(string path)
-    {
-        return TestGame.Find(path).GetComponent<Text>().text;
-    }
-
-    static void Tap(GamePlayer game, string point)
-    {
-        game.Pointer(EventTriggerType.PointerDown, "UIRoot/MainWindow/Root/imgCtrl", point);
-        game.Pointer(EventTriggerType.PointerUp, "UIRoot/MainWindow/Root/imgCtrl", point);
-    }
-
+    
     [Fact]
     public void BottomBarUpgradesTakeTheirCostAndRaiseTheirLevel()
     {
-        var game = TestGame.Boot(Prefs("s\tCURRENT_GOLD\t6000", "i\tBottomStageData0\t3", "i\tTeach_Complete_1\t1"));
+        var game = TestGame.Boot(TestGame.Saved("CURRENT_GOLD", "6000", "BottomStageData0", 3, "Teach_Complete_1", 1));
         game.Wait(3);
         Assert.True(game.Click(BOTTOM + "btnBottom(Clone)"));
-        Assert.Equal("x2", TextAt(BOTTOM + "btnBottom(Clone)/txtValue"));
-        Assert.Equal("$880", TextAt(BOTTOM + "btnBottom(Clone)/txtUpgrade/txtCost"));
+        Assert.Equal("x2", TestGame.Text(BOTTOM + "btnBottom(Clone)/txtValue"));
+        Assert.Equal("$880", TestGame.Text(BOTTOM + "btnBottom(Clone)/txtUpgrade/txtCost"));
         Assert.True(game.Click(BOTTOM + "btnBottom(Clone)[1]"));
-        Assert.Equal("x2", TextAt(BOTTOM + "btnBottom(Clone)[1]/txtValue"));
+        Assert.Equal("x2", TestGame.Text(BOTTOM + "btnBottom(Clone)[1]/txtValue"));
         Assert.Equal("5.77K", CurrencyMgr.Instance.CurrentGold.ToString());
         Assert.Null(StageView.Instance.GetStageItemView("Stage_0_4"));
         Assert.Null(TestGame.Find("UIRoot/NewStageWindow"));
@@ -50,7 +30,7 @@ public class ProductionTests
         // Stage level 4 costs 90 * 4^3 and opens the new-stage notice.
         Assert.True(game.Click(BOTTOM + "btnBottom(Clone)[2]"));
         Assert.Equal(4, BottomDataMgr.Instance.GetDatas(0).stageData.DataLevel);
-        Assert.Equal("x5", TextAt(BOTTOM + "btnBottom(Clone)[2]/txtValue"));
+        Assert.Equal("x5", TestGame.Text(BOTTOM + "btnBottom(Clone)[2]/txtValue"));
         Assert.Equal("10", CurrencyMgr.Instance.CurrentGold.ToString());
         Assert.True(StageView.Instance.GetStageItemView("Stage_0_4").gameObject.activeSelf);
         Assert.NotNull(TestGame.Find("UIRoot/NewStageWindow"));
@@ -65,7 +45,7 @@ public class ProductionTests
     [Fact]
     public void AnAutomaticForgeMakesAndSellsSwordsWithNothingPressed()
     {
-        var game = TestGame.Boot(Prefs("i\tBottomStageData0\t4"));
+        var game = TestGame.Boot(TestGame.Saved("BottomStageData0", 4));
         game.Wait(40);
         Assert.False(StageMgr.Instance.HaveStopForge(0));
         Assert.True(SwordMgr.Instance.SaveIndex >= 5);
@@ -76,16 +56,16 @@ public class ProductionTests
     [Fact]
     public void TapsOnTheUpperAndLowerScreenSpeedUpForAWhile()
     {
-        var game = TestGame.Boot(Prefs("i\tBottomStageData0\t4"));
+        var game = TestGame.Boot(TestGame.Saved("BottomStageData0", 4));
         game.Wait(1);
         var forge = StageMgr.Instance.GetIStageInfoList(0)[0];
         float walk = CustomerMgr.Instance.GetCustomerSpeed(0);
-        Tap(game, "540 1500");
+        TestGame.Tap(game, "540 1500");
         Assert.True(PlayerMgr.Instance.ClickRightTime > 1.8f);
         Assert.Equal(0f, PlayerMgr.Instance.ClickLeftTime);
         Assert.Equal(1.5f, forge.GetSpeed());
         Assert.NotNull(TestGame.Find("UIRoot/MainWindow/Root/PS_Speed"));
-        Tap(game, "540 300");
+        TestGame.Tap(game, "540 300");
         Assert.True(PlayerMgr.Instance.ClickLeftTime > 1.8f);
         Assert.Equal(walk * 1.5f, CustomerMgr.Instance.GetCustomerSpeed(0));
 
@@ -99,7 +79,7 @@ public class ProductionTests
     [Fact]
     public void TimeAwayOpensCollectWindowAndCollectingPaysIt()
     {
-        string prefs = Prefs();
+        string prefs = TestGame.Saved();
         var game = TestGame.Boot(prefs);
         game.Wait(1);
         game.Pause();
@@ -112,8 +92,8 @@ public class ProductionTests
         PlayerPrefs.Save();
         game = TestGame.Boot(prefs);
         game.Wait(1);
-        Assert.Equal("Welcome Back", TextAt("UIRoot/CollectWindow/Root/BG/txtTitle"));
-        Assert.Equal("+200", TextAt("UIRoot/CollectWindow/Root/img/gold/txtGold"));
+        Assert.Equal("Welcome Back", TestGame.Text("UIRoot/CollectWindow/Root/BG/txtTitle"));
+        Assert.Equal("+200", TestGame.Text("UIRoot/CollectWindow/Root/img/gold/txtGold"));
         Assert.True(game.Click("UIRoot/CollectWindow/Root/btnClose"));
         Assert.Null(TestGame.Find("UIRoot/CollectWindow"));
         Assert.Equal("300", CurrencyMgr.Instance.CurrentGold.ToString());
@@ -122,7 +102,7 @@ public class ProductionTests
         game.Pause();
         TimeMgr.Instance.QuitRecord -= 7200;
         game.Resume();
-        Assert.Equal("+200", TextAt("UIRoot/CollectWindow/Root/img/gold/txtGold"));
+        Assert.Equal("+200", TestGame.Text("UIRoot/CollectWindow/Root/img/gold/txtGold"));
         Assert.True(game.Click("UIRoot/CollectWindow/Root/btnCollect"));
         Assert.Equal("900", CurrencyMgr.Instance.CurrentGold.ToString());
     }
@@ -131,7 +111,7 @@ public class ProductionTests
     public void ANewDayResetsTheFreeSpins()
     {
         string yesterday = DateTime.Now.Date.AddDays(-1).ToString();
-        string prefs = Prefs("i\tDAILY_FREE_COUNT\t6", "s\tLAST_DATE_TIME\t" + Uri.EscapeDataString(yesterday));
+        string prefs = TestGame.Saved("DAILY_FREE_COUNT", 6, "LAST_DATE_TIME", yesterday);
         var game = TestGame.Boot(prefs);
         Assert.Equal(0, SpinMgr.Instance.DailyFreeCount);
         Assert.True(SpinMgr.Instance.IsDailyFree());

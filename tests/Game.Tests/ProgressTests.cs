@@ -14,48 +14,21 @@ public class ProgressTests
     const string SPEED = MW + "BottomPanel/content/btnBottom(Clone)";
     const string STAGE = MW + "BottomPanel/content/btnBottom(Clone)[2]";
 
-    /// <summary>
-    /// A prefs file holding the given key/value pairs (int, float or string), as a saved game would.
-    /// </summary>
-    internal static string Saved(params object[] pairs)
-    {
-        string file = Path.GetTempFileName();
-        var lines = new string[pairs.Length / 2];
-        for (int i = 0; i < lines.Length; i++)
-        {
-            object v = pairs[i * 2 + 1];
-            string type = v is int ? "i" : v is float ? "f" : "s";
-            lines[i] = type + "\t" + pairs[i * 2] + "\t" + System.Convert.ToString(v, System.Globalization.CultureInfo.InvariantCulture);
-        }
-        File.WriteAllLines(file, lines);
-        return file;
-    }
-
     static bool Done(TeachType type)
     {
         return Singleton<TeachMgr>.Instance.GetTeachInfo(type).IsComplete();
     }
 
-    internal static string TextAt(string path)
-    {
-        return GamePlayer.FindActive(path).GetComponent<Text>().text;
-    }
-
-    static void Tap(GamePlayer game, string point)
-    {
-        game.Pointer(EventTriggerType.PointerDown, MW + "imgCtrl", point);
-        game.Pointer(EventTriggerType.PointerUp, MW + "imgCtrl", point);
-    }
-
+    
     [Fact]
     public void Tutorial_StepsShowAndCompleteAsThePlayerDoesWhatEachAsks()
     {
-        string file = Saved("CURRENT_GOLD", "1000");
+        string file = TestGame.Saved("CURRENT_GOLD", "1000");
         var game = TestGame.Boot(file);
         game.Wait(3);
         // The forge waits for a tap and the hand points at it; a tap on the stage takes it away.
         Assert.NotNull(GamePlayer.FindActive(HAND));
-        Tap(game, "Stage_0(Clone)");
+        TestGame.Tap(game, "Stage_0(Clone)");
         Assert.Null(GamePlayer.FindActive(HAND));
 
         // Step 1 (Bottom): only the stage button shows until a stage is bought; then speed and price
@@ -71,10 +44,10 @@ public class ProgressTests
         // Step 3 (LeftClick) counts a lower tap only 3 s after level 1; completing it completes
         // the bonus step before it.
         Assert.False(Done(TeachType.Bonus));
-        Tap(game, "540 100");
+        TestGame.Tap(game, "540 100");
         Assert.False(Done(TeachType.LeftClick));
         game.Wait(1);
-        Tap(game, "540 100");
+        TestGame.Tap(game, "540 100");
         Assert.True(Done(TeachType.LeftClick));
         Assert.True(Done(TeachType.Bonus));
 
@@ -98,26 +71,26 @@ public class ProgressTests
     [Fact]
     public void SkinWindow_UpgradeADollAndCloseToSeeTheNewSkinNotice()
     {
-        var game = TestGame.Boot(Saved("BottomStageData0", 2, "Doll_Unlock3001", 1, "Doll_Cur_Exp3001", 2));
+        var game = TestGame.Boot(TestGame.Saved("BottomStageData0", 2, "Doll_Unlock3001", 1, "Doll_Cur_Exp3001", 2));
         Assert.True(game.Click(MW + "TopPanel/btnSkin"));
         const string TILE = "UIRoot/SkinWindow/Root/Content/chars(Clone)/root/";
-        Assert.Equal("Lv1", TextAt(TILE + "level/coinText"));
-        Assert.Equal("2/2", TextAt(TILE + "slider/text"));
+        Assert.Equal("Lv1", TestGame.Text(TILE + "level/coinText"));
+        Assert.Equal("2/2", TestGame.Text(TILE + "slider/text"));
         Assert.True(game.Click(TILE + "BtnLevelUp"));
-        Assert.Equal("Lv2", TextAt(TILE + "level/coinText"));
-        Assert.Equal("0/4", TextAt(TILE + "slider/text"));
-        Assert.Equal("x15%", TextAt(TILE + "coinAdd/coinText"));
+        Assert.Equal("Lv2", TestGame.Text(TILE + "level/coinText"));
+        Assert.Equal("0/4", TestGame.Text(TILE + "slider/text"));
+        Assert.Equal("x15%", TestGame.Text(TILE + "coinAdd/coinText"));
         Assert.Null(GamePlayer.FindActive(TILE + "BtnLevelUp"));
 
         // A free catch brings the first skin, 3002; its notice waits for the window to close.
         Assert.True(game.Click("UIRoot/SkinWindow/Root/btnRoot/btnCatchDoll"));
         Assert.True(game.Click("UIRoot/GetSkinWindow/Root/BtnDown"));
         game.Wait(10);
-        Assert.Equal("1/2", TextAt("UIRoot/SkinWindow/Root/Content/chars(Clone)[1]/root/slider/text"));
+        Assert.Equal("1/2", TestGame.Text("UIRoot/SkinWindow/Root/Content/chars(Clone)[1]/root/slider/text"));
         Assert.Null(GamePlayer.FindActive("UIRoot/SkinTipWindow"));
         Assert.True(game.Click("UIRoot/SkinWindow/Root/Bg/BtnClose"));
         Assert.Null(GamePlayer.FindActive("UIRoot/SkinWindow"));
-        Assert.Equal("10% more income on the swords I produce", TextAt("UIRoot/SkinTipWindow/Root/content/txtDes"));
+        Assert.Equal("10% more income on the swords I produce", TestGame.Text("UIRoot/SkinTipWindow/Root/content/txtDes"));
         Assert.True(game.Click("UIRoot/SkinTipWindow/Root/btnSure"));
         Assert.Null(GamePlayer.FindActive("UIRoot/SkinTipWindow"));
 
@@ -141,14 +114,14 @@ public class ProgressTests
     [Fact]
     public void RateWindow_OpensAtLevelThreeAndRateOpensTheStorePage()
     {
-        var game = TestGame.Boot(Saved("CUR_GRADE", 2, "CUR_EXP", "1000"));
+        var game = TestGame.Boot(TestGame.Saved("CUR_GRADE", 2, "CUR_EXP", "1000"));
         string log = "";
         Application.LogCallback listen = (text, stack, type) => log += text + "\n";
         Application.logMessageReceived += listen;
         try
         {
             Assert.True(LevelUpOpensRate(game));
-            Assert.Equal("Do you like our game?", TextAt("UIRoot/RateWindow/Root/txtDes"));
+            Assert.Equal("Do you like our game?", TestGame.Text("UIRoot/RateWindow/Root/txtDes"));
             Assert.True(game.Click("UIRoot/RateWindow/Root/btnSure"));
         }
         finally
@@ -164,7 +137,7 @@ public class ProgressTests
     public void RateWindow_LaterAtLevelsFortyAndEightyAnHourApartAndNeverOnceRated()
     {
         // Closed at level 3, it does not come back at level 4.
-        var game = TestGame.Boot(Saved("CUR_GRADE", 2, "CUR_EXP", "1000"));
+        var game = TestGame.Boot(TestGame.Saved("CUR_GRADE", 2, "CUR_EXP", "1000"));
         Assert.True(LevelUpOpensRate(game));
         Assert.True(game.Click("UIRoot/RateWindow/Root/btnClose"));
         Assert.Null(GamePlayer.FindActive("UIRoot/RateWindow"));
@@ -172,11 +145,11 @@ public class ProgressTests
         Assert.Equal(1, Singleton<RateMgr>.Instance.RateCount);
         string now = Singleton<TimeMgr>.Instance.GetTimeStamp(true).ToString();
 
-        Assert.False(LevelUpOpensRate(TestGame.Boot(Saved("CUR_GRADE", 3, "CUR_EXP", "1e9", "RateCountKey", 1, "LastRateTimeKey", "0"))));
-        Assert.False(LevelUpOpensRate(TestGame.Boot(Saved("CUR_GRADE", 39, "CUR_EXP", "1e9", "RateCountKey", 1, "LastRateTimeKey", now))));
-        Assert.True(LevelUpOpensRate(TestGame.Boot(Saved("CUR_GRADE", 39, "CUR_EXP", "1e9", "RateCountKey", 1, "LastRateTimeKey", "0"))));
-        Assert.False(LevelUpOpensRate(TestGame.Boot(Saved("CUR_GRADE", 79, "CUR_EXP", "1e12", "RateCountKey", 2, "LastRateTimeKey", "0", "HasRating", 1))));
-        Assert.True(LevelUpOpensRate(TestGame.Boot(Saved("CUR_GRADE", 79, "CUR_EXP", "1e12", "RateCountKey", 2, "LastRateTimeKey", "0"))));
-        Assert.False(LevelUpOpensRate(TestGame.Boot(Saved("CUR_GRADE", 99, "CUR_EXP", "1e12", "RateCountKey", 3, "LastRateTimeKey", "0"))));
+        Assert.False(LevelUpOpensRate(TestGame.Boot(TestGame.Saved("CUR_GRADE", 3, "CUR_EXP", "1e9", "RateCountKey", 1, "LastRateTimeKey", "0"))));
+        Assert.False(LevelUpOpensRate(TestGame.Boot(TestGame.Saved("CUR_GRADE", 39, "CUR_EXP", "1e9", "RateCountKey", 1, "LastRateTimeKey", now))));
+        Assert.True(LevelUpOpensRate(TestGame.Boot(TestGame.Saved("CUR_GRADE", 39, "CUR_EXP", "1e9", "RateCountKey", 1, "LastRateTimeKey", "0"))));
+        Assert.False(LevelUpOpensRate(TestGame.Boot(TestGame.Saved("CUR_GRADE", 79, "CUR_EXP", "1e12", "RateCountKey", 2, "LastRateTimeKey", "0", "HasRating", 1))));
+        Assert.True(LevelUpOpensRate(TestGame.Boot(TestGame.Saved("CUR_GRADE", 79, "CUR_EXP", "1e12", "RateCountKey", 2, "LastRateTimeKey", "0"))));
+        Assert.False(LevelUpOpensRate(TestGame.Boot(TestGame.Saved("CUR_GRADE", 99, "CUR_EXP", "1e12", "RateCountKey", 3, "LastRateTimeKey", "0"))));
     }
 }

@@ -52,7 +52,7 @@ public class SceneTests
     public void OnlyTheManualForgesOwnScreenPointStartsIt()
     {
         // At stage level 2 the third forge is the manual one, nearest the camera.
-        var game = TestGame.Boot(ProductionTests.Prefs("i\tBottomStageData0\t2"));
+        var game = TestGame.Boot(TestGame.Saved("BottomStageData0", 2));
         game.Wait(1);
         var manual = StageMgr.Instance.GetIStageInfoList(0)[2];
         Assert.True(manual.IsStopHand);
@@ -93,7 +93,7 @@ public class SceneTests
     public void TheClawDropsOntoAnEggAndTheSkinIsWon()
     {
         // The skin step of the tutorial shows btnSkin from stage level 2.
-        var game = TestGame.Boot(ProductionTests.Prefs("i\tBottomStageData0\t2"));
+        var game = TestGame.Boot(TestGame.Saved("BottomStageData0", 2));
         game.Wait(1);
         Assert.True(game.Click("UIRoot/MainWindow/Root/TopPanel/btnSkin"));
         Assert.True(game.Click("UIRoot/SkinWindow/Root/btnRoot/btnCatchDoll"));

@@ -5,11 +5,6 @@ public class StartTests
 {
     const string STAGE_BUTTON = "UIRoot/MainWindow/Root/BottomPanel/content/btnBottom(Clone)[2]";
 
-    static string TextAt(string path)
-    {
-        return GamePlayer.FindActive(path).GetComponent<Text>().text;
-    }
-
     /// <summary>
     /// A first launch shows 100 gold, level 1 and, on the bottom bar, only the stage button that
     /// the starting gold can buy.
@@ -21,12 +16,12 @@ public class StartTests
         game.Wait(1);
 
         Assert.Equal("100", Singleton<CurrencyMgr>.Instance.CurrentGold.ToString());
-        Assert.Equal("100", TextAt("UIRoot/MainWindow/Root/TopPanel/Head/imgGold/txtGold"));
-        Assert.Equal("Level 1", TextAt("UIRoot/MainWindow/Root/TopPanel/Head/levelProgress/txtLevel"));
+        Assert.Equal("100", TestGame.Text("UIRoot/MainWindow/Root/TopPanel/Head/imgGold/txtGold"));
+        Assert.Equal("Level 1", TestGame.Text("UIRoot/MainWindow/Root/TopPanel/Head/levelProgress/txtLevel"));
         Assert.Null(GamePlayer.FindActive("UIRoot/MainWindow/Root/BottomPanel/content/btnBottom(Clone)"));
-        Assert.Equal("Forges", TextAt(STAGE_BUTTON + "/txtDes"));
-        Assert.Equal("$90", TextAt(STAGE_BUTTON + "/txtUpgrade/txtCost"));
-        Assert.Equal("x1", TextAt(STAGE_BUTTON + "/txtValue"));
+        Assert.Equal("Forges", TestGame.Text(STAGE_BUTTON + "/txtDes"));
+        Assert.Equal("$90", TestGame.Text(STAGE_BUTTON + "/txtUpgrade/txtCost"));
+        Assert.Equal("x1", TestGame.Text(STAGE_BUTTON + "/txtValue"));
         Assert.True(GamePlayer.FindActive(STAGE_BUTTON).GetComponent<Button>().enabled);
     }
 }

@@ -1,9 +1,12 @@
 using System;
 using System.Collections;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -42,10 +45,43 @@ public static class TestGame
     }
 
     /// <summary>
-    /// The active object at a path under the open window of that name.
+    /// A prefs file holding progress saved by an earlier run: key, value, key, value...
+    /// (an int, float or string value, as LocalSave keeps it).
+    /// </summary>
+    public static string Saved(params object[] pairs)
+    {
+        string file = Path.GetTempFileName();
+        PlayerPrefs.UseFile(file);
+        for (int i = 0; i < pairs.Length; i += 2)
+        {
+            string key = (string)pairs[i];
+            if (pairs[i + 1] is int n) PlayerPrefs.SetInt(key, n);
+            else if (pairs[i + 1] is float f) PlayerPrefs.SetFloat(key, f);
+            else PlayerPrefs.SetString(key, (string)pairs[i + 1]);
+        }
+        PlayerPrefs.Save();
+        return file;
+    }
+
+    /// <summary>
+    /// The active object at a path as the player's screen prints it.
     /// </summary>
     public static GameObject Find(string path)
     {
         return GamePlayer.FindActive(path);
+    }
+
+    public static string Text(string path)
+    {
+        return Find(path).GetComponent<Text>().text;
+    }
+
+    /// <summary>
+    /// A tap on the play area at a screen point ("X Y" or a 3-D object's name).
+    /// </summary>
+    public static void Tap(GamePlayer game, string point)
+    {
+        game.Pointer(EventTriggerType.PointerDown, "UIRoot/MainWindow/Root/imgCtrl", point);
+        game.Pointer(EventTriggerType.PointerUp, "UIRoot/MainWindow/Root/imgCtrl", point);
     }
 }

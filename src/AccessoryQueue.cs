@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Queue button: badge while a queue upgrade of the current world is affordable; opens
-/// QueueWindow.
+/// Queue button: badge while a queue upgrade of the current world is affordable; a click asks
+/// QueueMgr for QueueWindow.
 /// </summary>
 public class AccessoryQueue : AccessoryButtonProxy
 {
@@ -22,6 +22,7 @@ public class AccessoryQueue : AccessoryButtonProxy
 
     protected override void OnClick()
     {
-        Singleton<WindowMgr>.Instance.OpenWindow<QueueWindow>();
+        // QueueMgr opens QueueWindow on this message.
+        Send.SendMsg(SendType.OnQueueStationClick);
     }
 }

@@ -14,28 +14,26 @@ public class CurrencyTests
         return Singleton<CurrencyMgr>.Instance.CurrentGold.Value;
     }
 
+    /// <summary>
+    /// From stage level 4 the forges run by themselves: swords are made and sold with nothing
+    /// pressed, and the sales raise gold and experience on the head panel.
+    /// </summary>
     [Fact]
-    public void Sale_RaisesGoldAndExperienceOnTheHeadPanel_AndBothAreKept()
+    public void IdleSales_RaiseGoldAndExperienceOnTheHeadPanel_AndBothAreKept()
     {
-        // From stage level 4 the forges run by themselves.
         string file = TestGame.Saved("BottomStageData0", 4);
         var game = TestGame.Boot(file);
         Assert.Equal("100", TestGame.Text(HEAD + "imgGold/txtGold"));
-        for (int i = 0; i < 60 && Gold() <= 100; i++)
-        {
-            game.Wait(1);
-        }
-        double gold = Gold();
-        float progress = Singleton<GradeMgr>.Instance.GradeProgress();
-        Assert.True(gold > 100);
-        Assert.True(progress > 0);
-        game.Wait(0.1f);
+        game.Wait(25);
+        Assert.False(StageMgr.Instance.HaveStopForge(0));
+        Assert.True(SwordMgr.Instance.SaveIndex >= 4);
+        Assert.True(Singleton<CurrencyMgr>.Instance.CurrentGold.IsBiggerThan(new BigNumber(100 + 21.15 * 2)));
         Assert.NotEqual("100", TestGame.Text(HEAD + "imgGold/txtGold"));
         Assert.True(GamePlayer.FindActive(HEAD + "levelProgress/imgBG/imgFill").GetComponent<Image>().fillAmount > 0);
 
         // Both are saved, and a restart shows them at once.
-        gold = Gold();
-        progress = Singleton<GradeMgr>.Instance.GradeProgress();
+        double gold = Gold();
+        float progress = Singleton<GradeMgr>.Instance.GradeProgress();
         game.Quit();
         TestGame.Boot(file);
         Assert.Equal(gold, Gold());

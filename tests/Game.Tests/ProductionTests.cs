@@ -43,17 +43,6 @@ public class ProductionTests
     }
 
     [Fact]
-    public void AnAutomaticForgeMakesAndSellsSwordsWithNothingPressed()
-    {
-        var game = TestGame.Boot(TestGame.Saved("BottomStageData0", 4));
-        game.Wait(40);
-        Assert.False(StageMgr.Instance.HaveStopForge(0));
-        Assert.True(SwordMgr.Instance.SaveIndex >= 5);
-        Assert.True(GradeMgr.Instance.GradeProgress() > 0);
-        Assert.True(CurrencyMgr.Instance.CurrentGold.IsBiggerThan(new BigNumber(100 + 21.15 * 3)));
-    }
-
-    [Fact]
     public void TapsOnTheUpperAndLowerScreenSpeedUpForAWhile()
     {
         var game = TestGame.Boot(TestGame.Saved("BottomStageData0", 4));

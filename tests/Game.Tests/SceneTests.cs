@@ -104,6 +104,7 @@ public class SceneTests
         game.Wait(8);
         Assert.Null(TestGame.Find("UIRoot/GetSkinWindow"));
         Assert.NotEqual(DollState.Lock, skin.CurDollState);
+        // The free catch is the kind that starts the two-hour wait.
         Assert.False(SkinMgr.Instance.IsCatchDollReady());
         Assert.StartsWith("01:59:", TestGame.Find("UIRoot/SkinWindow/Root/btnRoot/btnCatchDoll/txtTime").GetComponent<Text>().text);
     }

@@ -41,6 +41,24 @@ public abstract class BonusInfo
     /// </summary>
     protected float maxBoostTime = 600f;
 
+    /// <summary>
+    /// Sets up a 30-second x2 bonus whose remaining time is restored from LocalSave under saveKey.
+    /// </summary>
+    protected void InitTimedBonus(SendType _sendType, BonusType _bonusType, string _saveKey, string _iconName)
+    {
+        sendType = _sendType;
+        BonusType = _bonusType;
+        saveKey = _saveKey;
+        IconName = _iconName;
+        TotalUpTime = 30f;
+        m_bonusTime = LocalSave.GetFloat(saveKey, 0f);
+
+        defaultGlobalValue = 1f;
+        UpGlobalValue = defaultGlobalValue * upgradeMul;
+        isBonusUp = BonusTime > 0f;
+        globalValue = isBonusUp ? UpGlobalValue : defaultGlobalValue;
+    }
+
     public virtual bool CanReward()
     {
         return true;

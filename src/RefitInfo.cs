@@ -216,10 +216,9 @@ public class RefitInfo
     }
     public void Unlock()
     {
-        // The level goes up before the charge, so GetCost here uses the new level and the price
-        // taken is the next step's price.
-        CurLevel++;
+        // The charge comes before the level goes up, so the price taken is the one the row showed.
         Singleton<CurrencyMgr>.Instance.MinusGold(GetCost(), GoldType.Gold);
+        CurLevel++;
         BaseWindowWrapper<UnlockWindow>.Instance.SetData(this);
         Singleton<WindowMgr>.Instance.OpenWindow<UnlockWindow>();
         Singleton<SettingsMgr>.Instance.PlayVibrate();

@@ -42,15 +42,17 @@ public class AccessoryTests
     [Fact]
     public void RefitUpgradeRaisesItsLevelAndShowsTheUnlockNotice()
     {
-        var game = TestGame.Boot(TestGame.Saved("BottomStageData0", 7, "CURRENT_GOLD", "1000000", "CUR_GRADE", 3));
+        // 500 gold pays the shown $400 but not the next level's $900.
+        var game = TestGame.Boot(TestGame.Saved("BottomStageData0", 7, "CURRENT_GOLD", "500", "CUR_GRADE", 3));
         Assert.True(game.Click(ACC + "btnRefit"));
         const string row = "UIRoot/RefitWindow/Root/SR/content/refitting(Clone)/";
         Assert.Equal("Anvil", TestGame.Text(row + "txtDes"));
+        Assert.Equal("$400", TestGame.Text(row + "btnUpgrade/txtCost"));
         double before = Gold;
 
         Assert.True(game.Click(row + "btnUpgrade"));
         Assert.Equal(1, Singleton<RefitMgr>.Instance.GetRefitInfoList(0).Find(x => x.refRefit.Des == "Anvil").CurLevel);
-        Assert.True(Gold < before);
+        Assert.Equal(before - 400, Gold);
         Assert.Null(GamePlayer.FindActive("UIRoot/RefitWindow"));
         Assert.Equal("Unlock a new refit!", TestGame.Text("UIRoot/UnlockWindow/Root/content/txtDes"));
         Assert.True(game.Click("UIRoot/UnlockWindow/Root/btnSure"));

@@ -145,6 +145,14 @@ public static class Scene
             Child(worldWindow, "Root/SR/content/world" + i);
         }
 
+        // The cheat window's level, gold and diamond buttons, each wired in the inspector to a method of the
+        // window with a fixed number: one level, gold in unit 2 (100M), diamonds in unit 0 (5000) (CheatWindow).
+        var cheatWindow = Prefab("UI/CheatWindow");
+        var cheat = cheatWindow.AddComponent<CheatWindow>();
+        Child(cheatWindow, "Root/btn/btnLevelUp").AddComponent<UnityEngine.UI.Button>().onClick.AddPersistentListener<int>(cheat.OnBtnLevelUpClick, 1);
+        Child(cheatWindow, "Root/btn/btnAddGold").AddComponent<UnityEngine.UI.Button>().onClick.AddPersistentListener<int>(cheat.OnBtnAddGoldClick, 2);
+        Child(cheatWindow, "Root/btn/btnAddDiamond").AddComponent<UnityEngine.UI.Button>().onClick.AddPersistentListener<int>(cheat.OnBtnAddDiamondClick, 0);
+
         // The boost window's five points, lit up to BoostCount (BonusWindow).
         var bonusWindow = Prefab("UI/BonusWindow");
         for (int i = 0; i < 5; i++)

@@ -393,8 +393,8 @@ namespace UnityEngine
                     return map.TryGetValue(o, out Object m) ? m : o;
                 case string _:
                     return value;
-                case Events.UnityEventBase _:
-                    return Activator.CreateInstance(value.GetType(), true);
+                case Events.UnityEventBase e:
+                    return e.Clone(map);
                 case Array a:
                     var array = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
                     for (int i = 0; i < a.Length; i++) array.SetValue(CloneValue(a.GetValue(i), array.GetType().GetElementType(), map, depth), i);

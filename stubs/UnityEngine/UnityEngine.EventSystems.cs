@@ -7,9 +7,26 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
 
-    // Runtime listeners only; removal matches by delegate equality (target and method); Invoke runs over a snapshot.
+    // Runtime listeners: removal matches by delegate equality (target and method); Invoke runs over a snapshot.
+    // Persistent calls stand for the inspector's (a method with a fixed argument, which the scene stand-in sets):
+    // unlike runtime listeners a clone keeps them, aimed at its own copy of their target, and they run first.
     public abstract partial class UnityEventBase
     {
+        readonly List<(Delegate call, object argument)> m_persistent = new List<(Delegate, object)>();
+        public void AddPersistentListener<T>(UnityAction<T> call, T argument) => m_persistent.Add((call, argument));
+        internal void InvokePersistent() { foreach (var p in m_persistent.ToArray()) p.call.DynamicInvoke(p.argument); }
+
+        internal UnityEventBase Clone(Dictionary<Object, Object> map)
+        {
+            var copy = (UnityEventBase)Activator.CreateInstance(GetType(), true);
+            foreach (var (call, argument) in m_persistent)
+            {
+                object target = call.Target is Object o && map.TryGetValue(o, out Object m) ? m : call.Target;
+                copy.m_persistent.Add((Delegate.CreateDelegate(call.GetType(), target, call.Method), argument));
+            }
+            return copy;
+        }
+
         readonly List<Delegate> m_calls = new List<Delegate>();
         internal void Add(Delegate call) { if (call != null) m_calls.Add(call); }
         internal void Remove(Delegate call) => m_calls.RemoveAll(x => x.Equals(call));
@@ -21,7 +38,7 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction call) => Add(call);
         public void RemoveListener(UnityAction call) => Remove(call);
-        public void Invoke() { foreach (Delegate d in Calls) ((UnityAction)d)(); }
+        public void Invoke() { InvokePersistent(); foreach (Delegate d in Calls) ((UnityAction)d)(); }
     }
 
     public partial class UnityEvent<T0> : UnityEventBase

@@ -110,6 +110,16 @@ public class CurrencyTests
             Assert.Null(GamePlayer.FindActive("UIRoot/CheatWindow"));
             Assert.True(game.Click(HEAD + "imgGold/txtGold"));
             Assert.NotNull(GamePlayer.FindActive("UIRoot/CheatWindow/Root/btn/btnLog"));
+
+            // The level, gold and diamond buttons grant one level, 100 x 1000^2 gold and 5000 diamonds.
+            int grade = Singleton<GradeMgr>.Instance.CurGrade;
+            double gold = Gold(), diamonds = Singleton<CurrencyMgr>.Instance.SuperGold.Value;
+            Assert.True(game.Click("UIRoot/CheatWindow/Root/btn/btnLevelUp"));
+            Assert.True(game.Click("UIRoot/CheatWindow/Root/btn/btnAddGold"));
+            Assert.True(game.Click("UIRoot/CheatWindow/Root/btn/btnAddDiamond"));
+            Assert.Equal(grade + 1, Singleton<GradeMgr>.Instance.CurGrade);
+            Assert.Equal(gold + 100e6, Gold());
+            Assert.Equal(diamonds + 5000, Singleton<CurrencyMgr>.Instance.SuperGold.Value);
             Assert.True(game.Click("UIRoot/CheatWindow/Root/btnClose"));
             Assert.Null(GamePlayer.FindActive("UIRoot/CheatWindow"));
         }

@@ -106,7 +106,10 @@ public class AdManager : Singleton<AdManager>
         bonusType = _bonusType;
         rewardDoneCallBack = doneCallBack;
         rewardCancelCallBack = cancelCallBack;
-        SDKManager.Instance.MakeToast("暂无广告!!!");
+        if (!IsRewardReady())
+        {
+            SDKManager.Instance.MakeToast("暂无广告!!!");
+        }
         AdsHandler.Instance.ShowRewardAD();
     }
 

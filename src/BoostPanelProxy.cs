@@ -212,6 +212,7 @@ public class BoostPanelProxy : MonoBehaviour {
         foreach (var item in moveTW) {
             item.Kill();
         }
+        moveTW.Clear();
     }
 
     private void OnBtnBoostClick() {

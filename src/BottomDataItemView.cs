@@ -100,7 +100,7 @@ public class BottomDataItemView
     IEnumerator CoDelay()
     {
         yield return new WaitForSeconds(2);
-        Util.SetActiveExten(itemGo, true);
+        Util.SetActiveExten(itemGo, dataInfo != null);
     }
     /// <summary>
     /// Needs non-null data; calling it after ClearData would dereference null.

@@ -78,7 +78,7 @@ public class CatchRootProxy : MonoBehaviour
     void OnCatchRightUp(object[] _objs)
     {
         if (isCatch) return;
-        if (catchMoveState != CatchMoveState.None)
+        if (catchMoveState == CatchMoveState.Right)
         {
             catchMoveState = CatchMoveState.None;
             catchAnimator.SetTrigger("RightOver");
@@ -87,7 +87,7 @@ public class CatchRootProxy : MonoBehaviour
     void OnCatchLeftUp(object[] _objs)
     {
         if (isCatch) return;
-        if (catchMoveState != CatchMoveState.None)
+        if (catchMoveState == CatchMoveState.Left)
         {
             catchMoveState = CatchMoveState.None;
             catchAnimator.SetTrigger("LeftOver");
@@ -212,6 +212,8 @@ public class CatchRootProxy : MonoBehaviour
             if (cathArmRT.anchoredPosition.y >= armUpPos.y)
             {
                 catchState = CatchState.None;
+                // The line gets back what the last step took past the rest height.
+                catchLineRT.sizeDelta += new Vector2(0, cathArmRT.anchoredPosition.y - armUpPos.y);
                 cathArmRT.anchoredPosition = new Vector2(cathArmRT.anchoredPosition.x, armUpPos.y);
                 CheckPos();
                 return;

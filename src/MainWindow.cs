@@ -188,6 +188,7 @@ public class MainWindow : BaseWindowWrapper<MainWindow>
                 refitRT.DOScale(0, scaleTime).OnComplete(()=>
                 {
                     Singleton<ObjectPool>.Instance.Recycle(refitRT.gameObject);
+                    tipRTList.Remove(refitRT);
                 });
             });
         });

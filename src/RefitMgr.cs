@@ -133,7 +133,11 @@ public class RefitMgr : Singleton<RefitMgr>
 
         if (x.GetUnlcokLevel() == y.GetUnlcokLevel())
         {
-            // Using <= means an item compared with itself returns -1, not 0.
+            // An item compared with itself is equal.
+            if (x.refRefit.RefitID == y.refRefit.RefitID)
+            {
+                return 0;
+            }
             if (x.refRefit.RefitID <= y.refRefit.RefitID)
             {
                 return -1;

@@ -74,11 +74,11 @@ public class SkinInfo
         //最大经验的计算
         m_maxExp =  Level * MUL_GROW_EXP;
 
-        // Clamps only the field at 4 and does not save it, while the level 3 need is 6, so the
-        // stored value and the bar can differ.
-        if (m_curExp > MAX_EXP)
+        // Clamps only the field at the level's need and does not save it, so the stored value and
+        // the bar can differ.
+        if (m_curExp > m_maxExp)
         {
-            m_curExp = MAX_EXP;
+            m_curExp = m_maxExp;
         }
     }
     /// <summary>

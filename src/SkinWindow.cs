@@ -290,7 +290,7 @@ public class SkinWindow : BaseWindowWrapper<SkinWindow>
         {
             return;
         }
-        ToolMgr.SetSprite(imgIcon, "Char" + tipDollInfo.CurRefSkin.SkinID, "charIcon", false);
+        ToolMgr.SetSprite(imgIcon, "char" + tipDollInfo.CurRefSkin.SkinID, "charIcon", false);
         ToolMgr.SetSprite(imgChar, "charIcon_" + tipDollInfo.CurRefSkin.Quality, "UI", false); 
         // This resets the position, scale and animator left over from the last reveal. It also
         // hides imgChar, so SetActive(true) has to come after it.

@@ -88,11 +88,10 @@ public class SpinMgr : Singleton<SpinMgr>
     public void InitList()
     {
         spinInfoList.Clear();
+        weightList.Clear();
         foreach (var item in RefSpin.cacheMap.Values)
         {
             spinInfoList.Add(new SpinInfo(item));
-            // weightList is not cleared here, unlike spinInfoList; calling InitList again would
-            // add the weights twice and make the indices stop matching the entries.
             weightList.Add(item.Weight);
         }
     }

@@ -306,7 +306,7 @@ public class StageForgeInfo : IStageInfo
     {
         // Rock animation starts 0.1333 s into the cycle and reaches 1 at HIT_CLEAR_TIME; values
         // before that are negative.
-        return (CurAnimTime - 0.13333334f) / HIT_CLEAR_TIME;
+        return (CurAnimTime - 0.13333334f) / (HIT_CLEAR_TIME - 0.13333334f);
     }
 
     /// <summary>

@@ -44,6 +44,7 @@ public class SwordItemView : MonoBehaviour
     public void SetData(SwordInfo _swordInfo)
     {
         curSwordInfo = _swordInfo;
+        curIndex = -1;
 
         SetShowSword(curSwordInfo.SwordIndex);
         SaveKey = curSwordInfo.SaveKey;
@@ -211,6 +212,7 @@ public class SwordItemView : MonoBehaviour
         if (curSwordInfo.CurStateInfo.CurStageType != StageType.Forge)
         {
             int matIndex = 3;
+            curIndex = -1;
             skinnedMesh = curSwordProxy.SetSwordActice(matIndex);
             if (skinnedMesh != null)
             {

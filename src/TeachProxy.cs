@@ -35,13 +35,13 @@ public class TeachProxy : MonoBehaviour
     {
         Refresh();
         Send.RegisterMsg(SendType.TeachComplete, new BroadcastCallBack(OnTeachComplte));
-        Send.RegisterMsg(SendType.RefreshForgeTeach, new BroadcastCallBack(OnRefreshTeach));
+        Send.RegisterMsg(SendType.RefreshTeach, new BroadcastCallBack(OnRefreshTeach));
     }
 
     private void OnDisable()
     {
         Send.UnregisterMsg(SendType.TeachComplete, new BroadcastCallBack(OnTeachComplte));
-        Send.UnregisterMsg(SendType.RefreshForgeTeach, new BroadcastCallBack(OnRefreshTeach));
+        Send.UnregisterMsg(SendType.RefreshTeach, new BroadcastCallBack(OnRefreshTeach));
     }
 
     private void OnRefreshTeach(object[] _objs)

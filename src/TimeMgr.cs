@@ -103,12 +103,14 @@ public class TimeMgr : Singleton<TimeMgr>
         InitData();
         Send.RegisterMsg(SendType.FocusOut, OnFocusOut);
         Send.RegisterMsg(SendType.FocusOn, OnFocusOn);
+        Send.RegisterMsg(SendType.TimeUpdate, OnTimeUpdate);
     }
 
     public void Clear()
     {
         Send.UnregisterMsg(SendType.FocusOut, OnFocusOut);
         Send.UnregisterMsg(SendType.FocusOn, OnFocusOn);
+        Send.UnregisterMsg(SendType.TimeUpdate, OnTimeUpdate);
     }
 
     public void StartBattle()
@@ -212,6 +214,12 @@ public class TimeMgr : Singleton<TimeMgr>
     }
 
     void CheckUpdatetimer_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
+    {
+        // The timer fires on a pool thread; the send is queued and the check runs on the main thread.
+        Send.SendMsg(SendType.TimeUpdate);
+    }
+
+    void OnTimeUpdate(object[] _objs)
     {
         CheckDayInterval();
     }

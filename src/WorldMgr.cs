@@ -102,6 +102,7 @@ public class WorldMgr : Singleton<WorldMgr>
         m_worldID = LocalSave.GetInt(WORLD_INDEX, 0);
         // Auto close defaults to true on a fresh save, while map close defaults to false.
         m_isAutoClose = LocalSave.GetBool(AUTO_CLOSE_KEY, true);
+        m_isMapClose = LocalSave.GetBool(SAVE_CLOSE_WIN_KEY, false);
         InitList();
         InitMsg();
     }

@@ -78,6 +78,18 @@ public class AccessoryTests
         Assert.True(game.Click(list + "world0/btnChoose"));
         Assert.Equal(0, Singleton<WorldMgr>.Instance.CurWorldID);
         Assert.Equal(WorldState.Unlock, Singleton<WorldMgr>.Instance.worldInfoList[1].CurWroldState);
+
+        // The tip after the first close of the world window does not come back after a restart.
+        string file = TestGame.Saved("BottomStageData0", 8, "CUR_GRADE", 50);
+        game = TestGame.Boot(file);
+        Assert.True(game.Click(ACC + "btnWorld"));
+        Assert.True(game.Click("UIRoot/WorldWindow/Root/Head/btnClose"));
+        Assert.True(game.Click("UIRoot/WorldTipWindow/Root/btnSure"));
+        game.Quit();
+        game = TestGame.Boot(file);
+        Assert.True(game.Click(ACC + "btnWorld"));
+        Assert.True(game.Click("UIRoot/WorldWindow/Root/Head/btnClose"));
+        Assert.Null(GamePlayer.FindActive("UIRoot/WorldTipWindow"));
     }
 
     [Fact]
@@ -97,5 +109,13 @@ public class AccessoryTests
         Assert.True(game.Click("UIRoot/SpinTipWindow/Root/btnSure"));
         Assert.True(prize > 0);
         Assert.Equal(before + prize, Gold);
+
+        // After the list is built again, as on a reload, each paid spin still lands on an entry.
+        Singleton<CurrencyMgr>.Instance.AddGold(new BigNumber(1000), GoldType.Diamond);
+        Singleton<SpinMgr>.Instance.InitList();
+        for (int i = 0; i < 20; i++)
+        {
+            Assert.NotNull(Singleton<SpinMgr>.Instance.TryDiamondUnLock());
+        }
     }
 }

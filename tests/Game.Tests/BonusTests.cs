@@ -78,7 +78,13 @@ public class BonusTests
         var game = TestGame.Boot(TestGame.Saved("BottomStageData0", 6));
         game.Wait(1);
         Assert.True(game.Click("UIRoot/MainWindow/Root/TopPanel/Boost/btnBoost"));
+        string log = "";
+        UnityEngine.Application.LogCallback listen = (text, stack, type) => log += text + "\n";
+        UnityEngine.Application.logMessageReceived += listen;
         Assert.True(game.Click("UIRoot/BonusWindow/Root/btnAD"));
+        UnityEngine.Application.logMessageReceived -= listen;
+        // The ad is ready, so it is shown with no "no ads" toast.
+        Assert.DoesNotContain("[Toast]", log);
         Assert.InRange(Bonus.BoostInfo.BonusTime, 119.9f, 120f);
         Assert.Equal(1, Bonus.BoostCount);
         var points = GamePlayer.FindActive("UIRoot/BonusWindow/Root/Point").GetComponentsInChildren<Image>();

@@ -109,8 +109,20 @@ public class ProductionTests
         game.Quit();
         LocalSave.SetInt("DAILY_FREE_COUNT", 6);
         PlayerPrefs.Save();
-        TestGame.Boot(prefs);
+        game = TestGame.Boot(prefs);
         Assert.Equal(6, SpinMgr.Instance.DailyFreeCount);
         Assert.False(SpinMgr.Instance.IsDailyFree());
+
+        // Midnight passes while playing: the minute timer, on its own thread, leaves the day as it
+        // is and the next frame resets the spins.
+        TimeMgr.Instance.LastDateTime = DateTime.Now.Date.AddDays(-1);
+        var tick = typeof(TimeMgr).GetMethod("CheckUpdatetimer_Elapsed", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        var timer = new System.Threading.Thread(() => tick.Invoke(TimeMgr.Instance, new object[] { null, null }));
+        timer.Start();
+        timer.Join();
+        Assert.Equal(DateTime.Now.Date.AddDays(-1), TimeMgr.Instance.LastDateTime);
+        game.Wait(0.1f);
+        Assert.Equal(DateTime.Now.Date, TimeMgr.Instance.LastDateTime);
+        Assert.Equal(0, SpinMgr.Instance.DailyFreeCount);
     }
 }

@@ -98,6 +98,11 @@ public class ProgressTests
         Assert.True(game.Click(MW + "TopPanel/btnSkin"));
         Assert.True(game.Click("UIRoot/SkinWindow/Root/Bg/BtnClose"));
         Assert.Null(GamePlayer.FindActive("UIRoot/SkinTipWindow"));
+
+        // At level 3 the need is 6, and five saved points stay five.
+        game = TestGame.Boot(TestGame.Saved("BottomStageData0", 2, "Doll_Unlock3001", 1, "Doll_Level3001", 3, "Doll_Cur_Exp3001", 5));
+        Assert.True(game.Click(MW + "TopPanel/btnSkin"));
+        Assert.Equal("5/6", TestGame.Text(TILE + "slider/text"));
     }
 
     /// <summary>

@@ -97,13 +97,19 @@ public class SceneTests
         game.Wait(1);
         Assert.True(game.Click("UIRoot/MainWindow/Root/TopPanel/btnSkin"));
         Assert.True(game.Click("UIRoot/SkinWindow/Root/btnRoot/btnCatchDoll"));
+        var line = TestGame.Find("UIRoot/GetSkinWindow/Root/CatchRoot/Machine/catchLine").GetComponent<RectTransform>();
+        Vector2 lineBefore = line.sizeDelta;
         Assert.True(game.Click("UIRoot/GetSkinWindow/Root/BtnDown"));
+        // One longer frame, as a phone has now and then, puts the arm off the step grid.
+        Engine.Step(0.05f);
         var skin = SkinMgr.Instance.itemInfoList.Single(x => x.CurRefSkin.SkinID == 3002);
         Assert.Equal(DollState.Lock, skin.CurDollState);
 
         game.Wait(8);
         Assert.Null(TestGame.Find("UIRoot/GetSkinWindow"));
         Assert.NotEqual(DollState.Lock, skin.CurDollState);
+        Assert.Equal(lineBefore, line.sizeDelta);
+        Assert.Equal("char3002", TestGame.Find("UIRoot/SkinWindow").transform.Find("Root/moveRoot/imgChar/imgIcon").GetComponent<Image>().sprite.name);
         // The free catch is the kind that starts the two-hour wait.
         Assert.False(SkinMgr.Instance.IsCatchDollReady());
         Assert.StartsWith("01:59:", TestGame.Find("UIRoot/SkinWindow/Root/btnRoot/btnCatchDoll/txtTime").GetComponent<Text>().text);

@@ -55,6 +55,7 @@ public abstract class BonusInfo
 
         defaultGlobalValue = 1f;
         UpGlobalValue = defaultGlobalValue * upgradeMul;
+        // A saved remaining time above zero resumes the boosted value at startup.
         isBonusUp = BonusTime > 0f;
         globalValue = isBonusUp ? UpGlobalValue : defaultGlobalValue;
     }

@@ -7,19 +7,7 @@ using UnityEngine.UI;
 public class BonusSpeedInfo : BonusInfo {
 
     public BonusSpeedInfo() {
-        sendType = SendType.GlobalSpeedChange;
-        BonusType = BonusType.Speed;
-        saveKey = "BonusSpeed";
-
-        IconName = "icon_Speed";
-        TotalUpTime = 30f;
-        m_bonusTime = LocalSave.GetFloat(saveKey, 0f);
-
-        defaultGlobalValue = 1f;
-        UpGlobalValue = defaultGlobalValue * upgradeMul;
-        // A saved remaining time above zero resumes the boosted value at startup.
-        isBonusUp = BonusTime > 0f;
-        globalValue = isBonusUp ? UpGlobalValue : defaultGlobalValue;
+        InitTimedBonus(SendType.GlobalSpeedChange, BonusType.Speed, "BonusSpeed", "icon_Speed");
     }
 
     public override bool CanReward() {

@@ -39,14 +39,14 @@ public abstract class AccessoryButtonProxy
     public void Refresh(bool isRefreshTip)
     {
         TeachInfo teachInfo = Singleton<TeachMgr>.Instance.GetTeachInfo(GetTeachType());
-        Util.SetActiveExten(btnGO, teachInfo == null || teachInfo.IsEnoguhLevel());
+        Util.SetActiveExten(btnGO, teachInfo == null || teachInfo.IsEnoughLevel());
         if (isRefreshTip)
         {
-            Refreship();
+            RefreshTip();
         }
     }
 
-    public void Refreship()
+    public void RefreshTip()
     {
         Util.SetActiveExten(tipGO, HasTip());
     }

@@ -44,7 +44,7 @@ public class AccessoryPanelProxy : MonoBehaviour
     {
         Send.RegisterMsg(SendType.GoldChange, OnGoldChange);
         Send.RegisterMsg(SendType.GradeChange, OnGradeChange);
-        Send.RegisterMsg(SendType.WorldChange, OnWolrdChange);
+        Send.RegisterMsg(SendType.WorldChange, OnWorldChange);
         Send.RegisterMsg(SendType.RefreshTeach, OnRefreshTeach);
         Send.RegisterMsg(SendType.TeachComplete, OnTeachComplete);
         Send.RegisterMsg(SendType.MoveBoostRoot, OnMoveBoostRoot);
@@ -55,7 +55,7 @@ public class AccessoryPanelProxy : MonoBehaviour
     {
         Send.UnregisterMsg(SendType.GoldChange, OnGoldChange);
         Send.UnregisterMsg(SendType.GradeChange, OnGradeChange);
-        Send.UnregisterMsg(SendType.WorldChange, OnWolrdChange);
+        Send.UnregisterMsg(SendType.WorldChange, OnWorldChange);
         Send.UnregisterMsg(SendType.RefreshTeach, OnRefreshTeach);
         Send.UnregisterMsg(SendType.TeachComplete, OnTeachComplete);
         Send.UnregisterMsg(SendType.MoveBoostRoot, OnMoveBoostRoot);
@@ -103,7 +103,7 @@ public class AccessoryPanelProxy : MonoBehaviour
         Refresh();
         RefreshTip();
     }
-    void OnWolrdChange(object[] _objs)
+    void OnWorldChange(object[] _objs)
     {
         RefreshTip();
     }
@@ -132,7 +132,7 @@ public class AccessoryPanelProxy : MonoBehaviour
         foreach (var acc in accessoryList)
         {
          
-            acc.Refreship();
+            acc.RefreshTip();
         }
 
     }
@@ -145,7 +145,7 @@ public class AccessoryPanelProxy : MonoBehaviour
         foreach (var item in list)
         {
 
-            item.Refreship();
+            item.RefreshTip();
         }
 
     }

@@ -58,7 +58,7 @@ public class AdpatPosProxy : MonoBehaviour
 
     public Vector3 SetPos(bool skipAnim)
     {
-        int index = Singleton<BottomDataMgr>.Instance.GetStageMoveLeve();
+        int index = Singleton<BottomDataMgr>.Instance.GetStageMoveLevel();
 
 
 

@@ -317,7 +317,7 @@ public class BonusMgr : Singleton<BonusMgr>
             return;
 
         TeachInfo teachBoost = TeachMgr.Instance.GetTeachInfo(TeachType.Boost);
-        if (teachBoost != null && teachBoost.IsEnoguhLevel())
+        if (teachBoost != null && teachBoost.IsEnoughLevel())
         {
             isBoostShow = true;
             Send.SendMsg(SendType.ShowBoost);

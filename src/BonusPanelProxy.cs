@@ -70,7 +70,7 @@ public class BonusPanelProxy : MonoBehaviour {
     /// <summary>
     /// Filled by Load_SP in Init in the same Speed, Gold, Exp order as the index used by SetData.
     /// </summary>
-    private List<Sprite> spIconLsit = new List<Sprite>();
+    private List<Sprite> spIconList = new List<Sprite>();
 
     #region BaseMethod
 
@@ -236,7 +236,7 @@ public class BonusPanelProxy : MonoBehaviour {
         imgAD.gameObject.SetActive(!IsFree());
         txtDes.rectTransform.anchoredPosition = new Vector2(x, txtDes.rectTransform.anchoredPosition.y);
 
-        imgIcon.sprite = spIconLsit[c_Index];
+        imgIcon.sprite = spIconList[c_Index];
         imgFill.fillAmount = 1f;
         
         ShowBonus();
@@ -284,7 +284,7 @@ public class BonusPanelProxy : MonoBehaviour {
 
     private void Load_SP(string str) {
         Sprite sp = Singleton<LocalAssetMgr>.Instance.Load_UISprite("UI", str);
-        spIconLsit.Add(sp);
+        spIconList.Add(sp);
     }
 
     #endregion

@@ -105,7 +105,7 @@ public class BoostPanelProxy : MonoBehaviour {
     /// change so the slide does not restart.
     /// </summary>
     private void RefreshBoost() {
-        if (!teachBoost.IsEnoguhLevel()) {
+        if (!teachBoost.IsEnoughLevel()) {
             HideBoost();
             return;
         }

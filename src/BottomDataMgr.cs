@@ -115,7 +115,7 @@ public class BottomDataMgr : Singleton<BottomDataMgr> {
     #endregion
 
     // 得到升级等级
-    public int GetStageMoveLeve() {
+    public int GetStageMoveLevel() {
         var stageInfo = Singleton<BottomDataMgr>.Instance.GetCurDatas().stageData;
 
         int moveLevel = 0;

@@ -36,7 +36,7 @@ public class BottomPanelProxy : MonoBehaviour
         flyBonusProxy.OnOpen();
         Send.RegisterMsg(SendType.GoldChange, OnGoldChange);
         Send.RegisterMsg(SendType.WorldChange, OnWorldChange);
-        Send.RegisterMsg(SendType.RefreshTeach, OnRefrehTeach);
+        Send.RegisterMsg(SendType.RefreshTeach, OnRefreshTeach);
         Send.RegisterMsg(SendType.TeachComplete, OnTeachComplete);
         Send.RegisterMsg(SendType.BottomDataChange, OnBottomDataChange);
     }
@@ -46,13 +46,13 @@ public class BottomPanelProxy : MonoBehaviour
         flyBonusProxy.OnClose();
         Send.UnregisterMsg(SendType.GoldChange, OnGoldChange);
         Send.UnregisterMsg(SendType.WorldChange, OnWorldChange);
-        Send.UnregisterMsg(SendType.RefreshTeach, OnRefrehTeach);
+        Send.UnregisterMsg(SendType.RefreshTeach, OnRefreshTeach);
         Send.UnregisterMsg(SendType.TeachComplete, OnTeachComplete);
         Send.UnregisterMsg(SendType.BottomDataChange, OnBottomDataChange);
     }
 
     #region Message
-    void OnRefrehTeach(object[] _objs)
+    void OnRefreshTeach(object[] _objs)
     {
         RefreshTeach();
     }

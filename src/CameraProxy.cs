@@ -10,7 +10,7 @@ public class CameraProxy : SingletonMonoBehavior<CameraProxy> {
     private Camera mainCamera;
 
     /// <summary>
-    /// Each list needs five entries, one per move level from GetStageMoveLeve.
+    /// Each list needs five entries, one per move level from GetStageMoveLevel.
     /// </summary>
     public List<Vector3> posList = new List<Vector3>();
     public List<Vector3> posXList = new List<Vector3>();
@@ -79,7 +79,7 @@ public class CameraProxy : SingletonMonoBehavior<CameraProxy> {
             return;
         }
 
-        int moveLevel = Singleton<BottomDataMgr>.Instance.GetStageMoveLeve();
+        int moveLevel = Singleton<BottomDataMgr>.Instance.GetStageMoveLevel();
         if (moveLevel == 0) {
             mainCamera.fieldOfView = 70;
         }

@@ -10,7 +10,7 @@ using DG.Tweening;
 public class CatchRootProxy : MonoBehaviour
 {
     private RectTransform catchLineRT;
-    private RectTransform cathArmRT;
+    private RectTransform catchArmRT;
     private RectTransform machineRT;
     private RectTransform armUpRT;
     private RectTransform armTopRT;
@@ -41,7 +41,7 @@ public class CatchRootProxy : MonoBehaviour
         catchAnimator = Util.GetChildControl<Animator>(gameObject, "Machine/arm");
         machineRT = Util.GetChildControl<RectTransform>(gameObject, "Machine");
         catchLineRT = Util.GetChildControl<RectTransform>(gameObject, "Machine/catchLine");
-        cathArmRT = Util.GetChildControl<RectTransform>(gameObject, "Machine/arm");
+        catchArmRT = Util.GetChildControl<RectTransform>(gameObject, "Machine/arm");
         armUpRT = Util.GetChildControl<RectTransform>(gameObject, "Machine/armUp");
         armTopRT = Util.GetChildControl<RectTransform>(gameObject, "Machine/arm/topArm");
 
@@ -134,7 +134,7 @@ public class CatchRootProxy : MonoBehaviour
         machineRT.anchoredPosition = machinePos;
         catchState = CatchState.None;
         catchMoveState = CatchMoveState.None;
-        cathArmRT.anchoredPosition = armUpPos;
+        catchArmRT.anchoredPosition = armUpPos;
         // The line length is not reset here, so it keeps whatever size the last round left.
         catchAnimator.SetBool("IsCatch", false);
     }
@@ -203,24 +203,24 @@ public class CatchRootProxy : MonoBehaviour
             // The arm has no lower limit here; it keeps going down until a trigger sends success
             // or fail.
             Vector2 deltaPos = new Vector2(0, Time.smoothDeltaTime * MOVE_SPEED);
-            cathArmRT.anchoredPosition -= deltaPos;
+            catchArmRT.anchoredPosition -= deltaPos;
             // The line grows as the arm drops, so its length follows the arm.
             catchLineRT.sizeDelta += deltaPos;
         }
         else if (catchState == CatchState.Up)
         {
-            if (cathArmRT.anchoredPosition.y >= armUpPos.y)
+            if (catchArmRT.anchoredPosition.y >= armUpPos.y)
             {
                 catchState = CatchState.None;
                 // The line gets back what the last step took past the rest height.
-                catchLineRT.sizeDelta += new Vector2(0, cathArmRT.anchoredPosition.y - armUpPos.y);
-                cathArmRT.anchoredPosition = new Vector2(cathArmRT.anchoredPosition.x, armUpPos.y);
+                catchLineRT.sizeDelta += new Vector2(0, catchArmRT.anchoredPosition.y - armUpPos.y);
+                catchArmRT.anchoredPosition = new Vector2(catchArmRT.anchoredPosition.x, armUpPos.y);
                 CheckPos();
                 return;
             }
 
             Vector2 deltaPos = new Vector2(0, Time.smoothDeltaTime * MOVE_SPEED);
-            cathArmRT.anchoredPosition += deltaPos;
+            catchArmRT.anchoredPosition += deltaPos;
             catchLineRT.sizeDelta -= deltaPos;
             //把egg一起进行拉进
             if (eggRT != null)

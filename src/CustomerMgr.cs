@@ -249,14 +249,14 @@ public class CustomerInfo
         // the customer before the end until a refresh lengthens it.
         if (pathProgress >= 1)
         {
-            SwichState();
+            SwitchState();
         }
     }
 
     /// <summary>
     /// 切换状态
     /// </summary>
-    void SwichState()
+    void SwitchState()
     {
         switch (CurCustomerState)
         {
@@ -688,14 +688,14 @@ public class CustomerViews : Singleton<CustomerViews>
 
     public void InitMsg()
     {
-        Send.RegisterMsg(SendType.WorldChange, OnWolrdChange);
+        Send.RegisterMsg(SendType.WorldChange, OnWorldChange);
         Send.RegisterMsg(SendType.CustomerInfoClear, OnCustomerInfoClear);
         Send.RegisterMsg(SendType.CurrentCustomerInfoChange, OnCurrentCustomerInfoChange);
     }
 
     public void ClearMsg()
     {
-        Send.UnregisterMsg(SendType.WorldChange, OnWolrdChange);
+        Send.UnregisterMsg(SendType.WorldChange, OnWorldChange);
         Send.UnregisterMsg(SendType.CustomerInfoClear, OnCustomerInfoClear);
         Send.UnregisterMsg(SendType.CurrentCustomerInfoChange, OnCurrentCustomerInfoChange);
     }
@@ -722,7 +722,7 @@ public class CustomerViews : Singleton<CustomerViews>
         RefreshList();
     }
 
-    void OnWolrdChange(params object[] _objs)
+    void OnWorldChange(params object[] _objs)
     {
         foreach (var itemView in itemViewList)
         {
@@ -844,7 +844,7 @@ public class CustomerMgr : Singleton<CustomerMgr>
     /// <summary>
     /// 初始生成的人
     /// </summary>
-    const int INIT_HUAMN_COUNT = 4;
+    const int INIT_HUMAN_COUNT = 4;
 
     /// <summary>
     /// 基础出售价格
@@ -884,7 +884,7 @@ public class CustomerMgr : Singleton<CustomerMgr>
 
     public void Init()
     {
-        InitHumanCount = INIT_HUAMN_COUNT;
+        InitHumanCount = INIT_HUMAN_COUNT;
         InitMsg();
     }
 
@@ -978,11 +978,11 @@ public class CustomerMgr : Singleton<CustomerMgr>
         }
 
         int initIndex = -1;
-        // The first INIT_HUAMN_COUNT spawns during initial fill get slots 0 to 3, spread along the
+        // The first INIT_HUMAN_COUNT spawns during initial fill get slots 0 to 3, spread along the
         // entry path; the counter is shared across all worlds.
         if (InitHumanCount > 0 && isInit)
         {
-            initIndex = INIT_HUAMN_COUNT - InitHumanCount;
+            initIndex = INIT_HUMAN_COUNT - InitHumanCount;
             InitHumanCount--;
         }
 

@@ -19,7 +19,7 @@ public class EarnProxy : MonoBehaviour {
     List<SpriteRenderer> spList = new List<SpriteRenderer>();
     Vector3 SpawnPos = new Vector3(-8.5f, 0.7f, 2.2f);
     float MOVE_TIME = 1;
-    float END_HEIGH = 1.3f;
+    float END_HEIGHT = 1.3f;
     /// <summary>
     /// Position, scale, rotation and sprites are reset first because a recycled instance keeps its
     /// previous state.
@@ -62,7 +62,7 @@ public class EarnProxy : MonoBehaviour {
     {
         // Recycling hangs off the move tween, so the popup returns to the pool after MOVE_TIME
         // seconds whether or not the fades have ended.
-        transform.DOLocalMoveY(END_HEIGH, MOVE_TIME, false).OnComplete(() =>
+        transform.DOLocalMoveY(END_HEIGHT, MOVE_TIME, false).OnComplete(() =>
         {
             Singleton<ObjectPool>.Instance.Recycle(gameObject, false);
         });

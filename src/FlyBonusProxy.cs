@@ -230,7 +230,7 @@ public class FlyBonusProxy : MonoBehaviour
             // is one step longer.
             _pathes[i].x = _pathes[i - 1].x + _deltaX / number;
             //y为正弦曲线上波峰波谷的值
-            _pathes[i].y = StartVec.y + GetRamdomLength(i);
+            _pathes[i].y = StartVec.y + GetRandomLength(i);
             _pathes[i].z = 100;
         }
         // The end keeps its unscaled height so the button lands exactly on the target.
@@ -238,7 +238,7 @@ public class FlyBonusProxy : MonoBehaviour
         return _pathes;
     }
 
-    private float GetRamdomLength(int i)
+    private float GetRandomLength(int i)
     {
         // Range accepts the bounds in either order, so this yields a value between -0.15 and
         // -0.05.

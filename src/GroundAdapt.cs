@@ -33,7 +33,7 @@ public class GroundAdapt : MonoBehaviour {
 
     void SetPos(bool skipAnim)
     {
-        int _curLv = Singleton<BottomDataMgr>.Instance.GetStageMoveLeve();
+        int _curLv = Singleton<BottomDataMgr>.Instance.GetStageMoveLevel();
         List<Vector3> curPosList = new List<Vector3>();
 
         // Each device type currently uses the same list.

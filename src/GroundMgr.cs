@@ -57,7 +57,7 @@ public class GroundMgr : Singleton<GroundMgr>
     {
         // Every message registered here must be unregistered in ClearMsg with the same handler, or
         // a stale handler survives Clear.
-        Send.RegisterMsg(SendType.WorldChange, OnWolrdChange);
+        Send.RegisterMsg(SendType.WorldChange, OnWorldChange);
         Send.RegisterMsg(SendType.QueueInfoChange, OnQueueInfoChange);
         Send.RegisterMsg(SendType.CreateGoldEffect, OnCreateGoldEffect);
         Send.RegisterMsg(SendType.BottomDataChange, OnBottomDataChange);
@@ -67,7 +67,7 @@ public class GroundMgr : Singleton<GroundMgr>
 
     public void ClearMsg()
     {
-        Send.UnregisterMsg(SendType.WorldChange, OnWolrdChange);
+        Send.UnregisterMsg(SendType.WorldChange, OnWorldChange);
         Send.UnregisterMsg(SendType.QueueInfoChange, OnQueueInfoChange);
         Send.UnregisterMsg(SendType.CreateGoldEffect, OnCreateGoldEffect);
         Send.UnregisterMsg(SendType.BottomDataChange, OnBottomDataChange);
@@ -123,7 +123,7 @@ public class GroundMgr : Singleton<GroundMgr>
         }
     }
 
-    private void OnWolrdChange(object[] _objs)
+    private void OnWorldChange(object[] _objs)
     {
         txtPrice.text = "$" + StageMgr.Instance.GetBaseEarn(WorldMgr.Instance.CurWorldID).To3LengthString();
         Refresh();
@@ -133,8 +133,8 @@ public class GroundMgr : Singleton<GroundMgr>
 
     private void Refresh()
     {
-        int curWolrdID = WorldMgr.Instance.CurWorldID;
-        txtCount.text = CustomerMgr.Instance.GetQueueDes(curWolrdID);
+        int curWorldID = WorldMgr.Instance.CurWorldID;
+        txtCount.text = CustomerMgr.Instance.GetQueueDes(curWorldID);
     }
 
     /// <summary>
@@ -143,7 +143,7 @@ public class GroundMgr : Singleton<GroundMgr>
     /// </summary>
     private void SetFloor()
     {
-        int curWolrdID = WorldMgr.Instance.CurWorldID;
+        int curWorldID = WorldMgr.Instance.CurWorldID;
         if (floorProxyList.Count < 2)
         {
             Debug.LogError("Floor count is wrong : "+floorProxyList.Count);
@@ -152,7 +152,7 @@ public class GroundMgr : Singleton<GroundMgr>
         // level 0.
         int level = BottomDataMgr.Instance.GetCurDatas().stageData.GetAttribute() > 9 ? 1 : 0;
         int stageFloor;
-        if (curWolrdID == 1 || curWolrdID == 3)
+        if (curWorldID == 1 || curWorldID == 3)
         {
             stageFloor = 1;
         }
@@ -179,7 +179,7 @@ public class GroundMgr : Singleton<GroundMgr>
     /// </summary>
     private void SetGoldTipSize()
     {
-        int gwLevel = BottomDataMgr.Instance.GetStageMoveLeve();
+        int gwLevel = BottomDataMgr.Instance.GetStageMoveLevel();
         if (gwLevel == 2)
         {
             goldTR.transform.localScale = Vector3.one * 1.5f;

@@ -65,7 +65,7 @@ public abstract class IStageInfo
     protected const float SHOW_WAIT_TEACH_TIME = 1f;
 
     protected bool hasShowWaitTeach;
-    protected float DiffrentAnimTime;
+    protected float DifferentAnimTime;
     protected BottomDataInfo dataInfo;
     public IStageInfo(int _worldID, int _sortIndex, int _swordID, BottomDataInfo _dataInfo)
     {
@@ -122,8 +122,8 @@ public abstract class IStageInfo
                 {
                     if (Singleton<StageMgr>.Instance.IsManual(WorldID))
                     {
-                        DiffrentAnimTime = 0;
-                        CurAnimTime = DiffrentAnimTime;
+                        DifferentAnimTime = 0;
+                        CurAnimTime = DifferentAnimTime;
                     }
                     IsNew = true;
                 }
@@ -134,7 +134,7 @@ public abstract class IStageInfo
     }
     public void RefreshState(bool isinit = false)
     {
-        if (!CurWorldInfo.IsUnlcok)
+        if (!CurWorldInfo.IsUnlocked)
         {
             SetState(StageState.Lock, isinit);
         }

@@ -220,7 +220,7 @@ public abstract class IStageItemView : MonoBehaviour
     /// </summary>
     public void SetGoldTipSize()
     {
-        int index = Singleton<BottomDataMgr>.Instance.GetStageMoveLeve();
+        int index = Singleton<BottomDataMgr>.Instance.GetStageMoveLevel();
         if (index == 1)
         {
             goldTR.transform.localScale = Vector3.one * 1.25f;

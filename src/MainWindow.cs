@@ -78,7 +78,7 @@ public class MainWindow : BaseWindowWrapper<MainWindow>
         teachClick.OnUpdate();
         // Polled every frame because the speed state can start or end without a message reaching
         // this window.
-        SetPSActice(BonusType.Speed, psSpeed.gameObject);
+        SetPSActive(BonusType.Speed, psSpeed.gameObject);
     }
 
     protected override void InitMsg()
@@ -135,7 +135,7 @@ public class MainWindow : BaseWindowWrapper<MainWindow>
     {
         Send.SendMsg(SendType.CtrlDrag, arg0);
     }
-    private void SetPSActice(BonusType type,GameObject psGO)
+    private void SetPSActive(BonusType type,GameObject psGO)
     {
         // The effect is shown while either the global speed bonus or the click speed-up is active;
         // the activeSelf checks avoid calling SetActive every frame.

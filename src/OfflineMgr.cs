@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class OfflineMgr : Singleton<OfflineMgr>
 {
-    private BigNumber offlineBaseMonry = new BigNumber(null, 0);
+    private BigNumber offlineBaseMoney = new BigNumber(null, 0);
     const float OFFLINE_MUL = 1.5f;
     /// <summary>
     /// 1/60: a minute-to-second factor.
@@ -21,7 +21,7 @@ public class OfflineMgr : Singleton<OfflineMgr>
 
     public void StartBattle()
     {
-        CheckOffMoeny();
+        CheckOffMoney();
     }
 
     public void Clear()
@@ -31,13 +31,13 @@ public class OfflineMgr : Singleton<OfflineMgr>
 
     void InitMsg()
     {
-        Send.RegisterMsg(SendType.RefreshOfflineTime, OnRefrshOfflineTime);
+        Send.RegisterMsg(SendType.RefreshOfflineTime, OnRefreshOfflineTime);
         Send.RegisterMsg(SendType.CollectOffline, OnCollectOfflineMoney);
     }
 
     void ClearMsg()
     {
-        Send.UnregisterMsg(SendType.RefreshOfflineTime, OnRefrshOfflineTime);
+        Send.UnregisterMsg(SendType.RefreshOfflineTime, OnRefreshOfflineTime);
         Send.UnregisterMsg(SendType.CollectOffline, OnCollectOfflineMoney);
     }
 
@@ -53,16 +53,16 @@ public class OfflineMgr : Singleton<OfflineMgr>
         CurrencyMgr.Instance.AddGold(TotalMoney.Times((int)_objs[0]));
     }
 
-    void OnRefrshOfflineTime(object[] _objs)
+    void OnRefreshOfflineTime(object[] _objs)
     {
-        CheckOffMoeny();
+        CheckOffMoney();
     }
 
     private void InitBaseMoney()
     {
-        BigNumber baseMoney = WorldMgr.Instance.GetTotatlMinEarn();
+        BigNumber baseMoney = WorldMgr.Instance.GetTotalMinEarn();
         // Rate per offline second taken from the total minimum earn across worlds.
-        offlineBaseMonry = new BigNumber(baseMoney.Times(0.0000208333331f));
+        offlineBaseMoney = new BigNumber(baseMoney.Times(0.0000208333331f));
     }
 
     /// <summary>
@@ -76,13 +76,13 @@ public class OfflineMgr : Singleton<OfflineMgr>
         long time = TimeMgr.Instance.GetOffTime();
         // Offline time is capped at 7200 seconds, so two hours or more pay the same amount.
         time = time > max ? max : time;
-        return new BigNumber(offlineBaseMonry).Times(time);
+        return new BigNumber(offlineBaseMoney).Times(time);
     }
 
     /// <summary>
     /// The base rate is rebuilt before each check so upgrades since the last check count.
     /// </summary>
-    private void CheckOffMoeny()
+    private void CheckOffMoney()
     {
         InitBaseMoney();
         TotalMoney = GetOfflineMoney();

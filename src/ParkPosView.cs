@@ -44,9 +44,9 @@ public class ParkPosView : MonoBehaviour
         }
     }
 
-    public void Refesh()
+    public void Refresh()
     {
-        int stageMoveLevel = Singleton<BottomDataMgr>.Instance.GetStageMoveLeve();
+        int stageMoveLevel = Singleton<BottomDataMgr>.Instance.GetStageMoveLevel();
         int dataLevel = Singleton<BottomDataMgr>.Instance.GetCurDatas().stageData.DataLevel;
 
         // Only levels 0 to 4 are valid. Any other level logs an error and leaves every cover as it

@@ -251,7 +251,7 @@ public class PlayerMgr : Singleton<PlayerMgr>
     /// </summary>
     private void SetClickPos()
     {
-        int gwLevel = BottomDataMgr.Instance.GetStageMoveLeve();
+        int gwLevel = BottomDataMgr.Instance.GetStageMoveLevel();
         switch (BattleMgr.Instance.deviceType)
         {
             case DeviceType.Phone:

@@ -123,7 +123,7 @@ public class QueueItemView
 
     private QueueInfo queueInfo;
 
-    private Sprite spUnlcok;
+    private Sprite spUnlock;
     private Sprite spLock;
 
 
@@ -137,7 +137,7 @@ public class QueueItemView
         txtValue = Util.GetChildControl<Text>(itemGO, "txtValue");
         btnUpgrade = Util.GetChildControl<Button>(itemGO, "btnUpgrade");
 
-        spUnlcok = Singleton<LocalAssetMgr>.Instance.Load_UISprite("UI", "btnUnlock");
+        spUnlock = Singleton<LocalAssetMgr>.Instance.Load_UISprite("UI", "btnUnlock");
         spLock = Singleton<LocalAssetMgr>.Instance.Load_UISprite("UI", "btnLock");
 
         btnUpgrade.onClick.AddListener(OnBtnUpgradeClick);
@@ -166,7 +166,7 @@ public class QueueItemView
         // Assumes SetData has set a non-null queueInfo; calling this on a cleared row throws.
         txtValue.text = queueInfo.GetAttributeDes();
         txtCost.text = queueInfo.GetCostDes();
-        imgUpgrade.sprite = queueInfo.CanUpgrade()?spUnlcok: spLock; ;
+        imgUpgrade.sprite = queueInfo.CanUpgrade()?spUnlock: spLock; ;
         // The sprite and clickability both follow CanUpgrade, so a locked button both looks locked
         // and ignores taps.
         btnUpgrade.enabled = queueInfo.CanUpgrade();

@@ -77,7 +77,7 @@ public class RefitInfo
             itemState = RefitItemState.Unlcok;
             return;
         }
-        itemState = Singleton<GradeMgr>.Instance.CurGrade >= GetUnlcokLevel() ? RefitItemState.Unlcok : RefitItemState.Lock;
+        itemState = Singleton<GradeMgr>.Instance.CurGrade >= GetUnlockLevel() ? RefitItemState.Unlcok : RefitItemState.Lock;
     }
     public string GetIconDes()
     {
@@ -149,7 +149,7 @@ public class RefitInfo
     /// 获取解锁等级
     /// </summary>
     /// <returns></returns>
-    public int GetUnlcokLevel()
+    public int GetUnlockLevel()
     {
         // Each world adds 50 ranks, and each level bought adds AddLevel more; for example
         // UnlockLevel 3, world 2, AddLevel 4 at level 1 gives 3+100+4=107.
@@ -169,7 +169,7 @@ public class RefitInfo
     {
         if (itemState == RefitItemState.Lock)
         {
-            return string.Format("{0} {1}", RefLanguage.GetValue("Lv"), GetUnlcokLevel());
+            return string.Format("{0} {1}", RefLanguage.GetValue("Lv"), GetUnlockLevel());
         }
         return IsMax() ? RefLanguage.GetValue("Max") : "$"+GetCost().ToRoundString();
     }

@@ -90,7 +90,7 @@ public class RefitMgr : Singleton<RefitMgr>
             refList = refitInfoDic[stationID];
             // Sorts the stored list in place, so later GetRefitInfoList calls and views bound to
             // it see this order too.
-            refList.Sort(Comperer);
+            refList.Sort(Comparer);
         }
         return refList;
     }
@@ -112,7 +112,7 @@ public class RefitMgr : Singleton<RefitMgr>
     /// Items not at max come first, then lower unlock rank, then lower RefitID; maxed items go
     /// last.
     /// </summary>
-    public int Comperer(RefitInfo x, RefitInfo y)
+    public int Comparer(RefitInfo x, RefitInfo y)
     {
         //在堆顶的情况
         if (x.IsMax() && !y.IsMax())
@@ -125,13 +125,13 @@ public class RefitMgr : Singleton<RefitMgr>
             return -1;
         }
 
-        if (x.GetUnlcokLevel() > y.GetUnlcokLevel())
+        if (x.GetUnlockLevel() > y.GetUnlockLevel())
         {
             return 1;
         }
 
 
-        if (x.GetUnlcokLevel() == y.GetUnlcokLevel())
+        if (x.GetUnlockLevel() == y.GetUnlockLevel())
         {
             // An item compared with itself is equal.
             if (x.refRefit.RefitID == y.refRefit.RefitID)

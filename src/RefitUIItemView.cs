@@ -17,7 +17,7 @@ public class RefitUIItemView
     private GameObject itemGO;
     private RefitInfo refitInfo;
 
-    private Sprite spUnlcok;
+    private Sprite spUnlock;
     private Sprite spLock;
 
     public RefitUIItemView(GameObject _itemGo)
@@ -30,7 +30,7 @@ public class RefitUIItemView
         txtCost = Util.GetChildControl<Text>(itemGO, "btnUpgrade/txtCost");
         txtValue = Util.GetChildControl<Text>(itemGO, "txtValue");
         btnUpgrade = Util.GetChildControl<Button>(itemGO, "btnUpgrade");
-        spUnlcok = Singleton<LocalAssetMgr>.Instance.Load_UISprite("UI", "btnUnlock");
+        spUnlock = Singleton<LocalAssetMgr>.Instance.Load_UISprite("UI", "btnUnlock");
         spLock = Singleton<LocalAssetMgr>.Instance.Load_UISprite("UI", "btnLock");
         btnUpgrade.onClick.AddListener(OnBtnUpgradeClick);
     }
@@ -65,7 +65,7 @@ public class RefitUIItemView
         txtValue.text = refitInfo.GetAttributeDes();
         txtCost.text = refitInfo.GetCostDes();
 
-        imgUpgrade.sprite = refitInfo.CanUpgrade() ? spUnlcok : spLock;
+        imgUpgrade.sprite = refitInfo.CanUpgrade() ? spUnlock : spLock;
         // Turning off the Button component blocks clicks while the row is locked. The sprite and
         // the enabled flag follow the same CanUpgrade result.
         btnUpgrade.enabled = refitInfo.CanUpgrade();

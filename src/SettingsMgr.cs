@@ -20,13 +20,13 @@ public class SettingsMgr : Singleton<SettingsMgr>
         }
     }
 
-    bool m_openVirate = true;
-    public bool OpenVirate
+    bool m_openVibrate = true;
+    public bool OpenVibrate
     {
-        get { return m_openVirate; }
+        get { return m_openVibrate; }
         set
         {
-            m_openVirate = value;
+            m_openVibrate = value;
             LocalSave.SetBool(OPEN_VIBRATE, value);
         }
     }
@@ -34,7 +34,7 @@ public class SettingsMgr : Singleton<SettingsMgr>
     public void Init()
     {
         m_openMusic = LocalSave.GetBool(OPEN_MUSIC, true);
-        m_openVirate = LocalSave.GetBool(OPEN_VIBRATE, true);
+        m_openVibrate = LocalSave.GetBool(OPEN_VIBRATE, true);
     }
 
     public void Clear()
@@ -54,7 +54,7 @@ public class SettingsMgr : Singleton<SettingsMgr>
 
     public void PlayVibrate()
     {
-        if (OpenVirate)
+        if (OpenVibrate)
         {
             Debug.Log("[Vibrate]");
         }

@@ -58,7 +58,7 @@ public class SkinMgr : Singleton<SkinMgr>
         }
     }
     private bool m_isFirstSkin;
-    public bool IsFirstSKin
+    public bool IsFirstSkin
     {
         get { return m_isFirstSkin; }
         set
@@ -161,7 +161,7 @@ public class SkinMgr : Singleton<SkinMgr>
         // timer as it is.
         if (catchType == CatchType.Normal)
             CatchTime = CATCH_COLD_TIME;
-        // This runs before the first-skin check below, and GetDollInfo clears IsFirstSKin on the
+        // This runs before the first-skin check below, and GetDollInfo clears IsFirstSkin on the
         // first grab, so the branch sees the flag after that change.
         SkinInfo _itemInfo = GetDollInfo();
         if (!m_isFirstSkin)
@@ -256,9 +256,9 @@ public class SkinMgr : Singleton<SkinMgr>
     private SkinInfo GetDollInfo()
     {
         SkinInfo _skinInfo = null;
-        if (IsFirstSKin)
+        if (IsFirstSkin)
         {
-            IsFirstSKin = false;
+            IsFirstSkin = false;
             int firstSkinID = 3002;
             // If several entries share the ID, the last one is used. With none, the weighted draw
             // below is used instead.
@@ -327,11 +327,11 @@ public class SkinMgr : Singleton<SkinMgr>
 
     public List<SkinInfo> GetUnlockSkin()
     {
-        List<SkinInfo> unclockSkin = new List<SkinInfo>();
+        List<SkinInfo> unlockSkin = new List<SkinInfo>();
         foreach (var item in SkinMgr.Instance.itemInfoList.Where(x => x.CurDollState != DollState.Lock))
         {
-            unclockSkin.Add(item);
+            unlockSkin.Add(item);
         }
-        return unclockSkin;
+        return unlockSkin;
     }
 }

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 public class SkinPanelProxy : MonoBehaviour
 {
-    private Button btnSKin;
+    private Button btnSkin;
     private Text txtDollTime;
     private RectTransform tipRT;
     private RectTransform rt;
@@ -18,7 +18,7 @@ public class SkinPanelProxy : MonoBehaviour
     const float ANIM_TIME = 0.65f;
     public void Init()
     {
-        btnSKin = GetComponent<Button>();
+        btnSkin = GetComponent<Button>();
         rt = GetComponent<RectTransform>();
         txtDollTime = Util.GetChildControl<Text>(gameObject, "TextTime");
         tipRT = Util.GetChildControl<RectTransform>(gameObject, "imgArrow");
@@ -30,14 +30,14 @@ public class SkinPanelProxy : MonoBehaviour
     {
         SetPos(true);
         RefreshDollTime(SkinMgr.Instance.CatchTime);
-        btnSKin.onClick.AddListener(OnBtnDollClick);
+        btnSkin.onClick.AddListener(OnBtnDollClick);
         Send.RegisterMsg(SendType.BottomDataChange, OnBottomDataChange);
         Send.RegisterMsg(SendType.TeachIndexChange, OnTeachIndexChange);
         Send.RegisterMsg(SendType.CatchDollTimeChange, OnCatchDollTimeChange);
     }
     public void OnClose()
     {
-        btnSKin.onClick.RemoveListener(OnBtnDollClick);
+        btnSkin.onClick.RemoveListener(OnBtnDollClick);
         Send.UnregisterMsg(SendType.BottomDataChange, OnBottomDataChange);
         Send.UnregisterMsg(SendType.TeachIndexChange, OnTeachIndexChange);
         Send.UnregisterMsg(SendType.CatchDollTimeChange, OnCatchDollTimeChange);
@@ -74,7 +74,7 @@ public class SkinPanelProxy : MonoBehaviour
     {
         // The PhoneX layout takes its own vertical offset; both values are -202 at present.
         float _pos = Singleton<BattleMgr>.Instance.deviceType == DeviceType.PhoneX ? heighPosX : heighPos;
-        if (teachInfo.IsEnoguhLevel())
+        if (teachInfo.IsEnoughLevel())
         {
             // Nothing happens if the button is already in place, so a repeat stage change does not
             // restart the tween.

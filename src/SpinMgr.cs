@@ -12,7 +12,7 @@ public class SpinMgr : Singleton<SpinMgr>
     /// <summary>
     /// The wheel has six equal parts of 60 degrees each.
     /// </summary>
-    public const float SINGLE_AREAR_ANGLE = 360f / 6f;
+    public const float SINGLE_AREA_ANGLE = 360f / 6f;
     public BigNumber spinNum = new BigNumber((string)null);
 
     #region PublicAPI
@@ -99,7 +99,7 @@ public class SpinMgr : Singleton<SpinMgr>
     /// 点击免费抽奖
     /// </summary>
     /// <returns></returns>
-    public SpinInfo TryFreeUnLcok()
+    public SpinInfo TryFreeUnlock()
     {
         // The ad is only offered while free spins remain. The result comes back later through the
         // RewardSpin message, so this always returns null.
@@ -221,7 +221,7 @@ public class SpinMgr : Singleton<SpinMgr>
 
     public string GetNextFreeDes()
     {
-        return TimeMgr.Instance.GetNexDayInterval();
+        return TimeMgr.Instance.GetNextDayInterval();
     }
     private void ResetDaily()
     {

@@ -207,7 +207,7 @@ public class SpinWindow : BaseWindowWrapper<SpinWindow> {
 
         // A null result means the unlock failed; CheckSpinTarget then does nothing and isRotate
         // stays false.
-        SpinInfo spinInfo = Singleton<SpinMgr>.Instance.TryFreeUnLcok();
+        SpinInfo spinInfo = Singleton<SpinMgr>.Instance.TryFreeUnlock();
         CheckSpinTarget(spinInfo);
     }
 

@@ -50,14 +50,14 @@ public class StageForgeInfo : IStageInfo
         // others get a random 0 to 3 s offset so stations do not move in sync.
         if (Singleton<StageMgr>.Instance.IsManual(WorldID) && IsCurrentManual())
         {
-            DiffrentAnimTime = 0;
-            CurAnimTime = DiffrentAnimTime;
+            DifferentAnimTime = 0;
+            CurAnimTime = DifferentAnimTime;
         }
         else
         {
-            DiffrentAnimTime = Random.Range(0f, 3f);
+            DifferentAnimTime = Random.Range(0f, 3f);
         }
-        CurAnimTime = DiffrentAnimTime;
+        CurAnimTime = DifferentAnimTime;
         RefreshState(true);
     }
 

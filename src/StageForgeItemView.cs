@@ -10,25 +10,25 @@ public class StageForgeItemView : IStageItemView
 {
     private Animator rockAnimator;
     private GameObject pickGO;
-    private GameObject hummerGO;
+    private GameObject hammerGO;
     private Transform HitEffect;
     private StageForgeInfo itemInfo;
     private List<GameObject> MouldList = new List<GameObject>();
-    private List<EffectProxy> fireEffectLsit = new List<EffectProxy>();
+    private List<EffectProxy> fireEffectList = new List<EffectProxy>();
 
     public override void Init()
     {
         base.Init();
         rockAnimator = Util.GetChildControl<Animator>(gameObject, "Rock");
         pickGO = Util.GetChildControl<Transform>(gameObject, "Tool/pick").gameObject;
-        hummerGO = Util.GetChildControl<Transform>(gameObject, "Tool/hammer").gameObject;
+        hammerGO = Util.GetChildControl<Transform>(gameObject, "Tool/hammer").gameObject;
         HitEffect = Util.GetChildControl<Transform>(gameObject, "HitEffect");
         Util.SetActiveExten(rockAnimator.gameObject, false);
 
         // Every EffectProxy under the station counts as a fire effect, indexed by ShowEffectIndex
         // in hierarchy order.
-        fireEffectLsit = gameObject.GetComponentsInChildren<EffectProxy>().ToList();
-        foreach (var VARIABLE in fireEffectLsit)
+        fireEffectList = gameObject.GetComponentsInChildren<EffectProxy>().ToList();
+        foreach (var VARIABLE in fireEffectList)
         {
             Util.SetActiveExten(VARIABLE.gameObject, false);
         }
@@ -170,7 +170,7 @@ public class StageForgeItemView : IStageItemView
     private void SetTool(bool Mining)
     {
         Util.SetActiveExten(pickGO, Mining);
-        Util.SetActiveExten(hummerGO, !Mining);
+        Util.SetActiveExten(hammerGO, !Mining);
     }
 
     private void SetFireEffect()
@@ -178,16 +178,16 @@ public class StageForgeItemView : IStageItemView
         if (CurStageInfo == null) return;
         if (CurStageInfo.ShowEffect)
         {
-            for (int i = 0; i < fireEffectLsit.Count; i++)
+            for (int i = 0; i < fireEffectList.Count; i++)
             {
-                Util.SetActiveExten(fireEffectLsit[i].gameObject, i == CurStageInfo.ShowEffectIndex);
+                Util.SetActiveExten(fireEffectList[i].gameObject, i == CurStageInfo.ShowEffectIndex);
             }
         }
         else
         {
-            for (int i = 0; i < fireEffectLsit.Count; i++)
+            for (int i = 0; i < fireEffectList.Count; i++)
             {
-                Util.SetActiveExten(fireEffectLsit[i].gameObject,false);
+                Util.SetActiveExten(fireEffectList[i].gameObject,false);
             }
         }
 

@@ -12,8 +12,8 @@ public class StageSharpenInfo : IStageInfo
     {
         CurStageType = StageType.Sharpen;
         // A random 0-3 start offset staggers stages so they don't animate in lockstep.
-        DiffrentAnimTime = Random.Range(0f, 3);
-        CurAnimTime = DiffrentAnimTime;
+        DifferentAnimTime = Random.Range(0f, 3);
+        CurAnimTime = DifferentAnimTime;
         SwordAnim = 1;
         // 根据刷新的时间差来刷新状态
         // 都已经处于None状态

@@ -38,7 +38,7 @@ public class StageView : Singleton<StageView>
     public void StartBattle()
     {
         SetSkin();
-        parkPosView.Refesh();
+        parkPosView.Refresh();
     }
     
     public void LateUpdate() {
@@ -107,7 +107,7 @@ public class StageView : Singleton<StageView>
     }
 
     private void OnBottomDataChange(object[] _objs) {
-        parkPosView.Refesh();
+        parkPosView.Refresh();
 
         foreach (IStageItemView iStageItemView in IItemViewList) {
             iStageItemView.SetGoldTipSize();
@@ -170,7 +170,7 @@ public class StageView : Singleton<StageView>
             iStageItemView.SetSkin();
         }
         
-        parkPosView.Refesh();
+        parkPosView.Refresh();
     }
     
     private void OnStageInfoChange(object[] _objs) {

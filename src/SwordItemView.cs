@@ -213,7 +213,7 @@ public class SwordItemView : MonoBehaviour
         {
             int matIndex = 3;
             curIndex = -1;
-            skinnedMesh = curSwordProxy.SetSwordActice(matIndex);
+            skinnedMesh = curSwordProxy.SetSwordActive(matIndex);
             if (skinnedMesh != null)
             {
                 skinnedMesh.materials = new Material[] { skinnedMesh.sharedMaterial };
@@ -231,7 +231,7 @@ public class SwordItemView : MonoBehaviour
             {
                 curIndex = setMatIndex;
             }
-            skinnedMesh = curSwordProxy.SetSwordActice(curIndex);
+            skinnedMesh = curSwordProxy.SetSwordActive(curIndex);
 
             if (skinnedMesh != null)
             {

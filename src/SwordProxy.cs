@@ -30,7 +30,7 @@ public class SwordProxy : MonoBehaviour
     /// index counts only children that have a SkinnedMeshRenderer. Shows that sword alone and
     /// returns it. An out-of-range index returns null and changes nothing.
     /// </summary>
-    public SkinnedMeshRenderer SetSwordActice(int index)
+    public SkinnedMeshRenderer SetSwordActive(int index)
     {
         SkinnedMeshRenderer swordMR = null;
         if (index < 0 || index >= swordList.Count)

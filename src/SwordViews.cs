@@ -82,7 +82,7 @@ public class SwordViews:Singleton<SwordViews>
     /// </summary>
     public void InitMsg()
     {
-        Send.RegisterMsg(SendType.WorldChange, new BroadcastCallBack(OnWolrdChange));
+        Send.RegisterMsg(SendType.WorldChange, new BroadcastCallBack(OnWorldChange));
         Send.RegisterMsg(SendType.ClearSwordInfo, new BroadcastCallBack(OnClearSwordInfo));
         Send.RegisterMsg(SendType.SwordInfoChange, new BroadcastCallBack(OnSwordInfoChange));
         Send.RegisterMsg(SendType.AddWaitSellItem, new BroadcastCallBack(OnAddWaitSellItem));
@@ -95,7 +95,7 @@ public class SwordViews:Singleton<SwordViews>
     {
         // Each call builds a new delegate from the same method; unregistering depends on delegate
         // equality, which matches on target and method.
-        Send.UnregisterMsg(SendType.WorldChange, new BroadcastCallBack(OnWolrdChange));
+        Send.UnregisterMsg(SendType.WorldChange, new BroadcastCallBack(OnWorldChange));
         Send.UnregisterMsg(SendType.ClearSwordInfo, new BroadcastCallBack(OnClearSwordInfo));
         Send.UnregisterMsg(SendType.SwordInfoChange, new BroadcastCallBack(OnSwordInfoChange));
         Send.UnregisterMsg(SendType.AddWaitSellItem, new BroadcastCallBack(OnAddWaitSellItem));
@@ -199,7 +199,7 @@ public class SwordViews:Singleton<SwordViews>
     /// 大世界改变
     /// </summary>
     /// <param name="_objs"></param>
-    private void OnWolrdChange(object[] _objs)
+    private void OnWorldChange(object[] _objs)
     {
         // Views are cleared before refilling, so views for swords of the old world become idle and
         // can be reused by the new world's swords.
@@ -214,13 +214,13 @@ public class SwordViews:Singleton<SwordViews>
         }
         // Hand views are rebuilt before sell views.
         RefreshList();
-        RefreshWaitLits();
+        RefreshWaitList();
     }
 
     /// <summary>
     /// 刷新等货列表
     /// </summary>
-    private void RefreshWaitLits()
+    private void RefreshWaitList()
     {
         int worldID = Singleton<WorldMgr>.Instance.CurWorldID;
         List<SwordInfo> swordInfoList = Singleton<SwordMgr>.Instance.GetSwordInfoList(worldID);

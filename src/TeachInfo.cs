@@ -86,7 +86,7 @@ public class TeachInfo
     public void Update()
     {
         // Time only builds up once the level is reached, and stops once the required time is met.
-        if (StageData == null || !IsEnoguhLevel()||IsEnoughTime())
+        if (StageData == null || !IsEnoughLevel()||IsEnoughTime())
             return;
 
         CurTime += Time.deltaTime;
@@ -121,7 +121,7 @@ public class TeachInfo
     /// 是否已经达到相应等级
     /// </summary>
     /// <returns></returns>
-    public bool IsEnoguhLevel()
+    public bool IsEnoughLevel()
     {
         return StageData.DataLevel >= CurRefTeach.Level;
     }
@@ -179,15 +179,15 @@ public class TeachInfo
     /// <returns></returns>
     public bool IsCanShow()
     {
-        bool isSHow = IsEnoguhLevel() && IsEnoughTime() && !IsComplete();
+        bool isShow = IsEnoughLevel() && IsEnoughTime() && !IsComplete();
         // Once a step can show, an earlier step that is still unfinished is forced complete, so
         // this check has side effects.
-        if(isSHow && !IsLastComplete())
+        if(isShow && !IsLastComplete())
         {
             // 上一级未完成，就完成
             lastTeach.CompleteTeach();
         }
-        return isSHow;
+        return isShow;
     }
 
     /// <summary>

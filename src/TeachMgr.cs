@@ -152,9 +152,9 @@ public class TeachMgr : Singleton<TeachMgr>
         TeachInfo lastTeach = null;
         // Each step is linked to the step before it in the cacheMap value order, and that order
         // sets the completion chain.
-        foreach(RefTeach reeTeach in RefTeach.cacheMap.Values)
+        foreach(RefTeach refTeach in RefTeach.cacheMap.Values)
         {
-            TeachInfo teachInfo = new TeachInfo(reeTeach,lastTeach, stageInfo);
+            TeachInfo teachInfo = new TeachInfo(refTeach,lastTeach, stageInfo);
             teachInfoList.Add(teachInfo);
             lastTeach = teachInfo;
         }

@@ -34,13 +34,13 @@ public class TeachProxy : MonoBehaviour
     private void OnEnable()
     {
         Refresh();
-        Send.RegisterMsg(SendType.TeachComplete, new BroadcastCallBack(OnTeachComplte));
+        Send.RegisterMsg(SendType.TeachComplete, new BroadcastCallBack(OnTeachComplete));
         Send.RegisterMsg(SendType.RefreshTeach, new BroadcastCallBack(OnRefreshTeach));
     }
 
     private void OnDisable()
     {
-        Send.UnregisterMsg(SendType.TeachComplete, new BroadcastCallBack(OnTeachComplte));
+        Send.UnregisterMsg(SendType.TeachComplete, new BroadcastCallBack(OnTeachComplete));
         Send.UnregisterMsg(SendType.RefreshTeach, new BroadcastCallBack(OnRefreshTeach));
     }
 
@@ -49,7 +49,7 @@ public class TeachProxy : MonoBehaviour
         Refresh();
     }
 
-    private void OnTeachComplte(object[] _objs)
+    private void OnTeachComplete(object[] _objs)
     {
         Refresh();
     }
@@ -72,14 +72,14 @@ public class TeachProxy : MonoBehaviour
         lastComplete = teachInfo.IsLastComplete();
         // IsCanShow runs twice here; each call may also complete the earlier step.
         Util.SetActiveExten(animaGO, teachInfo.IsCanShow());
-        OnSetSate(teachInfo.IsCanShow());
+        OnSetState(teachInfo.IsCanShow());
     }
 
     /// <summary>
     /// 设置状态
     /// </summary>
     /// <param name="show"></param>
-    private void OnSetSate(bool show)
+    private void OnSetState(bool show)
     {
         foreach(GameObject go in extenGoList)
         {

@@ -202,7 +202,7 @@ public class TimeMgr : Singleton<TimeMgr>
         checkTimer.AutoReset = true;
     }
 
-    public string GetNexDayInterval()
+    public string GetNextDayInterval()
     {
         TimeSpan ts1;
         var dateNow = DateTime.Now.Date;

@@ -53,15 +53,15 @@ public class VibrateProxy : MonoBehaviour
 
     private void OnBtnVibrateClick()
     {
-        // Flips OpenVirate. Refresh below sets the icon again from the new value.
-        if (Singleton<SettingsMgr>.Instance.OpenVirate)
+        // Flips OpenVibrate. Refresh below sets the icon again from the new value.
+        if (Singleton<SettingsMgr>.Instance.OpenVibrate)
         {
-            Singleton<SettingsMgr>.Instance.OpenVirate = false;
+            Singleton<SettingsMgr>.Instance.OpenVibrate = false;
             ToolMgr.SetSprite(imgVibrate, OffName, "UI");
         }
         else
         {
-            Singleton<SettingsMgr>.Instance.OpenVirate = true;
+            Singleton<SettingsMgr>.Instance.OpenVibrate = true;
             ToolMgr.SetSprite(imgVibrate, OnName, "UI");
         }
 
@@ -73,7 +73,7 @@ public class VibrateProxy : MonoBehaviour
 
     private void Refresh(bool isSkipAnim)
     {
-        bool bOpenVibrate = Singleton<SettingsMgr>.Instance.OpenVirate;
+        bool bOpenVibrate = Singleton<SettingsMgr>.Instance.OpenVibrate;
 
         string stateValue = bOpenVibrate ? "ON" : "OFF";
         string state = RefLanguage.GetValue(stateValue);

@@ -15,15 +15,15 @@ public class WorldGroundProxy : MonoBehaviour
     private void OnEnable()
     {
         SetMat(Singleton<WorldMgr>.Instance.CurWorldID);
-        Send.RegisterMsg(SendType.WorldChange, OnWolrdChange);
+        Send.RegisterMsg(SendType.WorldChange, OnWorldChange);
     }
 
     private void OnDisable()
     {
-        Send.UnregisterMsg(SendType.WorldChange, OnWolrdChange);
+        Send.UnregisterMsg(SendType.WorldChange, OnWorldChange);
     }
 
-    private void OnWolrdChange(object[] _objs)
+    private void OnWorldChange(object[] _objs)
     {
         SetMat(Singleton<WorldMgr>.Instance.CurWorldID);
     }

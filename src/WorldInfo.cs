@@ -8,7 +8,7 @@ public class WorldInfo
 {
     private bool isInitHuman;
     private float curTime = 0;
-    private float creatorHuamnTime = 0;
+    private float creatorHumanTime = 0;
 
     private const float TOTAL_CREATE_HUMAN_TIME = 15f;
 
@@ -21,7 +21,7 @@ public class WorldInfo
     private string[] nameArr = new string[] { "Village", "Water Town", "Desert Town", "Snow City", "Castle" };
 
     WorldState m_worldState;
-    public WorldState CurWroldState
+    public WorldState CurWorldState
     {
         get
         {
@@ -56,16 +56,16 @@ public class WorldInfo
 
 
     private const string UNLOCK_WORLD_KEY = "Unlock_World_Key";
-    private bool m_isUnlcok;
-    public bool IsUnlcok
+    private bool m_isUnlocked;
+    public bool IsUnlocked
     {
         get
         {
-            return m_isUnlcok;
+            return m_isUnlocked;
         }
         set
         {
-            m_isUnlcok = value;
+            m_isUnlocked = value;
             LocalSave.SetBool(UNLOCK_WORLD_KEY + WorldID, value);
         }
     }
@@ -93,7 +93,7 @@ public class WorldInfo
         m_worldId = _worldId;
 
         m_isTip = LocalSave.GetBool(SAVE_TIP_KEY + WorldID, true);
-        m_isUnlcok = LocalSave.GetBool(UNLOCK_WORLD_KEY + WorldID, false);
+        m_isUnlocked = LocalSave.GetBool(UNLOCK_WORLD_KEY + WorldID, false);
         m_showNearView = LocalSave.GetBool(SHOW_NEAR_VIEW + WorldID, true);
 
         // If the ID has no entry in the name array, WorldName stays null.
@@ -115,7 +115,7 @@ public class WorldInfo
     /// </summary>
     public void StartBattle()
     {
-        creatorHuamnTime = GetCreateTime();
+        creatorHumanTime = GetCreateTime();
         InitHuman();
         SetState();
     }
@@ -130,7 +130,7 @@ public class WorldInfo
         // Set before any message is sent, so each instance spawns its opening wave at most once.
         // It only runs while the world is Unlock or InUse.
         if (isInitHuman) return;
-        if (CurWroldState == WorldState.Unlock || CurWroldState == WorldState.InUse)
+        if (CurWorldState == WorldState.Unlock || CurWorldState == WorldState.InUse)
         {
             isInitHuman = true;
             int stageCount = (int)Singleton<StageMgr>.Instance.GetMaxStageCount(WorldID);
@@ -146,7 +146,7 @@ public class WorldInfo
     }
     public void OnUpdate()
     {
-        if (CurWroldState == WorldState.Unlock || CurWroldState == WorldState.InUse)
+        if (CurWorldState == WorldState.Unlock || CurWorldState == WorldState.InUse)
         {
             UpdateCreatorCustomer();
         }
@@ -161,11 +161,11 @@ public class WorldInfo
 
         curTime += Time.deltaTime * GetGlobalSpeed();
 
-        if (curTime >= creatorHuamnTime)
+        if (curTime >= creatorHumanTime)
         {
             // Any time past the interval is discarded rather than carried into the next one.
             curTime = 0;
-            creatorHuamnTime = GetCreateTime();
+            creatorHumanTime = GetCreateTime();
             Send.SendMsg(SendType.CreateCustomer, WorldID, false);
         }
     }
@@ -174,21 +174,21 @@ public class WorldInfo
     {
         // World 0 is always unlocked. This writes the save on every call.
         if (WorldID == 0)
-            IsUnlcok = true;
+            IsUnlocked = true;
 
         // Being unlocked is checked before level, so an unlocked world never drops back to
         // CanUnlock or Lock.
-        if (IsUnlcok)
+        if (IsUnlocked)
         {
-            CurWroldState = WorldID == Singleton<WorldMgr>.Instance.CurWorldID ? WorldState.InUse : WorldState.Unlock;
+            CurWorldState = WorldID == Singleton<WorldMgr>.Instance.CurWorldID ? WorldState.InUse : WorldState.Unlock;
         }
         else if (Singleton<GradeMgr>.Instance.CurGrade >= GetUnlockLevel())
         {
-            CurWroldState = WorldState.CanUnlock;
+            CurWorldState = WorldState.CanUnlock;
         }
         else
         {
-            CurWroldState = WorldState.Lock;
+            CurWorldState = WorldState.Lock;
         }
     }
 
@@ -199,7 +199,7 @@ public class WorldInfo
 
     public string GetWorldName()
     {
-        if (CurWroldState == WorldState.Lock)
+        if (CurWorldState == WorldState.Lock)
         {
             return "???";
         }
@@ -208,7 +208,7 @@ public class WorldInfo
 
     public string GetStationEarnDes()
     {
-        if (CurWroldState == WorldState.Lock || CurWroldState == WorldState.CanUnlock)
+        if (CurWorldState == WorldState.Lock || CurWorldState == WorldState.CanUnlock)
         {
             return "???";
         }
@@ -236,7 +236,7 @@ public class WorldInfo
 
     public bool CanUnlock()
     {
-        if (CurWroldState != WorldState.CanUnlock)
+        if (CurWorldState != WorldState.CanUnlock)
         {
             return false;
         }
@@ -257,7 +257,7 @@ public class WorldInfo
         {
             return string.Format("World_0_Unlock");
         }
-        string lockAndUnlockStr = (CurWroldState == WorldState.Unlock || CurWroldState == WorldState.InUse) ? "Unlock" : "Lock";
+        string lockAndUnlockStr = (CurWorldState == WorldState.Unlock || CurWorldState == WorldState.InUse) ? "Unlock" : "Lock";
         return string.Format("World_{0}_{1}", WorldID, lockAndUnlockStr);
     }
 
@@ -271,7 +271,7 @@ public class WorldInfo
         return WorldID == Singleton<WorldMgr>.Instance.CurWorldID;
     }
 
-    public float GetUnlcokProgress()
+    public float GetUnlockProgress()
     {
         // For world 1 at grade 26: 25 / 49 ≈ 0.51, shown as 51%.
         float curLevel = Singleton<GradeMgr>.Instance.CurGrade - 1f;
@@ -281,7 +281,7 @@ public class WorldInfo
 
     public string GetUnlockProgressDes()
     {
-        return RefLanguage.GetValue("Unlcok") + " " + (GetUnlcokProgress() * 100).ToString("0") + "%";
+        return RefLanguage.GetValue("Unlcok") + " " + (GetUnlockProgress() * 100).ToString("0") + "%";
     }
 
     public string GetUnlockDes()
@@ -296,7 +296,7 @@ public class WorldInfo
             // SetState must run before TryChoose, because TryChoose only acts on the Unlock state.
             // InitHuman also needs that state.
             Singleton<CurrencyMgr>.Instance.MinusGold(GetCost(), GoldType.Gold);
-            IsUnlcok = true;
+            IsUnlocked = true;
             SetState();
             TryChoose();
             if (!isInitHuman) InitHuman();
@@ -326,7 +326,7 @@ public class WorldInfo
 
     public void TryChoose()
     {
-        if (CurWroldState == WorldState.Unlock)
+        if (CurWorldState == WorldState.Unlock)
         {
             Send.SendMsg(SendType.ChooseWorld, WorldID);
             Singleton<WindowMgr>.Instance.CloseWindow<WorldWindow>();

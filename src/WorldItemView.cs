@@ -74,24 +74,24 @@ public class WorldItemView
 
         // Choosing is enabled only for Unlock; InUse shows the imgChoose marker instead, so the
         // current world cannot be picked again.
-        btnChoose.enabled = worldInfo.CurWroldState == WorldState.Unlock;
-        txtLocked.gameObject.SetActiveExten(worldInfo.CurWroldState == WorldState.Lock);
-        imgChoose.gameObject.SetActiveExten(worldInfo.CurWroldState == WorldState.InUse);
-        btnUnlock.gameObject.SetActiveExten(worldInfo.CurWroldState == WorldState.CanUnlock);
+        btnChoose.enabled = worldInfo.CurWorldState == WorldState.Unlock;
+        txtLocked.gameObject.SetActiveExten(worldInfo.CurWorldState == WorldState.Lock);
+        imgChoose.gameObject.SetActiveExten(worldInfo.CurWorldState == WorldState.InUse);
+        btnUnlock.gameObject.SetActiveExten(worldInfo.CurWorldState == WorldState.CanUnlock);
 
         // Lock and Unlock show the description root; CanUnlock and any other state, including
         // InUse, hide it.
-        if (worldInfo.CurWroldState == WorldState.Lock)
+        if (worldInfo.CurWorldState == WorldState.Lock)
         {
             unLockGO.SetActiveExten(true);
             return;
         }
-        else if (worldInfo.CurWroldState == WorldState.Unlock)
+        else if (worldInfo.CurWorldState == WorldState.Unlock)
         {
             unLockGO.SetActiveExten(true);
             return;
         }
-        else if (worldInfo.CurWroldState == WorldState.CanUnlock)
+        else if (worldInfo.CurWorldState == WorldState.CanUnlock)
         {
             unLockGO.SetActiveExten(false);
             // In CanUnlock the button stays visible but is disabled and greyed when CanUnlock() is

@@ -24,15 +24,15 @@ public class WorldMatProxy : MonoBehaviour
         SetMat(Singleton<WorldMgr>.Instance.CurWorldID);
         // Subscribed only while enabled, so a disabled object keeps its last material until
         // re-enabled.
-        Send.RegisterMsg(SendType.WorldChange, OnWolrdChange);
+        Send.RegisterMsg(SendType.WorldChange, OnWorldChange);
     }
 
     private void OnDisable()
     {
-        Send.UnregisterMsg(SendType.WorldChange, OnWolrdChange);
+        Send.UnregisterMsg(SendType.WorldChange, OnWorldChange);
     }
 
-    private void OnWolrdChange(object[] _objs)
+    private void OnWorldChange(object[] _objs)
     {
         SetMat(Singleton<WorldMgr>.Instance.CurWorldID);
     }

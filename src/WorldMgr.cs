@@ -278,7 +278,7 @@ public class WorldMgr : Singleton<WorldMgr>
     public int UnlockWorldCount()
     {
         int count = 0;
-        foreach(WorldInfo worldInfo in worldInfoList.Where(x => x.IsUnlcok))
+        foreach(WorldInfo worldInfo in worldInfoList.Where(x => x.IsUnlocked))
         {
             count++;
         }
@@ -309,11 +309,11 @@ public class WorldMgr : Singleton<WorldMgr>
     /// 得到世界最低收益
     /// </summary>
     /// <returns></returns>
-    public BigNumber GetTotatlMinEarn()
+    public BigNumber GetTotalMinEarn()
     {
         BigNumber minEarn = new BigNumber(null,0);
         // Only unlocked and in-use worlds add to the total; a save with neither gives zero.
-        foreach (WorldInfo worldInfo in worldInfoList.Where(x => x.CurWroldState == WorldState.Unlock || x.CurWroldState == WorldState.InUse))
+        foreach (WorldInfo worldInfo in worldInfoList.Where(x => x.CurWorldState == WorldState.Unlock || x.CurWorldState == WorldState.InUse))
         {
             minEarn += worldInfo.GetWorldEarn();
         }

@@ -25,8 +25,8 @@ public class WorldTipWindow : BaseWindowWrapper<WorldTipWindow> {
 
         // Progress always comes from index 1 of the world list, which must hold at least two
         // entries. Example: 0.456 gives "46".
-        var unlcokProgress = Singleton<WorldMgr>.Instance.worldInfoList[1].GetUnlcokProgress();
-        string progress = (unlcokProgress * 100).ToString("0");
+        var unlockProgress = Singleton<WorldMgr>.Instance.worldInfoList[1].GetUnlockProgress();
+        string progress = (unlockProgress * 100).ToString("0");
         txtDes.text = string.Format(RefLanguage.GetValue("Unlock the next world progress {0}%"), progress);
     }
 

@@ -1,7 +1,7 @@
 using Xunit;
 
 /// <summary>
-/// Issue 8: the top panel's queue, refit, world and spin buttons and their windows, from saved
+/// The top panel's queue, refit, world and spin buttons and their windows, from saved
 /// progress (world 0's stage level opens the buttons: queue 3, spin 5, refit 7, world 8).
 /// </summary>
 public class AccessoryTests
@@ -77,7 +77,7 @@ public class AccessoryTests
         Assert.True(game.Click(ACC + "btnWorld"));
         Assert.True(game.Click(list + "world0/btnChoose"));
         Assert.Equal(0, Singleton<WorldMgr>.Instance.CurWorldID);
-        Assert.Equal(WorldState.Unlock, Singleton<WorldMgr>.Instance.worldInfoList[1].CurWroldState);
+        Assert.Equal(WorldState.Unlock, Singleton<WorldMgr>.Instance.worldInfoList[1].CurWorldState);
 
         // The tip after the first close of the world window does not come back after a restart.
         string file = TestGame.Saved("BottomStageData0", 8, "CUR_GRADE", 50);

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Issue 6: the bonus offer, the fly bonus and the boost, played from the main window.
+/// The bonus offer, the fly bonus and the boost, played from the main window.
 /// </summary>
 public class BonusTests
 {

@@ -91,7 +91,7 @@ public class CurrencyTests
         game.Quit();
         game = TestGame.Boot(file);
         Assert.False(Singleton<SettingsMgr>.Instance.OpenMusic);
-        Assert.False(Singleton<SettingsMgr>.Instance.OpenVirate);
+        Assert.False(Singleton<SettingsMgr>.Instance.OpenVibrate);
         Assert.True(game.Click(HEAD + "btnSetting"));
         Assert.Equal("Sound: OFF", TestGame.Text(WIN + "btnSound/txtDes"));
         Assert.Equal("Vibrate: OFF", TestGame.Text(WIN + "btnVibrate/txtDes"));

@@ -17,7 +17,7 @@ public class AccessoryPanelProxy : MonoBehaviour
     /// </summary>
     float boostUpPos = 1152;
     float boostDownPos = 931;
-    private Tweener upgradeTW;
+    private Tweener spinTW;
     public void Init()
     {
         GameObject queue = Util.GetChildControl<RectTransform>(gameObject, "btnQueue").gameObject;
@@ -63,24 +63,24 @@ public class AccessoryPanelProxy : MonoBehaviour
         Send.UnregisterMsg(SendType.RefitUIInfoChange, OnRefitInfoChange);
 
     }
-    void MoveUpgradePos(bool isDown)
+    void MoveSpinPos(bool isDown)
     {
         // Killing the running tween first stops two tweens fighting over the same Y when the boost
         // area toggles quickly.
-        if (upgradeTW != null)
+        if (spinTW != null)
         {
-            upgradeTW.Kill();
+            spinTW.Kill();
         }
         float time = 0.25f;
         float targetY = isDown ? boostDownPos : boostUpPos;
-        upgradeTW = spinRT.DOAnchorPosY(targetY, time);
+        spinTW = spinRT.DOAnchorPosY(targetY, time);
     }
 
     void OnMoveBoostRoot(object[] _objs)
     {
         // The first argument must be a bool, true meaning the boost area moved down; anything else
         // throws on the cast.
-        MoveUpgradePos((bool)_objs[0]);
+        MoveSpinPos((bool)_objs[0]);
 
     }
     void OnRefreshTeach(object[] _objs)

@@ -215,20 +215,20 @@ public class BonusPanelProxy : MonoBehaviour {
     /// </summary>
     private void SetData(BonusType bonusType) {
 
-        int c_Index = 0;
+        int typeIndex = 0;
         if (bonusType == BonusType.Speed)
-            c_Index = 0;
+            typeIndex = 0;
         else if (bonusType == BonusType.Gold)
-            c_Index = 1;
+            typeIndex = 1;
         else if (bonusType == BonusType.Exp)
-            c_Index = 2;
+            typeIndex = 2;
 
-        imgBottom.color = bottomColor[c_Index];
-        imgLight.color = lightColor[c_Index];
-        imgFillBottom.color = imgFillBottomColor[c_Index];
-        imgFill.color = imgFillColor[c_Index];
+        imgBottom.color = bottomColor[typeIndex];
+        imgLight.color = lightColor[typeIndex];
+        imgFillBottom.color = imgFillBottomColor[typeIndex];
+        imgFill.color = imgFillColor[typeIndex];
 
-        txtDes.text = string.Format("{0} x2", RefLanguage.GetValue(strDesList[c_Index]));
+        txtDes.text = string.Format("{0} x2", RefLanguage.GetValue(strDesList[typeIndex]));
 
         // Shifts the text 14 units right to make room for the advert icon when the bonus is not
         // free.
@@ -236,7 +236,7 @@ public class BonusPanelProxy : MonoBehaviour {
         imgAD.gameObject.SetActive(!IsFree());
         txtDes.rectTransform.anchoredPosition = new Vector2(x, txtDes.rectTransform.anchoredPosition.y);
 
-        imgIcon.sprite = spIconList[c_Index];
+        imgIcon.sprite = spIconList[typeIndex];
         imgFill.fillAmount = 1f;
         
         ShowBonus();

@@ -31,7 +31,7 @@ public class BoostPanelProxy : MonoBehaviour {
     RectTransform rootRT;
     Text txtTime;
 
-    Tweener upgradeTW;
+    Tweener rootTW;
 
     TeachInfo teachBoost;
 
@@ -116,7 +116,7 @@ public class BoostPanelProxy : MonoBehaviour {
     }
 
     private void OnMoveBoostRoot(object[] _objs) {
-        MoveUpgradePos((bool)_objs[0]);
+        MoveRootPos((bool)_objs[0]);
     }
 
     private void OnHideBoost(object[] _objs) {
@@ -163,15 +163,15 @@ public class BoostPanelProxy : MonoBehaviour {
     /// <summary>
     /// Kills the previous move so quick show/hide messages do not fight over the Y position.
     /// </summary>
-    private void MoveUpgradePos(bool isDown) {
-        if (upgradeTW != null) {
-            upgradeTW.Kill();
+    private void MoveRootPos(bool isDown) {
+        if (rootTW != null) {
+            rootTW.Kill();
         }
 
         float time = 0.25f;
         float posY = isDown ? boostDownPos : boostUpPos;
 
-        upgradeTW = rootRT.DOAnchorPosY(posY, time);
+        rootTW = rootRT.DOAnchorPosY(posY, time);
     }
 
     /// <summary>

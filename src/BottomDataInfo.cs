@@ -42,7 +42,7 @@ public abstract class BottomDataInfo
     /// <summary>
     /// Exponent for level in the cost formula.
     /// </summary>
-    protected float costMul = 3f;        // 花费价格系数
+    protected float costExponent = 3f;        // 花费价格系数
 
     // 当前等级
     public int m_dataLevel = 0;
@@ -99,11 +99,11 @@ public abstract class BottomDataInfo
     public abstract string GetAttributeDes();
 
     /// <summary>
-    /// Cost = defaultCost × (level+1)^costMul × 1000^WorldID; speed level 1 in world 0 costs 110 ×
+    /// Cost = defaultCost × (level+1)^costExponent × 1000^WorldID; speed level 1 in world 0 costs 110 ×
     /// 8 = 880.
     /// </summary>
     public virtual BigNumber GetCost() {
-        float levelMul = Mathf.Pow((DataLevel + 1), costMul);
+        float levelMul = Mathf.Pow((DataLevel + 1), costExponent);
         double worldMul = ToolMgr.Pow(STATION_COST_MUL, WorldID);
         BigNumber cost = new BigNumber(defaultCost);
         cost.Times(levelMul).Times(worldMul);
@@ -158,7 +158,7 @@ public abstract class BottomDataInfo
 
         Send.SendMsg(SendType.BottomDataChange, WorldID, this.DataType);
 
-        string itemID = string.Format("{0}_upgrade_purchased", eventLogName);
-        Singleton<GameAnalytics>.Instance.Log_Event(itemID, DataLevel, desLogName + "_" + (WorldID + 1));
+        string eventName = string.Format("{0}_upgrade_purchased", eventLogName);
+        Singleton<GameAnalytics>.Instance.Log_Event(eventName, DataLevel, desLogName + "_" + (WorldID + 1));
     }
 }

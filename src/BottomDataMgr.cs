@@ -87,7 +87,7 @@ public class BottomDataMgr : Singleton<BottomDataMgr> {
     /// <summary>
     /// True when at least one upgrade in the world is at its maximum.
     /// </summary>
-    public bool IsNotMaxUpgrade(int worldID) {
+    public bool IsAnyUpgradeMax(int worldID) {
         if (datasDic.ContainsKey(worldID)) {
             BottomDatas datas = new BottomDatas();
             datas = datasDic[worldID];

@@ -88,15 +88,15 @@ public class BottomPanelProxy : MonoBehaviour
     {
         if (teachBottomInfo.IsComplete())
         {
-            bool _flag = false;
+            bool _delayShow = false;
             foreach (var _item in itemViewList)
             {
                 // The flag is read inside the loop so every item gets the same value before it is
                 // saved below; with an empty list nothing is saved.
-                _flag = !LocalSave.GetBool(DELAY_SHOW, false);
-                _item.ShowActive(_flag);
+                _delayShow = !LocalSave.GetBool(DELAY_SHOW, false);
+                _item.ShowActive(_delayShow);
             }
-            if (_flag)
+            if (_delayShow)
             {
                 LocalSave.SetBool(DELAY_SHOW,true);
             }

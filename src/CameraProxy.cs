@@ -68,13 +68,13 @@ public class CameraProxy : SingletonMonoBehavior<CameraProxy> {
     /// seconds.
     /// </summary>
     private void SetPos(bool skipAnim) {
-        var nwi = Singleton<WorldMgr>.Instance.GetCurrentWorldInfo();
+        var worldInfo = Singleton<WorldMgr>.Instance.GetCurrentWorldInfo();
         // Buying the first stage turns off the near view for this world for good.
-        if (Singleton<BottomDataMgr>.Instance.GetCurDatas().stageData.DataLevel > 0 && nwi.ShowNearView) {
-            nwi.ShowNearView = false;
+        if (Singleton<BottomDataMgr>.Instance.GetCurDatas().stageData.DataLevel > 0 && worldInfo.ShowNearView) {
+            worldInfo.ShowNearView = false;
         }
 
-        if (nwi.ShowNearView) {
+        if (worldInfo.ShowNearView) {
             transform.position = nearViewPos;
             return;
         }

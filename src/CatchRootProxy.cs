@@ -236,8 +236,8 @@ public class CatchRootProxy : MonoBehaviour
         {
             // Recentre time is distance over speed, so it moves at the same pace; for example
             // x=120 gives 1 s.
-            var deltaTime = Mathf.Abs(machineRT.anchoredPosition.x) / MOVE_SPEED;
-            moveTweener = machineRT.DOAnchorPosX(0, deltaTime).OnComplete(CatchComplete).SetEase(Ease.Linear);
+            var duration = Mathf.Abs(machineRT.anchoredPosition.x) / MOVE_SPEED;
+            moveTweener = machineRT.DOAnchorPosX(0, duration).OnComplete(CatchComplete).SetEase(Ease.Linear);
         }
         else
         {

@@ -29,7 +29,7 @@ public class CustomerInfo
     /// <summary>
     /// 客人模型序号
     /// </summary>
-    public int SetBodyIndex { get; set; }
+    public int BodyIndex { get; set; }
 
     /// <summary>
     /// 客人行进序号
@@ -128,7 +128,7 @@ public class CustomerInfo
         SaveIndex = _saveIndex;
         // Picks one of three body models; CustomerItemView shows the child whose index matches, so
         // the Body transform needs at least three children.
-        SetBodyIndex = UnityEngine.Random.Range(0, 3);
+        BodyIndex = UnityEngine.Random.Range(0, 3);
         SetPath();
         // Stored after SetPath so the head start is applied by the next TargetTime assignment,
         // which RefreshEnterCustomer performs right after creation.
@@ -506,7 +506,7 @@ public class CustomerItemView : MonoBehaviour
         {
             // Shows only the body matching the model index and hides the rest, since pooled views
             // reuse earlier bodies.
-            Util.SetActiveExten(bodyItemList[i], i == m_customerInfo.SetBodyIndex);
+            Util.SetActiveExten(bodyItemList[i], i == m_customerInfo.BodyIndex);
         }
 
         Util.SetActiveExten(this.gameObject, true);
@@ -934,7 +934,7 @@ public class CustomerMgr : Singleton<CustomerMgr>
     /// <param name="_objs"></param>
     private void OnCheckSellSword(object[] _objs)
     {
-        var swordList = Singleton<SwordMgr>.Instance.IsHaveSellSword((int) _objs[0]);
+        var swordList = Singleton<SwordMgr>.Instance.GetWaitSellSwords((int) _objs[0]);
         if (swordList.Count > 0)
         {
             CreateOuterCustomer((int) _objs[0], swordList);
@@ -944,7 +944,7 @@ public class CustomerMgr : Singleton<CustomerMgr>
     private void OnSwordWaitSell(object[] _objs)
     {
         var curInfo = (SwordInfo) _objs[1];
-        var swordList = Singleton<SwordMgr>.Instance.IsHaveSellSword(curInfo.WorldID);
+        var swordList = Singleton<SwordMgr>.Instance.GetWaitSellSwords(curInfo.WorldID);
 
         CreateOuterCustomer((int) _objs[0], swordList);
     }

@@ -33,15 +33,15 @@ public class FlyWindow : BaseWindowWrapper<FlyWindow>
 
     protected override void InitMsg()
     {
-        btnSure.onClick.AddListener(OnBtnCloseClick);
+        btnSure.onClick.AddListener(OnBtnSureClick);
     }
 
     protected override void ClearMsg()
     {
-        btnSure.onClick.RemoveListener(OnBtnCloseClick);
+        btnSure.onClick.RemoveListener(OnBtnSureClick);
     }
 
-    private void OnBtnCloseClick()
+    private void OnBtnSureClick()
     {
         Singleton<SettingsMgr>.Instance.PlaySound(SoundType.Collect);
         Singleton<SettingsMgr>.Instance.PlaySound(SoundType.Click);

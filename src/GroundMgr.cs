@@ -76,8 +76,8 @@ public class GroundMgr : Singleton<GroundMgr>
     }
     private void OnShowNearViewChange(object[] _objs)
     {
-        bool show = (bool)_objs[0];
-        SetSellState(show);
+        bool showNearView = (bool)_objs[0];
+        SetSellState(showNearView);
     }
     private void OnBottomDataChange(object[] _objs)
     {
@@ -179,16 +179,16 @@ public class GroundMgr : Singleton<GroundMgr>
     /// </summary>
     private void SetGoldTipSize()
     {
-        int gwLevel = BottomDataMgr.Instance.GetStageMoveLevel();
-        if (gwLevel == 2)
+        int moveLevel = BottomDataMgr.Instance.GetStageMoveLevel();
+        if (moveLevel == 2)
         {
             goldTR.transform.localScale = Vector3.one * 1.5f;
         }
-        else if (gwLevel == 3)
+        else if (moveLevel == 3)
         {
             goldTR.transform.localScale = Vector3.one * 1.75f;
         }
-        else if (gwLevel > 3)
+        else if (moveLevel > 3)
         {
             goldTR.transform.localScale = Vector3.one * 2.25f;
         }

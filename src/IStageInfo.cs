@@ -67,10 +67,10 @@ public abstract class IStageInfo
     protected bool hasShowWaitTeach;
     protected float DifferentAnimTime;
     protected BottomDataInfo dataInfo;
-    public IStageInfo(int _worldID, int _sortIndex, int _swordID, BottomDataInfo _dataInfo)
+    public IStageInfo(int _worldID, int _sortIndex, int _swordIndex, BottomDataInfo _dataInfo)
     {
         m_worldID = _worldID;
-        m_swordIndex = _swordID;
+        m_swordIndex = _swordIndex;
         dataInfo = _dataInfo;
         SortIndex = _sortIndex;
         // The save key is built from the world and the sort index, so it is unique only while the

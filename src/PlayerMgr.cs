@@ -138,9 +138,9 @@ public class PlayerMgr : Singleton<PlayerMgr>
     }
     private void OnCtrlDrag(object[] _objs)
     {
-        Vector2 upPos = ((PointerEventData)_objs[0]).position;
-        CheckClickStage(upPos);
-        Send.SendMsg(SendType.CreateDragEffect, new object[] { upPos });
+        Vector2 dragPos = ((PointerEventData)_objs[0]).position;
+        CheckClickStage(dragPos);
+        Send.SendMsg(SendType.CreateDragEffect, new object[] { dragPos });
     }
 
     private void OnCtrlDown(object[] _objs)
@@ -153,9 +153,9 @@ public class PlayerMgr : Singleton<PlayerMgr>
 
     private void OnCtrlUp(object[] _objs)
     {
-        Vector2 upPos = ((PointerEventData)_objs[0]).position;
+        Vector2 dragPos = ((PointerEventData)_objs[0]).position;
         // A release more than 10 pixels from the press counts as a drag, not a tap.
-        if (Mathf.Abs(Vector2.Distance(downPoint, upPos)) > 10)
+        if (Mathf.Abs(Vector2.Distance(downPoint, dragPos)) > 10)
         {
             return;
         }
@@ -251,17 +251,17 @@ public class PlayerMgr : Singleton<PlayerMgr>
     /// </summary>
     private void SetClickPos()
     {
-        int gwLevel = BottomDataMgr.Instance.GetStageMoveLevel();
+        int moveLevel = BottomDataMgr.Instance.GetStageMoveLevel();
         switch (BattleMgr.Instance.deviceType)
         {
             case DeviceType.Phone:
-                ClickPos = phonePos[gwLevel];
+                ClickPos = phonePos[moveLevel];
                 break;
             case DeviceType.PhoneX:
-                ClickPos = phoneXPos[gwLevel];
+                ClickPos = phoneXPos[moveLevel];
                 break;
             case DeviceType.Ipad:
-                ClickPos = iPadPos[gwLevel];
+                ClickPos = iPadPos[moveLevel];
                 break;
             default:
                 break;

@@ -26,9 +26,9 @@ public abstract class QueueInfo:BottomDataInfo
 
     public override BigNumber GetCost()
     {
-        // Cost = defaultCost * (level+2)^costMul * 1000^worldID, so each world costs 1000x the one
+        // Cost = defaultCost * (level+2)^costExponent * 1000^worldID, so each world costs 1000x the one
         // before at the same level.
-        var costMulPow = Mathf.Pow(DataLevel + 2, costMul);
+        var costMulPow = Mathf.Pow(DataLevel + 2, costExponent);
         double pow = ToolMgr.Pow(1000, WorldID);
         BigNumber worldCost = new BigNumber(defaultCost);
         worldCost.Times(costMulPow).Times(pow);

@@ -107,13 +107,12 @@ public class QueueMgr : Singleton<QueueMgr>
         return false;
     }
 
-    public bool IsNotMaxUpgrade(int worldID)
+    public bool IsAnyUpgradeMax(int worldID)
     {
         if (datasDic.ContainsKey(worldID))
         {
             QueueData data = new QueueData();
             data = datasDic[worldID];
-            // Returns true when any upgrade has reached its max, despite the name.
             if (data.capacityInfo.IsMax() || data.lengthInfo.IsMax() || data.customersInfo.IsMax())
             {
                 return true;

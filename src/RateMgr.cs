@@ -71,7 +71,7 @@ public class RateMgr : Singleton<RateMgr>
 
     private void OnAlreadyRate(object[] _objs)
     {
-        HasRate();
+        SetRated();
     }
 
     private void OnGradeChange(object[] _objs)
@@ -83,7 +83,7 @@ public class RateMgr : Singleton<RateMgr>
     /// <summary>
     /// 已经好评
     /// </summary>
-    public void HasRate()
+    public void SetRated()
     {
         LocalSave.SetBool(RATE_KEY, true);
     }
@@ -123,13 +123,13 @@ public class RateMgr : Singleton<RateMgr>
         }
     }
 
-    private bool ChangeWithOpen()
+    private bool IsAfterOpenTime()
     {
         // Holds whenever the current time is not before OpenTime.
         return TimeMgr.Instance.GetTimeStamp(true) - TimeMgr.Instance.OpenTime >= 0;
     }
 
-    private bool ChangeWithLast()
+    private bool IsRateIntervalPassed()
     {
         return TimeMgr.Instance.GetTimeStamp(true) - LastRateTime >= 3600;
     }
@@ -141,11 +141,11 @@ public class RateMgr : Singleton<RateMgr>
     /// </summary>
     private void OpenRate()
     {
-        if (!ChangeWithOpen())
+        if (!IsAfterOpenTime())
         {
             return;
         }
-        if (!ChangeWithLast())
+        if (!IsRateIntervalPassed())
         {
             return;
         };

@@ -16,7 +16,7 @@ public class RateWindow : BaseWindowWrapper<RateWindow>
     /// Used as a lookup key for RefLanguage, so changing this text changes which translation is
     /// found.
     /// </summary>
-    private string rate1 = "Do you like our game?";
+    private string questionKey = "Do you like our game?";
 
     protected override void InitCtrl()
     {
@@ -42,7 +42,7 @@ public class RateWindow : BaseWindowWrapper<RateWindow>
 
     private void Refresh()
     {
-        string desStr = RefLanguage.GetValue(rate1);
+        string desStr = RefLanguage.GetValue(questionKey);
         txtDes.text = desStr;
     }
 

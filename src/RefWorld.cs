@@ -30,15 +30,15 @@ public class RefWorld : RefBase
     /// <summary>
     /// Returns null and logs an error when WorldKey is absent; callers must check.
     /// </summary>
-    public static RefWorld GetRef(int taskId)
+    public static RefWorld GetRef(int worldKey)
     {
         RefWorld _ref = null;
-        if (cacheMap.TryGetValue(taskId, out _ref))
+        if (cacheMap.TryGetValue(worldKey, out _ref))
             return _ref;
         else
         {
             if (_ref == null)
-                UnityEngine.Debug.LogError("error RefWorld key:" + taskId);
+                UnityEngine.Debug.LogError("error RefWorld key:" + worldKey);
             return _ref;
         }
 

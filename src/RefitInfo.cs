@@ -136,10 +136,10 @@ public class RefitInfo
     {
         if (CurLevel <= 0)
             return 0;
-        const int index = 1;
+        const int firstLevel = 1;
         // One view node per ViewLevel levels, with the first node at level 1; for example
         // ViewLevel 5 gives levels 1-5 one node, 6-10 two nodes, 11 three.
-        return  index + (CurLevel - index) / refRefit.ViewLevel;
+        return  firstLevel + (CurLevel - firstLevel) / refRefit.ViewLevel;
     }
     public bool IsMax()
     {

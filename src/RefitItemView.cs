@@ -45,8 +45,8 @@ public class RefitItemView : MonoBehaviour
             var row = refitInfoList[i];
             var searchName = row.refRefit.RefitID.ToString();
             if (refitParentList == null || refitParentList.Count <= 0) return;
-            var isActiveParentList = refitParentList.Where(x => x.name == searchName);
-            foreach (var tran in isActiveParentList)
+            var matchingParents = refitParentList.Where(x => x.name == searchName);
+            foreach (var tran in matchingParents)
             {
                 var levelCount = row.GetViewCount();
                 var childCount = tran.childCount;
@@ -76,12 +76,12 @@ public class RefitItemView : MonoBehaviour
         }
         if (refitParentList == null || refitParentList.Count <= 0) return;
         
-        var isActiveParentList = refitParentList.Where(x => x.name == searchName);
-        foreach (var tran in isActiveParentList)
+        var matchingParents = refitParentList.Where(x => x.name == searchName);
+        foreach (var tran in matchingParents)
         {
             var levelCount = info.GetViewCount();
             var childCount = tran.childCount;
-            GameObject visibleTemp = null;
+            GameObject lastVisibleChild = null;
             for (var j = 0; j < childCount; j++)
             {
                 var child = tran.GetChild(j).gameObject;
@@ -111,13 +111,13 @@ public class RefitItemView : MonoBehaviour
                 // to spawn the ribbon.
                 if (child.activeSelf)
                 {
-                    visibleTemp = child;
+                    lastVisibleChild = child;
                 }
             }
 
-            if (visibleTemp != null)
+            if (lastVisibleChild != null)
             {
-                Singleton<ParticleMgr>.Instance.CreateParticle(ParticleType.ribbon,visibleTemp.transform.position);
+                Singleton<ParticleMgr>.Instance.CreateParticle(ParticleType.ribbon,lastVisibleChild.transform.position);
             }
             else
             {

@@ -8,7 +8,7 @@ public class RefitViews : Singleton<RefitViews>
 {
     private Transform refitRoot;
     //记录不同站位的视图
-    private Dictionary<int, RefitItemView> refitRootDic = new Dictionary<int, RefitItemView>();
+    private Dictionary<int, RefitItemView> itemViewDic = new Dictionary<int, RefitItemView>();
 
     public void Init()
     {
@@ -77,7 +77,7 @@ public class RefitViews : Singleton<RefitViews>
             var itemView = Util.AddMissingComponent<RefitItemView>(refitRoot.GetChild(i));
             if (itemView != null)
             {
-                refitRootDic[i] = itemView;
+                itemViewDic[i] = itemView;
                 itemView.Init();
                 itemView.SetData(Singleton<RefitMgr>.Instance.GetRefitInfoList(i));
             }
@@ -91,7 +91,7 @@ public class RefitViews : Singleton<RefitViews>
     private void Refresh()
     {
         var worldID = Singleton<WorldMgr>.Instance.CurWorldID;
-        foreach (var kvp in refitRootDic)
+        foreach (var kvp in itemViewDic)
         {
             // Only the current world's view stays active.
             kvp.Value.gameObject.SetActive(kvp.Key == worldID);
@@ -101,16 +101,16 @@ public class RefitViews : Singleton<RefitViews>
 
     private void RefreshRefit(int worldID)
     {
-        if (refitRootDic.ContainsKey(worldID))
+        if (itemViewDic.ContainsKey(worldID))
         {
-            refitRootDic[worldID].Refresh();
+            itemViewDic[worldID].Refresh();
         }
     }
     private void RefreshRefit(int worldID,string searchName)
     {
-        if (refitRootDic.ContainsKey(worldID))
+        if (itemViewDic.ContainsKey(worldID))
         {
-            refitRootDic[worldID].Refresh(searchName);
+            itemViewDic[worldID].Refresh(searchName);
         }
     }
 }

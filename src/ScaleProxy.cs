@@ -6,38 +6,38 @@ public class ScaleProxy : MonoBehaviour
     public float minScale = 1.0f;
     public float speed = 1.0f;
 
-    private float timer;
-    private Vector3 local;
-    private bool isScale = true;
+    private float curScale;
+    private Vector3 startScale;
+    private bool isGrowing = true;
 
     private void Awake()
     {
-        local = transform.localScale;
-        // timer starts from the x scale, so a non-uniform starting scale turns uniform on the
+        startScale = transform.localScale;
+        // curScale starts from the x scale, so a non-uniform starting scale turns uniform on the
         // first frame.
-        timer = local.x;
+        curScale = startScale.x;
     }
 
     private void Update()
     {
-        if (isScale)
+        if (isGrowing)
         {
-            timer += Time.deltaTime * speed;
-            transform.localScale = new Vector3(timer, timer, timer);
+            curScale += Time.deltaTime * speed;
+            transform.localScale = new Vector3(curScale, curScale, curScale);
             // Ping-pongs between minScale and maxScale and may overshoot by one frame's step. With
             // equal limits it flips direction every frame.
-            if (timer >= maxScale)
+            if (curScale >= maxScale)
             {
-                isScale = false;
+                isGrowing = false;
             }
         }
         else
         {
-            timer -= Time.deltaTime * speed;
-            transform.localScale = new Vector3(timer, timer, timer);
-            if (timer <= minScale)
+            curScale -= Time.deltaTime * speed;
+            transform.localScale = new Vector3(curScale, curScale, curScale);
+            if (curScale <= minScale)
             {
-                isScale = true;
+                isGrowing = true;
             }
         }
     }

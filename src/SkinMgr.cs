@@ -321,8 +321,8 @@ public class SkinMgr : Singleton<SkinMgr>
 
     private void LogDisplay()
     {
-        var bonus_dataitem = BonusMgr.Instance.GetBonusDes("bonus_displayed_", BonusType.Skin);
-        GameAnalytics.Instance.Log_AD_Event(bonus_dataitem, GradeMgr.Instance.CurGrade);
+        var eventName = BonusMgr.Instance.GetBonusDes("bonus_displayed_", BonusType.Skin);
+        GameAnalytics.Instance.Log_AD_Event(eventName, GradeMgr.Instance.CurGrade);
     }
 
     public List<SkinInfo> GetUnlockSkin()

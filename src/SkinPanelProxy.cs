@@ -44,10 +44,10 @@ public class SkinPanelProxy : MonoBehaviour
     }
     void OnBottomDataChange(object[] _objs)
     {
-        int swordIndex = (int)_objs[0];
+        int worldID = (int)_objs[0];
         DataType _dataType = (DataType)_objs[1];
-        // Only a stage change on sword index 0 moves the button.
-        if (swordIndex == 0 && _dataType == DataType.Stage)
+        // Only a stage change on world 0 moves the button.
+        if (worldID == 0 && _dataType == DataType.Stage)
         {
             SetPos();
         }

@@ -7,14 +7,14 @@ public class SkinTipWindow : BaseWindowWrapper<SkinTipWindow>
     Button btnClose;
     Button btnSure;
     Image imgIcon;
-    Text txtChar;
+    Text txtDes;
 
     protected override void InitCtrl()
     {
         btnClose = Util.GetChildControl<Button>(gameObject, "Root/btnClose");
         btnSure = Util.GetChildControl<Button>(gameObject, "Root/btnSure");
         imgIcon = Util.GetChildControl<Image>(gameObject, "Root/content/imgIcon");
-        txtChar = Util.GetChildControl<Text>(gameObject, "Root/content/txtDes");
+        txtDes = Util.GetChildControl<Text>(gameObject, "Root/content/txtDes");
     }
 
     protected override void OnOpen()
@@ -47,10 +47,10 @@ public class SkinTipWindow : BaseWindowWrapper<SkinTipWindow>
         imgIcon.SetNativeSize();
         // GetValue is a fraction shown as a whole percent with invariant digits, for example 0.25
         // becomes "25%".
-        string b = string.Format("{0}%", (skinInfo.GetValue() * 100).ToString("0",CultureInfo.InvariantCulture));
+        string percentText = string.Format("{0}%", (skinInfo.GetValue() * 100).ToString("0",CultureInfo.InvariantCulture));
         // The English sentence is the language key. {0} is filled with the percent after
         // translation, so translations must keep the {0} placeholder.
-        txtChar.text = string.Format(RefLanguage.GetValue("{0} more income on the swords I produce"), b);
+        txtDes.text = string.Format(RefLanguage.GetValue("{0} more income on the swords I produce"), percentText);
     }
 
     void OnBtnClose()

@@ -225,9 +225,9 @@ public class SkinWindow : BaseWindowWrapper<SkinWindow>
         // Refresh, even if the ad stops being ready.
         if (!btnCatchDoll.enabled)
         {
-            bool isFree = Singleton<AdManager>.Instance.IsRewardReady(true);
-            imgCatchDoll.sprite = isFree ? spUnlock : spLock;
-            btnCatchDoll.enabled = isFree;
+            bool adReady = Singleton<AdManager>.Instance.IsRewardReady(true);
+            imgCatchDoll.sprite = adReady ? spUnlock : spLock;
+            btnCatchDoll.enabled = adReady;
         }
     }
 

@@ -242,7 +242,7 @@ public class SpinInfo
     {
         string itemName = "";
         // Every timed bonus shows the same fixed 30 second label.
-        string speedNum = RefLanguage.GetValue("add") + " " + 30 + "s";
+        string bonusTimeDes = RefLanguage.GetValue("add") + " " + 30 + "s";
         string iconName = "";
         string iconDes = "";
         switch (refSpin.RewardType)
@@ -250,17 +250,17 @@ public class SpinInfo
             case RewardType.Speed:
                 itemName = "Double Speed x";
                 iconName = "BonusSpeed";
-                iconDes = speedNum;
+                iconDes = bonusTimeDes;
                 break;
             case RewardType.DoubleGold:
                 itemName = "Double Gold";
                 iconName = "BonusGold";
-                iconDes = speedNum;
+                iconDes = bonusTimeDes;
                 break;
             case RewardType.Exp:
                 itemName = "Double Exp";
                 iconName = "BonusEXP";
-                iconDes = speedNum;
+                iconDes = bonusTimeDes;
                 break;
             case RewardType.Gold:
                 itemName = "Earning";

@@ -272,8 +272,8 @@ public class SpinWindow : BaseWindowWrapper<SpinWindow> {
 
         // Adding the current angle makes the rotation relative; FastBeyond360 keeps the full extra
         // turns instead of the shortest path.
-        float targetFloat = targetAngle + SPIN_ROTATE_ANGLE + spinTR.localEulerAngles.z;
-        spinTR.DORotate(new Vector3(0, 0, targetFloat), duration, RotateMode.FastBeyond360).SetEase(Ease.InOutQuad).OnComplete(() => {
+        float endAngle = targetAngle + SPIN_ROTATE_ANGLE + spinTR.localEulerAngles.z;
+        spinTR.DORotate(new Vector3(0, 0, endAngle), duration, RotateMode.FastBeyond360).SetEase(Ease.InOutQuad).OnComplete(() => {
             Singleton<WindowMgr>.Instance.OpenWindow<SpinTipWindow>();
             SpinTipWindow.Instance.SetData(spinInfo);
             // isRotate clears only after the result popup has been opened and filled.

@@ -6,7 +6,7 @@ public class StageDataInfo : BottomDataInfo
     /// <summary>
     /// 存储阶段数据属性名
     /// </summary>
-    private const string CAR_DATA = "BottomStageData";
+    private const string STAGE_DATA = "BottomStageData";
 
 
     public StageDataInfo(int _worldID) : base(_worldID) {
@@ -24,7 +24,7 @@ public class StageDataInfo : BottomDataInfo
         desLogName = "Stages";
         DataType = DataType.Stage;
 
-        saveKey = CAR_DATA;
+        saveKey = STAGE_DATA;
 
         m_dataLevel = LocalSave.GetInt(saveKey + WorldID, 0);
     }

@@ -4,7 +4,7 @@ public class StageFireInfo : StageSharpenInfo
     /// <summary>
     /// Same timing as the sharpen stage except for its type and effect window.
     /// </summary>
-    public StageFireInfo(int _worldID, int _sortIndex, int _index, BottomDataInfo _dataInfo):base(_worldID, _sortIndex, _index, _dataInfo)
+    public StageFireInfo(int _worldID, int _sortIndex, int _swordIndex, BottomDataInfo _dataInfo):base(_worldID, _sortIndex, _swordIndex, _dataInfo)
     {
         CurStageType = StageType.Fire;
     }

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class StageForgeInfo : IStageInfo
 {
-    public int HIT_INDEX { get; private set; }
+    public int HitIndex { get; private set; }
     /// <summary>
     /// Each rock impact trails its pick by ROCK_OFFSET_TIME (0.1 s), e.g. 0.3667 then 0.4667.
     /// </summary>
@@ -43,7 +43,7 @@ public class StageForgeInfo : IStageInfo
     private const float FIRE_HIDE_2 = 7.33333350F;
     private const float FIRE_SHOW_3 = 7.36666725F;
     private const float FIRE_HIDE_3 = 8.66666700F;
-    public StageForgeInfo(int _worldID, int _sortIndex, int _index, BottomDataInfo _dataInfo) : base(_worldID, _sortIndex, _index, _dataInfo)
+    public StageForgeInfo(int _worldID, int _sortIndex, int _swordIndex, BottomDataInfo _dataInfo) : base(_worldID, _sortIndex, _swordIndex, _dataInfo)
     {
         CurStageType = StageType.Forge;
         // The manual station starts at time 0 so the player sees a cycle from its start; the
@@ -154,14 +154,14 @@ public class StageForgeInfo : IStageInfo
         
         if (CheckState(GET_SWORD_TIME, StageAnimState.WaitForge, StageAnimState.GetSword))
         {
-            // HIT_INDEX resets when a new sword is fetched and counts the hammer hits 1 to 3 for
+            // HitIndex resets when a new sword is fetched and counts the hammer hits 1 to 3 for
             // this sword.
-            HIT_INDEX = 0;
+            HitIndex = 0;
             return;
         }
         if (CheckState(PUT_SWORD_TIME, StageAnimState.GetSword, StageAnimState.PutSowrd))
         {
-            HIT_INDEX = 0;
+            HitIndex = 0;
             return;
         }
         if (CheckState(MANUAL_1, StageAnimState.PutSowrd, StageAnimState.Manual1))
@@ -176,7 +176,7 @@ public class StageForgeInfo : IStageInfo
         if (CheckState(HIT_1_TIME,  StageAnimState.Manual1, StageAnimState.Hit1))
         {
             Send.SendMsg(SendType.ShowHitEffect, this);
-            HIT_INDEX = 1;
+            HitIndex = 1;
             PlayVibrate();
             return;
         }
@@ -192,7 +192,7 @@ public class StageForgeInfo : IStageInfo
         if (CheckState(HIT_2_TIME,  StageAnimState.Manual2, StageAnimState.Hit2))
         {
             Send.SendMsg(SendType.ShowHitEffect, this);
-            HIT_INDEX = 2;
+            HitIndex = 2;
             PlayVibrate();
             return;
         }
@@ -209,13 +209,13 @@ public class StageForgeInfo : IStageInfo
         if (CheckState(HIT_3_TIME,  StageAnimState.Manual3, StageAnimState.Hit3))
         {
             Send.SendMsg(SendType.ShowHitEffect, this);
-            HIT_INDEX = 3;
+            HitIndex = 3;
             PlayVibrate();
             return;
         }
         if (CheckState(COMPLETE_SWORD_TIME, StageAnimState.Hit3, StageAnimState.CompleteSword))
         {
-            HIT_INDEX = 3;
+            HitIndex = 3;
             return;
         }
         if (CheckState(HAND_UP_SWORD_TIME, StageAnimState.CompleteSword, StageAnimState.HandUp))
@@ -227,7 +227,7 @@ public class StageForgeInfo : IStageInfo
             {
                 info.ShowNearView = false;
             }
-            HIT_INDEX = 3;
+            HitIndex = 3;
             return;
         }
     }

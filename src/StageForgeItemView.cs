@@ -28,9 +28,9 @@ public class StageForgeItemView : IStageItemView
         // Every EffectProxy under the station counts as a fire effect, indexed by ShowEffectIndex
         // in hierarchy order.
         fireEffectList = gameObject.GetComponentsInChildren<EffectProxy>().ToList();
-        foreach (var VARIABLE in fireEffectList)
+        foreach (var effect in fireEffectList)
         {
-            Util.SetActiveExten(VARIABLE.gameObject, false);
+            Util.SetActiveExten(effect.gameObject, false);
         }
     }
 
@@ -167,10 +167,10 @@ public class StageForgeItemView : IStageItemView
     /// <summary>
     /// The pick and hammer are never shown together.
     /// </summary>
-    private void SetTool(bool Mining)
+    private void SetTool(bool isMining)
     {
-        Util.SetActiveExten(pickGO, Mining);
-        Util.SetActiveExten(hammerGO, !Mining);
+        Util.SetActiveExten(pickGO, isMining);
+        Util.SetActiveExten(hammerGO, !isMining);
     }
 
     private void SetFireEffect()

@@ -160,34 +160,32 @@ public class StageMgr : Singleton<StageMgr> {
 
             BottomDataInfo stageData = Singleton<BottomDataMgr>.Instance.GetDatas(i).stageData;
             List<IStageInfo> stageList = new List<IStageInfo>();
-            int sortIndex = 0;
+            int swordIndex = 0;
             // Builds STAGE_COUNT (30) stages per world in position order. The order matters
             // because RefreshSkin assigns skins by list index.
             for (int j = 0; j < STAGE_COUNT; j++) {
                 switch (GetStageType(j)) {
                     case 0:
-                        stageList.Add(new StageForgeInfo(i, j, sortIndex, stageData));
+                        stageList.Add(new StageForgeInfo(i, j, swordIndex, stageData));
                         break;
                     case 1:
-                        stageList.Add(new StageSharpenInfo(i, j, sortIndex, stageData));
+                        stageList.Add(new StageSharpenInfo(i, j, swordIndex, stageData));
                         break;
                     case 2:
-                        stageList.Add(new StageQuenchInfo(i, j, sortIndex, stageData));
+                        stageList.Add(new StageQuenchInfo(i, j, swordIndex, stageData));
                         break;
                     case 3:
-                        stageList.Add(new StageStoneInfo(i, j, sortIndex, stageData));
+                        stageList.Add(new StageStoneInfo(i, j, swordIndex, stageData));
                         break;
                     case 4:
-                        stageList.Add(new StageFireInfo(i, j, sortIndex, stageData));
+                        stageList.Add(new StageFireInfo(i, j, swordIndex, stageData));
                         break;
                 }
 
-                // The third constructor argument cycles 0..13, so positions 0, 14 and 28 all get
-                // 0. StageView uses SortIndex to pick a park slot, so parkPosList needs at least
-                // 14 entries.
-                sortIndex++;
-                if (sortIndex >= 14) {
-                    sortIndex = 0;
+                // The sword index cycles 0..13, so positions 0, 14 and 28 all get sword 0.
+                swordIndex++;
+                if (swordIndex >= 14) {
+                    swordIndex = 0;
                 }
             }
 
@@ -291,10 +289,10 @@ public class StageMgr : Singleton<StageMgr> {
     /// Stage attribute × 60 × global speed / 15. For example 2 × 60 × 1.5 / 15 = 12.
     /// </summary>
     public float GetMinuteEarnTimes(int worldID) {
-        float _clickTime = 60;
+        float _secondsPerMinute = 60;
         float _time = 15;   // 一次挖矿流程时间
 
-        return GetMaxStageCount(worldID) * _clickTime * GetGlobalSpeed(worldID) / _time;
+        return GetMaxStageCount(worldID) * _secondsPerMinute * GetGlobalSpeed(worldID) / _time;
     }
 
     // 获得全局速度

@@ -1,6 +1,6 @@
 public class StageQuenchInfo : StageSharpenInfo
 {
-    public StageQuenchInfo(int _worldID, int _sortIndex, int _index, BottomDataInfo _dataInfo) : base(_worldID, _sortIndex, _index, _dataInfo)
+    public StageQuenchInfo(int _worldID, int _sortIndex, int _swordIndex, BottomDataInfo _dataInfo) : base(_worldID, _sortIndex, _swordIndex, _dataInfo)
     {
         CurStageType = StageType.Quench;
     }

@@ -8,7 +8,7 @@ public class StageSharpenInfo : IStageInfo
     // 播放举剑汗动画开始时差
     private const float HAND_UP_SWORD_TIME = 14.8f;
 
-    public StageSharpenInfo(int _worldID, int _sortIndex, int _index, BottomDataInfo _dataInfo) : base(_worldID, _sortIndex,_index, _dataInfo)
+    public StageSharpenInfo(int _worldID, int _sortIndex, int _swordIndex, BottomDataInfo _dataInfo) : base(_worldID, _sortIndex,_swordIndex, _dataInfo)
     {
         CurStageType = StageType.Sharpen;
         // A random 0-3 start offset staggers stages so they don't animate in lockstep.

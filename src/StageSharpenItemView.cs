@@ -3,7 +3,7 @@ using UnityEngine;
 public class StageSharpenItemView : IStageItemView 
 {
     private GameObject effectGO;
-    private bool set;
+    private bool swordParentSent;
 
     public override void Init()
     {
@@ -29,13 +29,13 @@ public class StageSharpenItemView : IStageItemView
         // again for the new data.
         Refresh();
         ShowActive();
-        set = false;
+        swordParentSent = false;
     }
 
     public override void ClearData()
     {
         base.ClearData();
-        set = false;
+        swordParentSent = false;
     }
 
     public override void OnUpdate()
@@ -59,19 +59,19 @@ public class StageSharpenItemView : IStageItemView
     public override void Refresh(bool showEffect = false) {
         switch (CurStageInfo.CurAnimState) {
             case StageAnimState.Mining:
-                if (!set) {
+                if (!swordParentSent) {
                     Send.SendMsg(SendType.SetSwordParent, CurStageInfo, handSwordProxy.gameObject.transform);
-                    set = true;
+                    swordParentSent = true;
                 }
                 break;
             case StageAnimState.HandUp:
-                set = false;
+                swordParentSent = false;
                 break;
         }
     }
 
     public override void ResetParent()
     {
-        set = false;
+        swordParentSent = false;
     }
 }

@@ -1,6 +1,6 @@
 public class StageStoneInfo : StageSharpenInfo
 {
-    public StageStoneInfo(int _worldID, int _sortIndex, int _index, BottomDataInfo _dataInfo) : base(_worldID, _sortIndex, _index, _dataInfo)
+    public StageStoneInfo(int _worldID, int _sortIndex, int _swordIndex, BottomDataInfo _dataInfo) : base(_worldID, _sortIndex, _swordIndex, _dataInfo)
     {
         CurStageType = StageType.Stone;
     }

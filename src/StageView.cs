@@ -89,10 +89,10 @@ public class StageView : Singleton<StageView>
     /// </summary>
     private void OnCreateStageGoldEffect(object[] _objs) {
         string saveKey = (string) _objs[0];
-        BigNumber baseMaxEarn = (BigNumber) _objs[1];
-        int x4 = (int) _objs[2];
+        BigNumber clickGold = (BigNumber) _objs[1];
+        int skinID = (int) _objs[2];
         foreach (IStageItemView iStageItemView in IItemViewList.Where(x=>x.SaveKey == saveKey)) {
-            iStageItemView.CreateGoldTip(baseMaxEarn, x4);
+            iStageItemView.CreateGoldTip(clickGold, skinID);
             break;
         }
     }
@@ -241,7 +241,7 @@ public class StageView : Singleton<StageView>
                 IItemViewList.Add(itemView);
             }
         
-            // The park slot comes from SortIndex, which StageMgr keeps in 0..13.
+            // The park slot comes from SortIndex, the stage's position 0..29.
             itemView.SetData(stageInfo, parkPosView.parkPosList[stageInfo.SortIndex]);
         }
     }

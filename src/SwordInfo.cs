@@ -13,7 +13,7 @@ public class SwordInfo
     /// Rack spot taken from SwordMgr's free list; -1 means no spot is held.
     /// </summary>
     public int waitParkID { get; set; } = -1;
-    public IStageInfo CurStateInfo { get; private set; }
+    public IStageInfo CurStageInfo { get; private set; }
     public CustomerInfo CurCustomerInfo { get; private set; }
     public int SwordIndex { get; private set; }
     public SwordState CurSwordState { get; private set; }
@@ -69,9 +69,9 @@ public class SwordInfo
     /// </summary>
     public void SetData(IStageInfo _stageInfo, string _saveKey)
     {
-        CurStateInfo = _stageInfo;
+        CurStageInfo = _stageInfo;
         SaveKey = _saveKey;
-        if (CurStateInfo == null)
+        if (CurStageInfo == null)
             return;
         // Kill leftover tweens from a previous life of this pooled instance so an old OnComplete
         // cannot clear or move the reused sword.
@@ -84,8 +84,8 @@ public class SwordInfo
             rotateTW.Kill();
         }
         IsSellSword = false;
-        SkinIndex = CurStateInfo.SkinIndex;
-        SwordIndex = CurStateInfo.SwordIndex;
+        SkinIndex = CurStageInfo.SkinIndex;
+        SwordIndex = CurStageInfo.SwordIndex;
         swordInfoGO.transform.SetParent(Singleton<SwordMgr>.Instance.SwordInfoRoot);
         swordInfoGO.SetActive(true);
         CurSwordState = SwordState.Show;
@@ -102,7 +102,7 @@ public class SwordInfo
         SaveKey = "";
         waitParkID = -1;
         SkinIndex = -1;
-        CurStateInfo = null;
+        CurStageInfo = null;
         SwordParent = null;
         CurCustomerInfo = null;
         IsCompleteMove = false;
@@ -139,7 +139,7 @@ public class SwordInfo
             CurSwordState = SwordState.MoveToSell;
             // Dropping the stage link lets the stage forge its next sword without this one
             // matching it in SwordMgr lookups.
-            CurStateInfo = null;
+            CurStageInfo = null;
             SwordParent = null;
             if (sell)
             {
@@ -171,8 +171,8 @@ public class SwordInfo
         swordInfoGO.transform.localEulerAngles = new Vector3(-90f, 0);
         // Duration scales with distance: 20 units at global speed 1 takes 20 * 0.047 = 0.94 s;
         // doubling the speed halves it.
-        float swapT = Mathf.Abs(Vector3.Distance(swordInfoGO.transform.position, targetTrans.transform.position)) * 0.047f / Singleton<StageMgr>.Instance.GetGlobalSpeed(WorldID);
-        moveTW = swordInfoGO.transform.DOMove(targetTrans.transform.position, swapT).OnComplete(() =>
+        float moveTime = Mathf.Abs(Vector3.Distance(swordInfoGO.transform.position, targetTrans.transform.position)) * 0.047f / Singleton<StageMgr>.Instance.GetGlobalSpeed(WorldID);
+        moveTW = swordInfoGO.transform.DOMove(targetTrans.transform.position, moveTime).OnComplete(() =>
         {
             CompleteMove();
             SwordInfoGO.transform.rotation = targetTrans.transform.rotation;
@@ -254,9 +254,9 @@ public class SwordInfo
     public float GetMoveTime(float time)
     {
         float minT = 0.1f;
-        float swapT = time / Singleton<CustomerMgr>.Instance.GetCustomerSpeed(WorldID);
-        swapT = swapT <= minT ? minT : swapT;
-        return swapT;
+        float moveTime = time / Singleton<CustomerMgr>.Instance.GetCustomerSpeed(WorldID);
+        moveTime = moveTime <= minT ? minT : moveTime;
+        return moveTime;
     }
 
 

@@ -122,19 +122,19 @@ public class SwordItemView : MonoBehaviour
     /// </summary>
     private void UpdateAnim()
     {
-        if (curSwordInfo == null || curSwordInfo.CurStateInfo == null)
+        if (curSwordInfo == null || curSwordInfo.CurStageInfo == null)
             return;
         // Animator.Play is skipped while the view is inactive.
         if (!gameObject.activeSelf)
         {
             return;
         }
-        switch (curSwordInfo.CurStateInfo.CurAnimState)
+        switch (curSwordInfo.CurStageInfo.CurAnimState)
         {
             case StageAnimState.Mining:
 
                 SetColor();
-                animator.Play("Forge", -1, curSwordInfo.CurStateInfo.SwordAnim);
+                animator.Play("Forge", -1, curSwordInfo.CurStageInfo.SwordAnim);
                 break;
             case StageAnimState.GetSword:
                 animator.Play("Forge", -1, 0);
@@ -209,11 +209,11 @@ public class SwordItemView : MonoBehaviour
     {
         SkinnedMeshRenderer skinnedMesh = null;
         int setMatIndex;
-        if (curSwordInfo.CurStateInfo.CurStageType != StageType.Forge)
+        if (curSwordInfo.CurStageInfo.CurStageType != StageType.Forge)
         {
-            int matIndex = 3;
+            int modelIndex = 3;
             curIndex = -1;
-            skinnedMesh = curSwordProxy.SetSwordActive(matIndex);
+            skinnedMesh = curSwordProxy.SetSwordActive(modelIndex);
             if (skinnedMesh != null)
             {
                 skinnedMesh.materials = new Material[] { skinnedMesh.sharedMaterial };
@@ -221,7 +221,7 @@ public class SwordItemView : MonoBehaviour
         }
         else
         {
-            setMatIndex = (curSwordInfo.CurStateInfo as StageForgeInfo).HIT_INDEX;
+            setMatIndex = (curSwordInfo.CurStageInfo as StageForgeInfo).HitIndex;
 
             if (curIndex == setMatIndex)
             {

@@ -118,13 +118,13 @@ public class SwordMgr : Singleton<SwordMgr>
         List<SwordInfo> list = GetSwordInfoList(worldID);
         for (int i = 0; i < list.Count; i++)
         {
-            if (list[i].CurStateInfo == stageInfo)
+            if (list[i].CurStageInfo == stageInfo)
             {
                 SwordInfo tempSwordInfo = list[i];
-                BigNumber goldX = Singleton<SwordMgr>.Instance.GetEarn(tempSwordInfo).Times(SWORD_CLICK_MUL);
+                BigNumber clickGold = Singleton<SwordMgr>.Instance.GetEarn(tempSwordInfo).Times(SWORD_CLICK_MUL);
                 int skinID = (tempSwordInfo).SkinIndex;
-                Singleton<CurrencyMgr>.Instance.AddGold(goldX, GoldType.Gold);
-                Send.SendMsg(SendType.CreateStageGoldEffect, tempSwordInfo.CurStateInfo.SaveKey, goldX, skinID);
+                Singleton<CurrencyMgr>.Instance.AddGold(clickGold, GoldType.Gold);
+                Send.SendMsg(SendType.CreateStageGoldEffect, tempSwordInfo.CurStageInfo.SaveKey, clickGold, skinID);
                 break;
             }
         }
@@ -156,7 +156,7 @@ public class SwordMgr : Singleton<SwordMgr>
         List<SwordInfo> list = GetSwordInfoList(worldID);
         for (int i = 0; i < list.Count; i++)
         {
-            if (list[i].CurStateInfo == stageInfo)
+            if (list[i].CurStageInfo == stageInfo)
             {
                 list[i].MoveToSell(sell);
                 break;
@@ -266,7 +266,7 @@ public class SwordMgr : Singleton<SwordMgr>
         IStageInfo stageInfo = (IStageInfo)_objs[0];
         Transform tran = (Transform)_objs[1];
         int worldID = stageInfo.WorldID;
-        var list = GetSwordInfoList(worldID).Where(x => x.CurStateInfo == stageInfo);
+        var list = GetSwordInfoList(worldID).Where(x => x.CurStageInfo == stageInfo);
         foreach (var info in list)
         {
             info.SetSwordParent(tran);
@@ -287,7 +287,7 @@ public class SwordMgr : Singleton<SwordMgr>
     {
         List<SwordInfo> tempList = GetSwordInfoList(worldID);
         SwordInfo _swordInfo = null;
-        foreach (var info in tempList.Where(x => x.CurSwordState == SwordState.None && x.CurStateInfo == null))
+        foreach (var info in tempList.Where(x => x.CurSwordState == SwordState.None && x.CurStageInfo == null))
         {
             _swordInfo = info;
             break;
@@ -381,7 +381,7 @@ public class SwordMgr : Singleton<SwordMgr>
     /// 是否有卖剑
     /// </summary>
     /// <returns></returns>
-    public List<SwordInfo> IsHaveSellSword(int worldID)
+    public List<SwordInfo> GetWaitSellSwords(int worldID)
     {
 
         List<SwordInfo> tempSwordList = GetWaitSwordInfoList(worldID);
@@ -403,7 +403,7 @@ public class SwordMgr : Singleton<SwordMgr>
     /// </summary>
     public BigNumber GetEarn(SwordInfo curSwordInfo)
     {
-        float boostPrice=1;
+        float skinMul=1;
         int worldID = curSwordInfo.WorldID;
 
         if (curSwordInfo != null && curSwordInfo.SkinIndex != -1)
@@ -411,22 +411,22 @@ public class SwordMgr : Singleton<SwordMgr>
             var list = Singleton<SkinMgr>.Instance.itemInfoList.Where(x => x.CurRefSkin.SkinID == curSwordInfo.SkinIndex);
             foreach (var info in list)
             {
-                boostPrice += info.GetValue();
+                skinMul += info.GetValue();
                 break;
             }
         }
-        int times = 1000;
+        int worldMul = 1000;
 
         Singleton<BottomDataMgr>.Instance.GetDatas(worldID);
         float goldBuffVal = Singleton<BonusMgr>.Instance.GetGlobalValue(BonusType.Gold);
-        float cfgBonus2 = Singleton<BonusMgr>.Instance.BoostInfo.GetGlobalValue();
+        float boostMul = Singleton<BonusMgr>.Instance.BoostInfo.GetGlobalValue();
 
         BigNumber tempBase = Singleton<StageMgr>.Instance.GetBaseEarn(worldID);
         // Times is called without using its result, so it must change tempBase in place for these
         // factors to count.
-        tempBase.Times(ToolMgr.Pow(times, worldID));
-        tempBase.Times(goldBuffVal * cfgBonus2);
-        tempBase.Times(boostPrice);
+        tempBase.Times(ToolMgr.Pow(worldMul, worldID));
+        tempBase.Times(goldBuffVal * boostMul);
+        tempBase.Times(skinMul);
 
         return tempBase;
     }

@@ -283,7 +283,7 @@ public class SwordViews:Singleton<SwordViews>
         {
             SwordInfo itemInfo = swordInfoList[i];
             // Swords with no current state info get no view.
-            if (itemInfo.CurStateInfo == null)
+            if (itemInfo.CurStageInfo == null)
                 continue;
 
             SwordItemView showItemView = null;

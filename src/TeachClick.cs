@@ -61,9 +61,9 @@ public class TeachClick : MonoBehaviour
 
     private void OnShowWaitTeach(params object[] _objs)
     {
-        // Expects the stage item ID as a string in the first argument.
-        string stageItemID = (string)_objs[0];
-        var stageItemView = Singleton<StageView>.Instance.GetStageItemView(stageItemID);
+        // Expects the stage's save key as a string in the first argument.
+        string saveKey = (string)_objs[0];
+        var stageItemView = Singleton<StageView>.Instance.GetStageItemView(saveKey);
         ShowTeach(stageItemView);
     }
 

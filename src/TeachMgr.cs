@@ -148,13 +148,13 @@ public class TeachMgr : Singleton<TeachMgr>
     private void InitList()
     {
         teachInfoList.Clear();
-        BottomDataInfo stageInfo = Singleton<BottomDataMgr>.Instance.GetDatas(0).stageData;
+        BottomDataInfo stageData = Singleton<BottomDataMgr>.Instance.GetDatas(0).stageData;
         TeachInfo lastTeach = null;
         // Each step is linked to the step before it in the cacheMap value order, and that order
         // sets the completion chain.
         foreach(RefTeach refTeach in RefTeach.cacheMap.Values)
         {
-            TeachInfo teachInfo = new TeachInfo(refTeach,lastTeach, stageInfo);
+            TeachInfo teachInfo = new TeachInfo(refTeach,lastTeach, stageData);
             teachInfoList.Add(teachInfo);
             lastTeach = teachInfo;
         }

@@ -145,11 +145,11 @@ public class TimeMgr : Singleton<TimeMgr>
     /// True, the default, gives Unix seconds; false gives milliseconds. Stored quit records use
     /// seconds.
     /// </summary>
-    public long GetTimeStamp(bool bflag = true)
+    public long GetTimeStamp(bool inSeconds = true)
     {
         TimeSpan ts = DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, 0);
         long ret;
-        if (bflag)
+        if (inSeconds)
             ret = Convert.ToInt64(ts.TotalSeconds);
         else
             ret = Convert.ToInt64(ts.TotalMilliseconds);

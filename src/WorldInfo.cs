@@ -218,8 +218,8 @@ public class WorldInfo
     public BigNumber GetWorldEarn()
     {
         float timesValue = Singleton<StageMgr>.Instance.GetMinuteEarnTimes(WorldID);
-        BigNumber stageCost = Singleton<CustomerMgr>.Instance.GetBaseEarn(WorldID);
-        return stageCost.Times(timesValue);
+        BigNumber baseEarn = Singleton<CustomerMgr>.Instance.GetBaseEarn(WorldID);
+        return baseEarn.Times(timesValue);
     }
 
     public int GetUnlockLevel()

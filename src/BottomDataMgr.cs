@@ -74,8 +74,7 @@ public class BottomDataMgr : Singleton<BottomDataMgr> {
     #region 某个世界内是否可以升级
     public bool IsCanUpgrade(int worldID) {
         if (datasDic.ContainsKey(worldID)) {
-            BottomDatas datas = new BottomDatas();
-            datas = datasDic[worldID];
+            BottomDatas datas = datasDic[worldID];
             if (datas.speedData.CanUpgrade() || datas.priceData.CanUpgrade() || datas.stageData.CanUpgrade()) {
                 return true;
             }
@@ -89,8 +88,7 @@ public class BottomDataMgr : Singleton<BottomDataMgr> {
     /// </summary>
     public bool IsAnyUpgradeMax(int worldID) {
         if (datasDic.ContainsKey(worldID)) {
-            BottomDatas datas = new BottomDatas();
-            datas = datasDic[worldID];
+            BottomDatas datas = datasDic[worldID];
             if (datas.speedData.IsMax() || datas.priceData.IsMax() || datas.stageData.IsMax()) {
                 return true;
             }

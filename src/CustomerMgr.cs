@@ -773,7 +773,7 @@ public class CustomerViews : Singleton<CustomerViews>
                 var go = Singleton<ObjectPool>.Instance.Get("Env", "Customer",
                     CustomerViewRoot.transform, false);
                 // Kept inactive until SetData switches it on after position and body are set.
-                go.gameObject.SetActive(false);
+                go.SetActive(false);
                 item = Util.AddMissingComponent<CustomerItemView>(go);
                 item.Init();
                 itemViewList.Add(item);

@@ -47,7 +47,7 @@ public class DollItemView {
 
     public void ClearData() {
         skinInfo = null;
-        itemGO.gameObject.SetActive(false);
+        itemGO.SetActive(false);
     }
 
     public void Refresh() {

@@ -111,13 +111,13 @@ public class GetSkinWindow : BaseWindowWrapper<GetSkinWindow>
         if (eggsOrigin == null)
         {
             eggsOrigin = Singleton<LocalAssetMgr>.Instance.Load_Prefab("Env/eggs");
-            eggsOrigin.gameObject.SetActive(false);
+            eggsOrigin.SetActive(false);
         }
         // A fresh copy is made on every open and destroyed on close, so each session starts from
         // the prefab's initial layout.
         eggs = Object.Instantiate(eggsOrigin, eggsRT);
         Util.AddMissingComponent<EggsProxy>(eggs);
-        eggs.gameObject.SetActive(true);
+        eggs.SetActive(true);
     }
     private void HideEggs()
     {

@@ -83,7 +83,6 @@ public class GroundMgr : Singleton<GroundMgr>
     {
         txtPrice.text = "$" + StageMgr.Instance.GetBaseEarn(WorldMgr.Instance.CurWorldID).To3LengthString();
         SetFloor();
-        DataType type = (DataType)_objs[0];
         SetGoldTipSize();
     }
 
@@ -182,19 +181,19 @@ public class GroundMgr : Singleton<GroundMgr>
         int moveLevel = BottomDataMgr.Instance.GetStageMoveLevel();
         if (moveLevel == 2)
         {
-            goldTR.transform.localScale = Vector3.one * 1.5f;
+            goldTR.localScale = Vector3.one * 1.5f;
         }
         else if (moveLevel == 3)
         {
-            goldTR.transform.localScale = Vector3.one * 1.75f;
+            goldTR.localScale = Vector3.one * 1.75f;
         }
         else if (moveLevel > 3)
         {
-            goldTR.transform.localScale = Vector3.one * 2.25f;
+            goldTR.localScale = Vector3.one * 2.25f;
         }
         else
         {
-            goldTR.transform.localScale = Vector3.one;
+            goldTR.localScale = Vector3.one;
         }
     }
 

@@ -42,7 +42,7 @@ public abstract class IStageItemView : MonoBehaviour
         Util.SetActiveExten(sweatGO, false);
         Util.SetActiveExten(goldEffectGO, false);
         SetOutline(false);
-        Util.SetActiveExten(waitClickGO.gameObject, false);
+        Util.SetActiveExten(waitClickGO, false);
         InitData();
     }
 
@@ -58,7 +58,7 @@ public abstract class IStageItemView : MonoBehaviour
         }
         CurStageType = _stageInfo.CurStageType;
         SaveKey = CurStageInfo.SaveKey;
-        Vector3 pos = spawnTR.transform.position;
+        Vector3 pos = spawnTR.position;
         // Height is fixed at 3.58 regardless of the spawn point; only x and z follow spawnTR.
         gameObject.transform.position = new Vector3(pos.x, 3.58f, pos.z);
         SetGoldTipSize();
@@ -223,23 +223,23 @@ public abstract class IStageItemView : MonoBehaviour
         int index = Singleton<BottomDataMgr>.Instance.GetStageMoveLevel();
         if (index == 1)
         {
-            goldTR.transform.localScale = Vector3.one * 1.25f;
+            goldTR.localScale = Vector3.one * 1.25f;
         }
         else if(index == 2)
         {
-            goldTR.transform.localScale = Vector3.one * 1.5f;
+            goldTR.localScale = Vector3.one * 1.5f;
         }
         else if(index == 3)
         {
-            goldTR.transform.localScale = Vector3.one * 1.75f;
+            goldTR.localScale = Vector3.one * 1.75f;
         }
         else if(index > 3)
         {
-            goldTR.transform.localScale = Vector3.one * 2.25f;
+            goldTR.localScale = Vector3.one * 2.25f;
         }
         else
         {
-            goldTR.transform.localScale = Vector3.one;
+            goldTR.localScale = Vector3.one;
         }
     }
 }

@@ -18,13 +18,7 @@ public class ParkPosView : MonoBehaviour
         parkPosList = new List<Transform>();
         HideSPList = new List<GameObject>();
 
-        List<int> list = new List<int>();
-        list.Add(1);
-        list.Add(4);
-        list.Add(9);
-        list.Add(16);
-        list.Add(30);
-        hideCountList = list;
+        hideCountList = new List<int> { 1, 4, 9, 16, 30 };
     }
 
     public void Init()

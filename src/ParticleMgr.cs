@@ -15,7 +15,7 @@ public class ParticleMgr : Singleton<ParticleMgr>
         {
             return null;
         }
-        GameObject obj = (GameObject)Singleton<ObjectPool>.Instance.Get("Particles", type.ToString(), parent, loadInScene: false);
+        GameObject obj = Singleton<ObjectPool>.Instance.Get("Particles", type.ToString(), parent, loadInScene: false);
         // localPosition places the effect relative to parent.
         obj.transform.localPosition = spawnPos;
         RecycleParticle recycle = Util.AddMissingComponent<RecycleParticle>(obj);
@@ -29,7 +29,7 @@ public class ParticleMgr : Singleton<ParticleMgr>
             return null;
         }
         // No parent here, so the position is set in world space.
-        GameObject obj = (GameObject)Singleton<ObjectPool>.Instance.Get("Particles", type.ToString(), loadInScene: false);
+        GameObject obj = Singleton<ObjectPool>.Instance.Get("Particles", type.ToString(), loadInScene: false);
         RecycleParticle recycle = Util.AddMissingComponent<RecycleParticle>(obj);
         obj.transform.position = spawnPos;
         // The position is set before Play so the effect starts at the spawn point.
@@ -42,7 +42,7 @@ public class ParticleMgr : Singleton<ParticleMgr>
         {
             return null;
         }
-        GameObject obj = (GameObject)Singleton<ObjectPool>.Instance.Get("Particles", type.ToString(), parent, loadInScene: false);
+        GameObject obj = Singleton<ObjectPool>.Instance.Get("Particles", type.ToString(), parent, loadInScene: false);
         RecycleParticle recycle = Util.AddMissingComponent<RecycleParticle>(obj);
         // For UI parents; the pooled prefab must carry a RectTransform.
         obj.GetComponent<RectTransform>().anchoredPosition = spawnPos;

@@ -145,8 +145,7 @@ public class PlayerMgr : Singleton<PlayerMgr>
 
     private void OnCtrlDown(object[] _objs)
     {
-        PointerEventData eventData = (PointerEventData)_objs[0];
-        downPoint = eventData.position;
+        downPoint = ((PointerEventData)_objs[0]).position;
         CheckClickStage(downPoint);
         CreateClickEffect(downPoint);
     }

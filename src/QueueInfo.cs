@@ -41,6 +41,6 @@ public abstract class QueueInfo:BottomDataInfo
     }
     public string GetTitleDes()
     {
-        return $"{RefLanguage.GetValue(StrDes)}";
+        return RefLanguage.GetValue(StrDes);
     }
 }

@@ -97,8 +97,7 @@ public class QueueMgr : Singleton<QueueMgr>
     {
         if (datasDic.ContainsKey(worldID))
         {
-            QueueData data = new QueueData();
-            data = datasDic[worldID];
+            QueueData data = datasDic[worldID];
             if (data.customersInfo.CanUpgrade() || data.capacityInfo.CanUpgrade() || data.lengthInfo.CanUpgrade())
             {
                 return true;
@@ -111,8 +110,7 @@ public class QueueMgr : Singleton<QueueMgr>
     {
         if (datasDic.ContainsKey(worldID))
         {
-            QueueData data = new QueueData();
-            data = datasDic[worldID];
+            QueueData data = datasDic[worldID];
             if (data.capacityInfo.IsMax() || data.lengthInfo.IsMax() || data.customersInfo.IsMax())
             {
                 return true;

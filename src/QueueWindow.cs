@@ -24,7 +24,7 @@ public class QueueWindow : BaseWindowWrapper<QueueWindow>
         layoutGroup = Util.GetChildControl<GridLayoutGroup>(gameObject, "Root/SR/content");
         itemPrefab = Util.GetChildControl<RectTransform>(gameObject, "Root/SR/content/queue").gameObject;
         btnClose = Util.GetChildControl<Button>(gameObject, "Root/btnClose");
-        itemPrefab.gameObject.SetActive(false);
+        itemPrefab.SetActive(false);
     }
     protected override void OnOpen()
     {

@@ -42,8 +42,7 @@ public class RateWindow : BaseWindowWrapper<RateWindow>
 
     private void Refresh()
     {
-        string desStr = RefLanguage.GetValue(questionKey);
-        txtDes.text = desStr;
+        txtDes.text = RefLanguage.GetValue(questionKey);
     }
 
     private void OnBtnRateClick()

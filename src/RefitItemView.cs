@@ -53,7 +53,7 @@ public class RefitItemView : MonoBehaviour
                 for (var j = 0; j < childCount; j++)
                 {
                     // Shows the first levelCount nodes and hides the rest, with no animation.
-                    Util.SetActiveExten(tran.GetChild(j).gameObject.gameObject, j < levelCount);
+                    Util.SetActiveExten(tran.GetChild(j).gameObject, j < levelCount);
                 }
             }
         }

@@ -25,7 +25,7 @@ public class RefitWindow : BaseWindowWrapper<RefitWindow>
         layoutGroup = Util.GetChildControl<GridLayoutGroup>(gameObject, "Root/SR/content");
         itemPrefab = Util.GetChildControl<RectTransform>(gameObject, "Root/SR/content/refitting").gameObject;
         btnClose = Util.GetChildControl<Button>(gameObject, "Root/btnClose");
-        itemPrefab.gameObject.SetActive(false);
+        itemPrefab.SetActive(false);
     }
     protected override void OnOpen()
     {       

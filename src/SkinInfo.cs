@@ -121,8 +121,7 @@ public class SkinInfo
     }
     public void AddExp()
     {
-        var curExp = CurExp;
-        CurExp = curExp + 1;
+        CurExp++;
         //状态改变的时候，解锁
         if (CurDollState == DollState.Lock)
         {

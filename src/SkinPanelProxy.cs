@@ -9,7 +9,7 @@ public class SkinPanelProxy : MonoBehaviour
     private RectTransform tipRT;
     private RectTransform rt;
     private TeachInfo teachInfo;
-    private DG.Tweening.Tweener moveTW;
+    private Tweener moveTW;
     private float hidePos = 510;
     private float showPos = 353;
     private float heighPos = -202;

@@ -40,7 +40,7 @@ public class SkinWindow : BaseWindowWrapper<SkinWindow>
 
     SkinInfo tipDollInfo = null;
 
-    DG.Tweening.Tweener moveTW;
+    Tweener moveTW;
     /// <summary>
     /// Label offset used while the countdown is visible. ReadyCatch puts the label back at zero.
     /// </summary>
@@ -74,7 +74,7 @@ public class SkinWindow : BaseWindowWrapper<SkinWindow>
         imgChar.gameObject.SetActive(false);
         txtTime.gameObject.SetActive(false);
         imgAD.gameObject.SetActive(false);
-        itemPrefab.gameObject.SetActive(false);
+        itemPrefab.SetActive(false);
         // The diamond price label is fixed at 100.
         txtDiamond.text = string.Format("{0}", 100);
         InitList();

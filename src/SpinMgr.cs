@@ -176,8 +176,7 @@ public class SpinMgr : Singleton<SpinMgr>
 
     private void GetSpinReward(RefSpin refSpin)
     {
-        RewardType rewardType = refSpin.RewardType;
-        switch (rewardType)
+        switch (refSpin.RewardType)
         {
             case RewardType.Speed:
                 {

@@ -50,7 +50,7 @@ public class SpinWindow : BaseWindowWrapper<SpinWindow> {
         imgDiamond = Util.GetChildControl<Image>(gameObject, "Root/btnPay/btnDiamond/imgDiamond");
         teachHand = Util.GetChildControl<RectTransform>(gameObject, "Root/btnPay/btnDiamond/hand");
 
-        itemPrefab.gameObject.SetActive(false);
+        itemPrefab.SetActive(false);
     }
 
     protected override void OnOpen() {
@@ -132,9 +132,9 @@ public class SpinWindow : BaseWindowWrapper<SpinWindow> {
             }
             else
             {
-                var itemGO = Instantiate<GameObject>(itemPrefab, parentTR, false);
+                var itemGO = Instantiate(itemPrefab, parentTR, false);
                 itemView = new SpinView(itemGO, i);
-                itemGO.gameObject.SetActive(true);
+                itemGO.SetActive(true);
                 itemViewList.Add(itemView);
             }
             itemView.SetData(spinInfo);
@@ -157,7 +157,7 @@ public class SpinWindow : BaseWindowWrapper<SpinWindow> {
             Util.SetActiveExten(btnAd.gameObject, false);
             Util.SetActiveExten(imgDiamond.gameObject, false);
             Util.SetActiveExten(teachHand.gameObject, true);
-            txtDiamond.text = RefLanguage.GetValue("Free") + "";
+            txtDiamond.text = RefLanguage.GetValue("Free");
         }
         else
         {

@@ -60,7 +60,7 @@ public class StageSharpenItemView : IStageItemView
         switch (CurStageInfo.CurAnimState) {
             case StageAnimState.Mining:
                 if (!swordParentSent) {
-                    Send.SendMsg(SendType.SetSwordParent, CurStageInfo, handSwordProxy.gameObject.transform);
+                    Send.SendMsg(SendType.SetSwordParent, CurStageInfo, handSwordProxy.transform);
                     swordParentSent = true;
                 }
                 break;

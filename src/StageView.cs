@@ -234,7 +234,7 @@ public class StageView : Singleton<StageView>
             if (itemView == null)
             {
                 GameObject go = Singleton<ObjectPool>.Instance.Get("Stage", stageName);
-                go.gameObject.SetActive(true);
+                go.SetActive(true);
                 
                 itemView = Util.AddMissingComponent<T>(go);
                 itemView.Init();

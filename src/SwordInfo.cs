@@ -171,11 +171,11 @@ public class SwordInfo
         swordInfoGO.transform.localEulerAngles = new Vector3(-90f, 0);
         // Duration scales with distance: 20 units at global speed 1 takes 20 * 0.047 = 0.94 s;
         // doubling the speed halves it.
-        float moveTime = Mathf.Abs(Vector3.Distance(swordInfoGO.transform.position, targetTrans.transform.position)) * 0.047f / Singleton<StageMgr>.Instance.GetGlobalSpeed(WorldID);
-        moveTW = swordInfoGO.transform.DOMove(targetTrans.transform.position, moveTime).OnComplete(() =>
+        float moveTime = Mathf.Abs(Vector3.Distance(swordInfoGO.transform.position, targetTrans.position)) * 0.047f / Singleton<StageMgr>.Instance.GetGlobalSpeed(WorldID);
+        moveTW = swordInfoGO.transform.DOMove(targetTrans.position, moveTime).OnComplete(() =>
         {
             CompleteMove();
-            SwordInfoGO.transform.rotation = targetTrans.transform.rotation;
+            SwordInfoGO.transform.rotation = targetTrans.rotation;
         });
 
     }

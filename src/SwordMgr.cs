@@ -122,7 +122,7 @@ public class SwordMgr : Singleton<SwordMgr>
             {
                 SwordInfo tempSwordInfo = list[i];
                 BigNumber clickGold = Singleton<SwordMgr>.Instance.GetEarn(tempSwordInfo).Times(SWORD_CLICK_MUL);
-                int skinID = (tempSwordInfo).SkinIndex;
+                int skinID = tempSwordInfo.SkinIndex;
                 Singleton<CurrencyMgr>.Instance.AddGold(clickGold, GoldType.Gold);
                 Send.SendMsg(SendType.CreateStageGoldEffect, tempSwordInfo.CurStageInfo.SaveKey, clickGold, skinID);
                 break;
@@ -257,8 +257,7 @@ public class SwordMgr : Singleton<SwordMgr>
     private void OnCreateSword(object[] _objs)
     {
         IStageInfo stageInfo = (IStageInfo)_objs[0];
-        int worldID = stageInfo.WorldID;
-        CreateSword(worldID, stageInfo);
+        CreateSword(stageInfo.WorldID, stageInfo);
     }
 
     private void OnSetSwordParent(object[] _objs)

@@ -39,8 +39,7 @@ public class SwordSellItemView : MonoBehaviour
     {
         curSwordInfo = _swordInfo;
 
-        string objecrKey = curSwordInfo.SaveKey;
-        this.SaveKey = objecrKey;
+        SaveKey = curSwordInfo.SaveKey;
         for (int i = 0; i < swordGOList.Count; i++)
         {
             Util.SetActiveExten(swordGOList[i], i == curSwordInfo.SwordIndex);

@@ -16,7 +16,7 @@ public class SwordSellPosProxy : MonoBehaviour
     {
         for (int i = 0; i < transform.childCount; i++)
         {
-            swordSellPosList.Add(transform.GetChild(i).transform);
+            swordSellPosList.Add(transform.GetChild(i));
         }
     }
 }

@@ -82,10 +82,10 @@ public class SwordViews:Singleton<SwordViews>
     /// </summary>
     public void InitMsg()
     {
-        Send.RegisterMsg(SendType.WorldChange, new BroadcastCallBack(OnWorldChange));
-        Send.RegisterMsg(SendType.ClearSwordInfo, new BroadcastCallBack(OnClearSwordInfo));
-        Send.RegisterMsg(SendType.SwordInfoChange, new BroadcastCallBack(OnSwordInfoChange));
-        Send.RegisterMsg(SendType.AddWaitSellItem, new BroadcastCallBack(OnAddWaitSellItem));
+        Send.RegisterMsg(SendType.WorldChange, OnWorldChange);
+        Send.RegisterMsg(SendType.ClearSwordInfo, OnClearSwordInfo);
+        Send.RegisterMsg(SendType.SwordInfoChange, OnSwordInfoChange);
+        Send.RegisterMsg(SendType.AddWaitSellItem, OnAddWaitSellItem);
     }
 
     /// <summary>
@@ -93,12 +93,10 @@ public class SwordViews:Singleton<SwordViews>
     /// </summary>
     public void ClearMsg()
     {
-        // Each call builds a new delegate from the same method; unregistering depends on delegate
-        // equality, which matches on target and method.
-        Send.UnregisterMsg(SendType.WorldChange, new BroadcastCallBack(OnWorldChange));
-        Send.UnregisterMsg(SendType.ClearSwordInfo, new BroadcastCallBack(OnClearSwordInfo));
-        Send.UnregisterMsg(SendType.SwordInfoChange, new BroadcastCallBack(OnSwordInfoChange));
-        Send.UnregisterMsg(SendType.AddWaitSellItem, new BroadcastCallBack(OnAddWaitSellItem));
+        Send.UnregisterMsg(SendType.WorldChange, OnWorldChange);
+        Send.UnregisterMsg(SendType.ClearSwordInfo, OnClearSwordInfo);
+        Send.UnregisterMsg(SendType.SwordInfoChange, OnSwordInfoChange);
+        Send.UnregisterMsg(SendType.AddWaitSellItem, OnAddWaitSellItem);
     }
 
     /// <summary>
@@ -125,7 +123,6 @@ public class SwordViews:Singleton<SwordViews>
         SwordInfo itemInfo = (SwordInfo)_objs[0];
 
         SwordSellItemView showItemView = null;
-        int worldID = Singleton<WorldMgr>.Instance.CurWorldID;
         // A view already bound to the same save key is reused first, so one sword never gets two
         // sell views.
         foreach (SwordSellItemView wItem in itemSellList.Where(x => x.SaveKey == itemInfo.SaveKey))
@@ -151,7 +148,7 @@ public class SwordViews:Singleton<SwordViews>
             GameObject itemGo = Singleton<ObjectPool>.Instance.Get("Sword", "SwordSell"
                                                                     , SwordSellViewRoot.transform);
             // The new item stays hidden after creation; SetData is left to decide when it shows.
-            itemGo.gameObject.SetActive(false);
+            itemGo.SetActive(false);
             showItemView = Util.AddMissingComponent<SwordSellItemView>(itemGo);
             showItemView.Init();
             itemSellList.Add(showItemView);
@@ -235,7 +232,6 @@ public class SwordViews:Singleton<SwordViews>
                 || itemInfo.CurSwordState == SwordState.Sell
                 || itemInfo.CurSwordState == SwordState.WaitSell)
             {
-                worldID = Singleton<WorldMgr>.Instance.CurWorldID;
                 foreach (SwordSellItemView wItem in itemSellList.Where(x => x.SaveKey == itemInfo.SaveKey))
                 {
                     showItemView = wItem;
@@ -258,7 +254,7 @@ public class SwordViews:Singleton<SwordViews>
                 {
                     GameObject itemGo = Singleton<ObjectPool>.Instance.Get("Sword", "SwordSell",
                                                                             SwordSellViewRoot.transform);
-                    itemGo.gameObject.SetActive(false);
+                    itemGo.SetActive(false);
                     showItemView = Util.AddMissingComponent<SwordSellItemView>(itemGo);
                     showItemView.Init();
                     itemSellList.Add(showItemView);
@@ -287,7 +283,6 @@ public class SwordViews:Singleton<SwordViews>
                 continue;
 
             SwordItemView showItemView = null;
-            worldID = Singleton<WorldMgr>.Instance.CurWorldID;
             foreach (SwordItemView wItem in itemViewList.Where(x => x.SaveKey == itemInfo.SaveKey))
             {
                 showItemView = wItem;
@@ -308,7 +303,7 @@ public class SwordViews:Singleton<SwordViews>
             {
                 GameObject itemGo = Singleton<ObjectPool>.Instance.Get("Sword", "Sword"
                                                                         , SwordViewRoot.transform);
-                itemGo.gameObject.SetActive(false);
+                itemGo.SetActive(false);
                 showItemView = Util.AddMissingComponent<SwordItemView>(itemGo);
                 showItemView.Init();
                 itemViewList.Add(showItemView);

@@ -53,8 +53,8 @@ public class TeachMgr : Singleton<TeachMgr>
     /// </summary>
     public void InitMsg()
     {
-        Send.RegisterMsg(SendType.SetTeachCount,new BroadcastCallBack(OnSetTeachCount));
-        Send.RegisterMsg(SendType.BottomDataChange, new BroadcastCallBack(OnBottomDataChange));
+        Send.RegisterMsg(SendType.SetTeachCount,OnSetTeachCount);
+        Send.RegisterMsg(SendType.BottomDataChange, OnBottomDataChange);
     }
 
     /// <summary>
@@ -62,8 +62,8 @@ public class TeachMgr : Singleton<TeachMgr>
     /// </summary>
     public void ClearMsg()
     {
-        Send.UnregisterMsg(SendType.SetTeachCount, new BroadcastCallBack(OnSetTeachCount));
-        Send.UnregisterMsg(SendType.BottomDataChange, new BroadcastCallBack(OnBottomDataChange));
+        Send.UnregisterMsg(SendType.SetTeachCount, OnSetTeachCount);
+        Send.UnregisterMsg(SendType.BottomDataChange, OnBottomDataChange);
     }
 
     /// <summary>

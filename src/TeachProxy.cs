@@ -34,14 +34,14 @@ public class TeachProxy : MonoBehaviour
     private void OnEnable()
     {
         Refresh();
-        Send.RegisterMsg(SendType.TeachComplete, new BroadcastCallBack(OnTeachComplete));
-        Send.RegisterMsg(SendType.RefreshTeach, new BroadcastCallBack(OnRefreshTeach));
+        Send.RegisterMsg(SendType.TeachComplete, OnTeachComplete);
+        Send.RegisterMsg(SendType.RefreshTeach, OnRefreshTeach);
     }
 
     private void OnDisable()
     {
-        Send.UnregisterMsg(SendType.TeachComplete, new BroadcastCallBack(OnTeachComplete));
-        Send.UnregisterMsg(SendType.RefreshTeach, new BroadcastCallBack(OnRefreshTeach));
+        Send.UnregisterMsg(SendType.TeachComplete, OnTeachComplete);
+        Send.UnregisterMsg(SendType.RefreshTeach, OnRefreshTeach);
     }
 
     private void OnRefreshTeach(object[] _objs)

@@ -158,8 +158,7 @@ public class TimeMgr : Singleton<TimeMgr>
 
     public string GetTimeDesc()
     {
-        var description = DateTime.Now.ToString();
-        return description;
+        return DateTime.Now.ToString();
     }
 
     void InitData()

@@ -92,7 +92,7 @@ public class VibrateProxy : MonoBehaviour
 
         if (!isSkipAnim)
         {
-            pointTW = DG.Tweening.ShortcutExtensions46.DOAnchorPosX(imgPoint.rectTransform, posX, ANIM_TIME).SetEase(Ease.InQuart);
+            pointTW = imgPoint.rectTransform.DOAnchorPosX(posX, ANIM_TIME).SetEase(Ease.InQuart);
         }
         else
         {

@@ -144,9 +144,9 @@ public class WorldMgr : Singleton<WorldMgr>
     /// </summary>
     public void InitMsg()
     {
-        Send.RegisterMsg(SendType.ChooseWorld, new BroadcastCallBack(OnChooseWorld));
-        Send.RegisterMsg(SendType.GradeChange, new BroadcastCallBack(OnGradeChange));
-        Send.RegisterMsg(SendType.CloseWorldWin, new BroadcastCallBack(OnCloseWorldWin));
+        Send.RegisterMsg(SendType.ChooseWorld, OnChooseWorld);
+        Send.RegisterMsg(SendType.GradeChange, OnGradeChange);
+        Send.RegisterMsg(SendType.CloseWorldWin, OnCloseWorldWin);
     }
 
     /// <summary>
@@ -154,9 +154,9 @@ public class WorldMgr : Singleton<WorldMgr>
     /// </summary>
     public void ClearMsg()
     {
-        Send.UnregisterMsg(SendType.ChooseWorld, new BroadcastCallBack(OnChooseWorld));
-        Send.UnregisterMsg(SendType.GradeChange, new BroadcastCallBack(OnGradeChange));
-        Send.UnregisterMsg(SendType.CloseWorldWin, new BroadcastCallBack(OnCloseWorldWin));
+        Send.UnregisterMsg(SendType.ChooseWorld, OnChooseWorld);
+        Send.UnregisterMsg(SendType.GradeChange, OnGradeChange);
+        Send.UnregisterMsg(SendType.CloseWorldWin, OnCloseWorldWin);
     }
 
     /// <summary>
@@ -220,8 +220,7 @@ public class WorldMgr : Singleton<WorldMgr>
     private void InitList()
     {
         worldInfoList.Clear();
-        int count = WORLD_COUNT;
-        for(int i = 0; i < count; i++)
+        for(int i = 0; i < WORLD_COUNT; i++)
         {
             worldInfoList.Add(new WorldInfo(i));
         }

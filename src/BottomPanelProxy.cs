@@ -115,7 +115,7 @@ public class BottomPanelProxy : MonoBehaviour
     /// </summary>
     void RefreshList()
     {
-        int _btnNum = 3;
+        int _btnNum = BottomDataMgr.BOTTOM_DATA_COUNT;
         BottomDatas _data = Singleton<BottomDataMgr>.Instance.GetCurDatas();
         // Order fixes the slot: speed first, price second, stage third.
         List<BottomDataInfo> _datas = new List<BottomDataInfo>()

@@ -316,12 +316,11 @@ public class CustomerInfo
 
     public void MoveOut(List<SwordInfo> swordList)
     {
-        // Stage attribute threshold for selling a second weapon; matches DOUBLE_SWORD_LEVEL in
-        // value.
-        int minSell = 12;
+        // Stage attribute threshold for selling a second weapon.
+        int minSell = CustomerMgr.DOUBLE_SWORD_LEVEL;
         int curCount = swordList.Count;
         int minCount = 1;
-        int maxCount = 2;
+        int maxCount = CustomerMgr.MAX_SWORD_COUNT;
         int curBottomAttribute = (int)Singleton<BottomDataMgr>.Instance.GetDatas(WorldID).stageData.GetAttribute();
         int canSellCount = minCount;  //试玩版只能卖出1把武器
         if (curBottomAttribute >= minSell)

@@ -117,7 +117,7 @@ public class FlyBonusProxy : MonoBehaviour
         dir = -dir;
         SetRotation(dir);
         // Each leg ends mirrored on x by dir, so the button swaps side and facing each time.
-        repeTW = transform.DOPath(GetMovePath(transform.position, new Vector3(dir * repePos.x, repePos.y, repePos.z), 5), 4, PathType.CatmullRom).SetEase(Ease.InOutSine);
+        repeTW = transform.DOPath(GetMovePath(transform.position, new Vector3(dir * repePos.x, repePos.y, repePos.z), 5), ANIM_TIME, PathType.CatmullRom).SetEase(Ease.InOutSine);
         // A new leg starts every 7 s while each path takes 4 s, giving a 3 s pause at each end
         // point.
         CoMove = StartCoroutine(CoRepeMove());
@@ -142,7 +142,7 @@ public class FlyBonusProxy : MonoBehaviour
     }
     IEnumerator CoRepeMove()
     {
-        yield return new WaitForSeconds(7);
+        yield return new WaitForSeconds(ANIM_TIME + WAIT_TIME);
         RepeMove();
     }
 

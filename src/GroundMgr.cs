@@ -147,9 +147,9 @@ public class GroundMgr : Singleton<GroundMgr>
         {
             Debug.LogError("Floor count is wrong : "+floorProxyList.Count);
         }
-        // Stage attribute above 9 switches the shown floor to its level 1 look; 9 or less keeps
-        // level 0.
-        int level = BottomDataMgr.Instance.GetCurDatas().stageData.GetAttribute() > 9 ? 1 : 0;
+        // Stage attribute above CHANGE_FLOOR_LEVEL switches the shown floor to its level 1 look;
+        // CHANGE_FLOOR_LEVEL or less keeps level 0.
+        int level = BottomDataMgr.Instance.GetCurDatas().stageData.GetAttribute() > CHANGE_FLOOR_LEVEL ? 1 : 0;
         int stageFloor;
         if (curWorldID == 1 || curWorldID == 3)
         {

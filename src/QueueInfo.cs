@@ -29,7 +29,7 @@ public abstract class QueueInfo:BottomDataInfo
         // Cost = defaultCost * (level+2)^costExponent * 1000^worldID, so each world costs 1000x the one
         // before at the same level.
         var costMulPow = Mathf.Pow(DataLevel + 2, costExponent);
-        double pow = ToolMgr.Pow(1000, WorldID);
+        double pow = ToolMgr.Pow(STATION_COST_MUL, WorldID);
         BigNumber worldCost = new BigNumber(defaultCost);
         worldCost.Times(costMulPow).Times(pow);
         return worldCost;

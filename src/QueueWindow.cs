@@ -65,7 +65,7 @@ public class QueueWindow : BaseWindowWrapper<QueueWindow>
     {
         QueueData queueData = Singleton<QueueMgr>.Instance.GetCurWaitData();
         // Must not be larger than queueList, or indexing below throws.
-        int showCount = 3;
+        int showCount = QueueMgr.QUEUE_COUNT;
         List<QueueInfo> queueList = new List<QueueInfo>() { queueData.capacityInfo, queueData.lengthInfo, queueData.customersInfo};
         for (int i = 0; i < showCount; i++)
         {

@@ -153,7 +153,7 @@ public class RefitInfo
     {
         // Each world adds 50 ranks, and each level bought adds AddLevel more; for example
         // UnlockLevel 3, world 2, AddLevel 4 at level 1 gives 3+100+4=107.
-        return refRefit.UnlockLevel + WorldID * 50+GetAddUnlockLevel();
+        return refRefit.UnlockLevel + WorldID * WorldMgr.WORLD_LEVEL+GetAddUnlockLevel();
     }
     /// <summary>
     /// 获取增加的解锁等级

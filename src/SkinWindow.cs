@@ -75,8 +75,8 @@ public class SkinWindow : BaseWindowWrapper<SkinWindow>
         txtTime.gameObject.SetActive(false);
         imgAD.gameObject.SetActive(false);
         itemPrefab.SetActive(false);
-        // The diamond price label is fixed at 100.
-        txtDiamond.text = string.Format("{0}", 100);
+        // The diamond price label shows the fixed unlock price.
+        txtDiamond.text = string.Format("{0}", SkinMgr.DIAMOND_UNLOCK);
         InitList();
     }
 

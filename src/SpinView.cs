@@ -41,7 +41,7 @@ public class SpinView {
     }
 
     void ResetAngle(int index) {
-        itemGo.transform.localEulerAngles = new Vector3(0, 0, -60f * index);
+        itemGo.transform.localEulerAngles = new Vector3(0, 0, -SpinMgr.SINGLE_AREA_ANGLE * index);
     }
 
     public void ClearData() {

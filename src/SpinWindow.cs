@@ -166,7 +166,7 @@ public class SpinWindow : BaseWindowWrapper<SpinWindow> {
             Util.SetActiveExten(imgDiamond.gameObject, true);
             txtFreeCount.text = Singleton<SpinMgr>.Instance.ProgressDailyFree();
             // The diamond price label is fixed at 50 here.
-            txtDiamond.text = 50.ToString();
+            txtDiamond.text = SpinMgr.DIAMOND_COST.ToString();
 
             bool canDiamond = Singleton<SpinMgr>.Instance.IsDiamondEnough();
             bool canAd = CanShowAD();
@@ -267,7 +267,7 @@ public class SpinWindow : BaseWindowWrapper<SpinWindow> {
         int count = itemViewList.Count;
         // Each slot is 60 degrees, matching SpinView's -60 per index, which fits six slots.
         // Example: count 6, last 2, target 4 gives (4+4)*60 = 480 degrees.
-        float targetAngle = (index + (count - lastIndex)) * 60f;
+        float targetAngle = (index + (count - lastIndex)) * SpinMgr.SINGLE_AREA_ANGLE;
         lastIndex = index;
 
         // Adding the current angle makes the rotation relative; FastBeyond360 keeps the full extra

@@ -248,7 +248,7 @@ public class StageForgeInfo : IStageInfo
     {
         if (IsCurrentManual())
         {
-            if (Singleton<TimeMgr>.Instance.GetTimeStamp(true) - ClickTime > 0.5f)
+            if (Singleton<TimeMgr>.Instance.GetTimeStamp(true) - ClickTime > StageMgr.CLICK_TIME)
             {
                 IsStopHand = true;
                 // The stop message is sent only for the world currently on screen.

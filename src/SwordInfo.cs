@@ -171,7 +171,7 @@ public class SwordInfo
         swordInfoGO.transform.localEulerAngles = new Vector3(-90f, 0);
         // Duration scales with distance: 20 units at global speed 1 takes 20 * 0.047 = 0.94 s;
         // doubling the speed halves it.
-        float moveTime = Mathf.Abs(Vector3.Distance(swordInfoGO.transform.position, targetTrans.position)) * 0.047f / Singleton<StageMgr>.Instance.GetGlobalSpeed(WorldID);
+        float moveTime = Mathf.Abs(Vector3.Distance(swordInfoGO.transform.position, targetTrans.position)) * SwordMgr.MOVE_WAIT_TIME / Singleton<StageMgr>.Instance.GetGlobalSpeed(WorldID);
         moveTW = swordInfoGO.transform.DOMove(targetTrans.position, moveTime).OnComplete(() =>
         {
             CompleteMove();

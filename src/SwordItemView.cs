@@ -149,27 +149,27 @@ public class SwordItemView : MonoBehaviour
                 animator.Play("Forge", -1, 0);
                 break;
             case StageAnimState.Hit1:
-                animator.Play("Forge", -1, 0.33f);
+                animator.Play("Forge", -1, HIT_1);
                 SetColor();
                 break;
 
             case StageAnimState.Manual2:
-                animator.Play("Forge", -1, 0.33f);
+                animator.Play("Forge", -1, HIT_1);
                 break;
             case StageAnimState.Hit2:
-                animator.Play("Forge", -1, 0.66f);
+                animator.Play("Forge", -1, HIT_2);
                 SetColor();
                 break;
 
             case StageAnimState.Manual3:
-                animator.Play("Forge", -1, 0.66f);
+                animator.Play("Forge", -1, HIT_2);
                 break;
             case StageAnimState.Hit3:
-                animator.Play("Forge", -1, 1);
+                animator.Play("Forge", -1, HIT_3);
                 SetColor();
                 break;
             case StageAnimState.CompleteSword:
-                animator.Play("Forge", -1, 1);
+                animator.Play("Forge", -1, HIT_3);
                 SetColor();
                 break;
             case StageAnimState.HandUp:

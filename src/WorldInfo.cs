@@ -225,7 +225,7 @@ public class WorldInfo
     public int GetUnlockLevel()
     {
         // Each world needs 50 more levels than the one before, so world 3 needs level 150.
-        return 50 * WorldID;
+        return WorldMgr.WORLD_LEVEL * WorldID;
     }
 
     public RefWorld GetCurRefWorld()

@@ -300,8 +300,7 @@ public class WorldMgr : Singleton<WorldMgr>
     public BigNumber GetWorldRewardGold()
     {
         // A fixed value; it does not depend on any world's state.
-        BigNumber minEarn = new BigNumber(10000);
-        return minEarn;
+        return new BigNumber(TIP_WORLD_REWARD);
     }
 
     /// <summary>

@@ -15,12 +15,16 @@ public class PlayerMgr : Singleton<PlayerMgr>
     const float UI_WIDTH = 750f;
     const float CLICK_UP_TIME = 2;
 
+    private float moveMul = 1000;
+    /// <summary>
+    /// Split point as a fraction of screen height, measured from the bottom, between the upper and
+    /// lower tap zones.
+    /// </summary>
+    private float ClickPos = 0.4f;
     /// <summary>
     /// Each position list is indexed by stage move level 0 to 4; a level above 4 throws in
     /// SetClickPos.
     /// </summary>
-    private float moveMul = 1000;
-    private float ClickPos = 0.4f;
     private List<float> phonePos = new List<float>()
     {
         0.4f,
@@ -46,10 +50,6 @@ public class PlayerMgr : Singleton<PlayerMgr>
         0.28f,
     };
     OperationState m_operationState;
-    /// <summary>
-    /// Split point as a fraction of screen height, measured from the bottom, between the upper and
-    /// lower tap zones.
-    /// </summary>
     public OperationState CurOperationState { get { return m_operationState; } set { m_operationState = value; } }
     float m_clickRightTime;
     public float ClickRightTime
